@@ -1,0 +1,81 @@
+using System;
+using System.Text.RegularExpressions;
+using Devart.Shell.Utils;
+
+namespace Devart.Shell
+{
+    internal class RegexFindTextEngine: IFindTextEngine
+    {
+        public RegexFindTextEngine(IFindReplaceParameters parameters, bool forwardOnly)
+        {
+            this.parameters = parameters;
+            InitRegex(forwardOnly);
+        }
+
+        public string MatchValue
+        {
+            get
+            {
+                return lastMatch == null || !lastMatch.Success ? null : lastMatch.Value;
+            }
+        }
+
+        public string ReplaceWith
+        {
+            get
+            {
+                // $1-style groups in the replace pattern are expanded against the last match.
+                return lastMatch == null || !lastMatch.Success ? string.Empty : lastMatch.Result(parameters.ReplacePattern);
+            }
+        }
+
+        public int Find(string text)
+        {
+            // An empty line never matches, even for patterns that can match empty text.
+            if (regex == null || string.IsNullOrEmpty(text))
+                return -1;
+            lastMatch = regex.Match(text);
+            if (!lastMatch.Success)
+                return -1;
+            return lastMatch.Index;
+        }
+
+        #region Private
+
+        private IFindReplaceParameters parameters;
+        private Regex regex;
+        private Match lastMatch;
+
+        private void InitRegex(bool forwardOnly)
+        {
+            var pattern = parameters.Pattern;
+            var options = parameters.Options;
+            switch (parameters.PatternType)
+            {
+                case FindReplacePattern.RegularExpressions:
+                    int engineType;
+                    pattern = PatternBuilder.MakeRegexPattern(pattern, out engineType);
+                    if ((options & FindReplaceOptions.WholeWordsOnly) != 0)
+                        pattern = PatternBuilder.EncloseByWholeWord(pattern);
+                    break;
+                case FindReplacePattern.WildCards:
+                    // Wildcards become a regex, and whole-word is not applied in this mode.
+                    pattern = MiscUtils.ConvertWildCardToRegexp(pattern, false);
+                    break;
+            }
+            // Multiline makes ^ and $ match at line boundaries.
+            var regexOptions = RegexOptions.Multiline;
+            if ((options & FindReplaceOptions.MatchCase) == 0)
+                regexOptions |= RegexOptions.IgnoreCase;
+            if (!forwardOnly && (options & FindReplaceOptions.Up) != 0)
+                regexOptions |= RegexOptions.RightToLeft;
+            try
+            {
+                regex = new Regex(pattern, regexOptions);
+            }
+            catch (ArgumentException) { /* invalid regular expression */ }
+        }
+
+        #endregion
+    }
+}

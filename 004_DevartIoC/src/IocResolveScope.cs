@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Devart.IoC {
+  /// <summary>
+  /// Makes an external instance resolvable only until disposed. Add throws if the type is already
+  /// registered.
+  /// </summary>
+  public class IocResolveScope : IDisposable {
+
+    private readonly IocContainer container;
+    private readonly Type externalType;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IocResolveScope(IocContainer container, Type externalType, object externalInsatnce) {
+      this.container = container;
+      this.externalType = externalType;
+      container.Add(externalType, externalInsatnce);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Dispose() {
+      container.Remove(externalType);
+    }
+  }
+}
