@@ -207,12 +207,13 @@ namespace Devart.IoC {
     protected virtual object ResolveCore(Type componentType) {
       if (registrations.ContainsKey(componentType) && !checkedTypes.Contains(componentType)) {
         checkedTypes.Add(componentType);
-        IocRegistration registration = registrations[componentType];
-        object result = registration.Resolver.Resolve(this, registration);
-        // Not in a finally block, so if the resolver throws, the type stays marked as in progress
-        // and this container no longer resolves it.
-        checkedTypes.Remove(componentType);
-        return result;
+        try {
+          IocRegistration registration = registrations[componentType];
+          return registration.Resolver.Resolve(this, registration);
+        }
+        finally {
+          checkedTypes.Remove(componentType);
+        }
       }
       if (parent != null)
         return parent.Resolve(componentType);
