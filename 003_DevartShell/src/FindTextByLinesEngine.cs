@@ -19,7 +19,7 @@ namespace Devart.Shell
 
             this.engine = CreateEngine(forwardOnly);
             this.currentPos = start;
-            this.searchUp = !forwardOnly && ((parameters.Options & FindReplaceOptions.Up) != 0);
+            this.searchUp = !forwardOnly && ((parameters.Options & FindReplaceOptions.SearchBackwards) != 0);
             this.cycled = (parameters.Options & FindReplaceOptions.Cycled) != 0;
             this.searchHidden = (parameters.Options & FindReplaceOptions.SearchHidden) != 0;
         }

@@ -13,7 +13,7 @@ namespace Devart.Shell
             this.parameters = parameters;
             ignoreCase = ((parameters.Options & FindReplaceOptions.MatchCase) == 0);
             wholeWordsOnly = (parameters.Options & FindReplaceOptions.WholeWordsOnly) != 0;
-            searchUp = !forwardOnly && ((parameters.Options & FindReplaceOptions.Up) != 0);
+            searchUp = !forwardOnly && ((parameters.Options & FindReplaceOptions.SearchBackwards) != 0);
             InitPattern();
             BuildTable();
         }

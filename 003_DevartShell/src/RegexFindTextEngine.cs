@@ -67,7 +67,7 @@ namespace Devart.Shell
             var regexOptions = RegexOptions.Multiline;
             if ((options & FindReplaceOptions.MatchCase) == 0)
                 regexOptions |= RegexOptions.IgnoreCase;
-            if (!forwardOnly && (options & FindReplaceOptions.Up) != 0)
+            if (!forwardOnly && (options & FindReplaceOptions.SearchBackwards) != 0)
                 regexOptions |= RegexOptions.RightToLeft;
             try
             {

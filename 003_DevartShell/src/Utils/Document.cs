@@ -359,10 +359,10 @@ namespace Devart.Shell.Utils
                 firstActivate = false;
                 if (ServiceManager.GetService<IShell>().InitParameters.Features.CheckTrialOnFirstDocumentActivation)
                 {
-                    ILaysenseInfo ls = ServiceManager.Shell.ProductInfo as ILaysenseInfo;
+                    ILicenseInfo ls = ServiceManager.Shell.ProductInfo as ILicenseInfo;
                     if (ls != null)
                     {
-                        ls.ValidateLaysense(10);
+                        ls.ValidateLicense();
                     }
                 }
             }

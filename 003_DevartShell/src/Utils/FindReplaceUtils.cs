@@ -322,7 +322,7 @@ namespace Devart.Shell.Utils
 				case SearchStatus.NoMatches: searchReport += " " + UtilsSR.NotFoundStatus; break;
 				case SearchStatus.EndReached: searchReport += " " + UtilsSR.PassedEnd; break;
 			}
-			if (status != SearchStatus.OK)
+			if (status != SearchStatus.Normal)
 				ServiceManager.StatusBar.SetText(searchReport, true);
 			else
 				ServiceManager.StatusBar.SetText(searchReport);
@@ -1034,7 +1034,7 @@ namespace Devart.Shell.Utils
 				opts |= RegexOptions.IgnoreCase;
 			// A word boundary \b is used at the end that is a letter or digit. A non-word end gets
 			// \B, so punctuation-edged terms still need to be next to non-word characters.
-			if ((searchOptions & FindReplaceOptions.MatchWholeWord) != 0 && !string.IsNullOrEmpty(regex))
+			if ((searchOptions & FindReplaceOptions.WholeWordsOnly) != 0 && !string.IsNullOrEmpty(regex))
 				regex = (System.Char.IsLetterOrDigit(regex[0]) ? @"\b" : @"\B") + regex +
 						(System.Char.IsLetterOrDigit(regex[regex.Length - 1]) ? @"\b" : @"\B");
 			try

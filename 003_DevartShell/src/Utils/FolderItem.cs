@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Devart.Shell.Interfaces;
-using Devart.Shell.Resources;
 
 namespace Devart.Shell.Utils {
 	public class FolderItem: CollectionBase, INode, IHierarchyDropSource, IFileSystemObject {

@@ -5,7 +5,6 @@ using System.IO;
 using Ionic.Zip;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Devart.Shell.Resources;
 
 namespace Devart.Shell.Utils {
   internal class FtpState {

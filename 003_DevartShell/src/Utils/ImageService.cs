@@ -289,7 +289,7 @@ namespace Devart.Shell.Utils
 					{
 						// Only for the SqlServer IDE type, an assembly name that exists as a file
 						// is loaded by path. In every other case it is loaded by assembly name.
-						if (ServiceManager.Shell.IdeType == IdeType.SqlServer && File.Exists(resourceInfo.AssemblyFullName))
+						if (ServiceManager.Shell.IdeType == IdeType.ManagementStudio && File.Exists(resourceInfo.AssemblyFullName))
 							assembly = Assembly.LoadFrom(resourceInfo.AssemblyFullName);
 						else
 							assembly = Assembly.Load(resourceInfo.AssemblyFullName);

@@ -263,8 +263,8 @@ namespace Devart.Shell.Utils {
 		/// <summary>
 		/// Handlers are stored in two levels: the group hash maps to a table of command-name
 		/// hashes. Hashtable.Add throws ArgumentException if the same name is registered twice in
-		/// one group. Either handler may be null. A null Update leaves the status at Done, and a
-		/// null Invoke does nothing but still reports Done.
+		/// one group. Either handler may be null. A null Update leaves the status at Succeeded, and a
+		/// null Invoke does nothing but still reports Succeeded.
 		/// </summary>
 		public void RegisterCommandHandlers(string commandName, string commandGroup,
 			CommandHandler invoke, CommandHandler update) {
@@ -296,18 +296,18 @@ namespace Devart.Shell.Utils {
 		#region ICommandTarget Members
 
 		/// <summary>
-		/// Reports command state. A filter returning Done wins at once. Otherwise the last filter's
+		/// Reports command state. A filter returning Succeeded wins at once. Otherwise the last filter's
 		/// status is returned when no handler table or group entry exists. A known group without
-		/// the command gives Disabled. A registered command starts at Done, and its Update handler
+		/// the command gives Disabled. A registered command starts at Succeeded, and its Update handler
 		/// may change that through the ref parameter.
 		/// </summary>
 		public virtual CommandStatus UpdateCommand(ICommand command, object instance) {
-			CommandStatus status = CommandStatus.Unsupported;
+			CommandStatus status = CommandStatus.NotSupported;
 			if (filters != null) {
 				// Filters are walked newest first, because AddCommandsFilter inserts at index 0.
 				foreach (ICommandTarget target in filters) {
 					status = target.UpdateCommand(command, instance);
-					if (status == CommandStatus.Done) {
+					if (status == CommandStatus.Succeeded) {
 						return status;
 					}
 				}
@@ -318,13 +318,13 @@ namespace Devart.Shell.Utils {
 			if (commands == null)
 				return status;
 			Handlers handlers = commands[command.Name.GetHashCode()] as Handlers;
-			// A missing command in a known group reports Disabled rather than Unsupported, so the
+			// A missing command in a known group reports Disabled rather than NotSupported, so the
 			// command shows but cannot run.
 			if (handlers == null) {
 				return CommandStatus.Disabled;
 			}
 			else {
-				status = CommandStatus.Done;
+				status = CommandStatus.Succeeded;
 				if (handlers.Update != null)
 					handlers.Update(command, ref status, instance);
 			}
@@ -332,14 +332,14 @@ namespace Devart.Shell.Utils {
 		}
 		/// <summary>
 		/// Dispatch follows the same order and status rules as UpdateCommand. The Invoke handler
-		/// receives Done and may overwrite it.
+		/// receives Succeeded and may overwrite it.
 		/// </summary>
 		public virtual CommandStatus InvokeCommand(ICommand command, object instance) {
-			CommandStatus status = CommandStatus.Unsupported;
+			CommandStatus status = CommandStatus.NotSupported;
 			if (filters != null) {
 				foreach (ICommandTarget target in filters) {
 					status = target.InvokeCommand(command, instance);
-					if (status == CommandStatus.Done) {
+					if (status == CommandStatus.Succeeded) {
 						return status;
 					}
 				}
@@ -356,7 +356,7 @@ namespace Devart.Shell.Utils {
 				return CommandStatus.Disabled;
 			}
 			else {
-				status = CommandStatus.Done;
+				status = CommandStatus.Succeeded;
 				if (handlers.Invoke != null)
 					handlers.Invoke(command, ref status, instance);
 			}

@@ -940,7 +940,7 @@ namespace Devart.Shell.Utils
 				string name = ((ProductInfoAttribute)customAttributes[0]).ProductName;
 				string prodPrefix = ((ProductInfoAttribute)customAttributes[0]).ProductPrefix;
 				string lang = string.Empty;
-				if (productInfo is ILaysenseInfo)
+				if (productInfo is ILicenseInfo)
 					lang = "trial";
 				else
 				{

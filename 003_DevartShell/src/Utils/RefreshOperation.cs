@@ -1,6 +1,4 @@
-using Devart.Shell.Specific;
 using System.Windows.Forms;
-using Devart.Shell.Less;
 using Devart.Shell.Interfaces;
 
 namespace Devart.Shell.Utils

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Security;
-using Devart.Shell.Resources;
 
 namespace Devart.Shell.Utils
 {

@@ -1,4 +1,4 @@
-namespace Devart.SytaTor.MSSMS.AddIn
+namespace Devart.Shell
 {
     using System;
     using System.IO;
