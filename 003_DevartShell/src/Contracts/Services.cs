@@ -32,6 +32,9 @@ namespace Devart.Shell
 	public interface ICommandService
 	{
 		ICommand FindCommand(string commandName, string commandGroup);
+		CommandStatus UpdateCommand(ICommand command, object parameter);
+		CommandStatus InvokeCommand(ICommand command, object parameter);
+		CommandStatus InvokeCommand(string commandName, string commandGroup, object parameter);
 	}
 
 	public interface IOptionsService

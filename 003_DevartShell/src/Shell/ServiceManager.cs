@@ -161,6 +161,16 @@ namespace Devart.Shell
 		public static IImageRepository Images { get { return TryGetService<IImageRepository>(); } }
 
 		/// <summary>
+		/// The program's component container, set by the host that builds it.
+		/// </summary>
+		public static IIocContainer Container { get; set; }
+
+		public static IIocContainer GetContainer(Guid id)
+		{
+			return Container != null ? Container[id] : null;
+		}
+
+		/// <summary>
 		/// The program's main window, set by the shell when it shows it.
 		/// </summary>
 		public static IWin32Window MainWindow { get; set; }
