@@ -22,6 +22,7 @@ namespace Devart.Shell
 		string Text { get; set; }
 		bool Enabled { get; set; }
 		bool Visible { get; set; }
+		System.Drawing.Image Image { get; }
 	}
 
 	public delegate void CommandHandler(ICommand command, ref CommandStatus status, object instance);
