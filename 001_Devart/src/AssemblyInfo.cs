@@ -1,4 +1,5 @@
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 // General Information about an assembly is controlled through the following 
@@ -31,3 +32,5 @@ using System.Runtime.InteropServices;
 //
 [assembly: AssemblyVersion("4.2.35.0")]
 [assembly: AssemblyFileVersion("4.2.35.0")]
+
+[assembly: InternalsVisibleTo("Devart.Tests")]

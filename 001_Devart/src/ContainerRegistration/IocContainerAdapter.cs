@@ -17,6 +17,7 @@ namespace ContainerRegistration
         public IocContainerAdapter()
         {
             _container = new IocContainer();
+            _container.Add(typeof(IIocContainer), this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,26 +37,26 @@ namespace ContainerRegistration
         {
             // The name is not forwarded, so registrations are keyed by type alone. Two named
             // registrations of one service type go to the same entry.
-            _container.Add(assemblyType, serviceType);
+            _container.Add(serviceType, assemblyType);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Register(Type serviceType, Type assemblyType)
         {
-            _container.Add(assemblyType, serviceType);
+            _container.Add(serviceType, assemblyType);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterSingletone(Type serviceType, Type assemblyType, string name)
         {
             // Singleton lifestyle means every resolve of this service returns one shared instance.
-            _container.Add(assemblyType, serviceType, IocLifestyle.Singleton);
+            _container.Add(serviceType, assemblyType, IocLifestyle.Singletone);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterSingletone(Type serviceType, Type assemblyType)
         {
-            _container.Add(assemblyType, serviceType, IocLifestyle.Singleton);
+            _container.Add(serviceType, assemblyType, IocLifestyle.Singletone);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

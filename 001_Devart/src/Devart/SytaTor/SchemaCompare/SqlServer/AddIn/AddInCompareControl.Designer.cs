@@ -16,7 +16,7 @@ namespace Devart.SytaTor.SchemaCompare.SqlServer.AddIn
 		private void InitializeComponent()
 		{
 			this.elementHost = new System.Windows.Forms.Integration.ElementHost();
-			this._compareCntrl = new Devart.SytaTor.SchemaCompare.SqlServer.AddIn.UI.AddInCompareControlView();
+			this._compareCntrl = new global::UI.AddInCompareControlView();
 			this.SuspendLayout();
 			// 
 			// elementHost
@@ -44,6 +44,6 @@ namespace Devart.SytaTor.SchemaCompare.SqlServer.AddIn
 		#endregion
 
 		private System.Windows.Forms.Integration.ElementHost elementHost;
-		private Devart.SytaTor.SchemaCompare.SqlServer.AddIn.UI.AddInCompareControlView _compareCntrl;
+		private global::UI.AddInCompareControlView _compareCntrl;
 	}
 }

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Forms;
 using CompareViewModels;
 using Devart.SytaTor.SqlServer.AddIn;
-using Devart.SytaTor.SchemaCompare.SqlServer.AddIn.UI;
 
 namespace Devart.SytaTor.SchemaCompare.SqlServer.AddIn
 {

@@ -72,7 +72,7 @@ namespace Devart.SytaTor.SchemaCompare.SqlServer.AddIn
 
             this.objectExplorerMenuHandler = (IObjectExplorerMenuHandler)Container.Resolve(typeof(IObjectExplorerMenuHandler));
 
-            IDbExplorerMenuItem parentMenuItem = this.objectExplorerMenuHandler.AddMenuItem(CompareMenuText, bmp, NodeType.Database, null);
+            IDbExplorerMenuItem parentMenuItem = this.objectExplorerMenuHandler.AddMenuItem(CompareMenuText, bmp, NodeType.Databases, null);
             this.objectExplorerMenuHandler.AddSubMenuItem(parentMenuItem, "Set as Source", null, new EventHandler(AsSource_Click));
             this.objectExplorerMenuHandler.AddSubMenuItem(parentMenuItem, "Set as Target", null, new EventHandler(AsTarget_Click));
 
