@@ -2,6 +2,7 @@ using Devart.SytaTor.SqlServer.AddIn;
 using System.Collections.Generic;
 using Devart.SytaTor;
 using Devart.Shell;
+using Devart.Shell.Docking;
 using IdentifierGuids;
 
 namespace ExplorerServices

@@ -57,12 +57,12 @@ namespace ObjectExplorerDragDrop
 				if (treeNode == null) return;
 
                 // Nodes that are not navigable items are not dragged.
-                var currentNode = NodeConnectionInfo.NodeConnectionHelper.GetNavigableItem(treeNode);
+                var currentNode = NodeConnectionInfo.NodeConnectionHelper.GetNodeInformation(treeNode);
 				if (currentNode == null) return;
 
 				TreeView tree = (TreeView)sender;
 
-                var node = NodeConnectionInfo.NodeConnectionHelper.GetNodeInfo(currentNode.Context);
+                var node = NodeConnectionInfo.NodeConnectionHelper.GetConnectionContext(currentNode.Context);
 
 				// Dragging starts only when the tree node itself implements INodeWithDrag and
 				// allows it; the data is keyed by the IDbExplorerNode type so drop targets can

@@ -55,7 +55,7 @@ namespace ObjectExplorerHelpers
 			// is null.
 			if (count >= 1)
 			{
-				currentNode = NodeConnectionInfo.NodeConnectionHelper.GetNodeInfo(nodeInfos[0]);
+				currentNode = NodeConnectionInfo.NodeConnectionHelper.GetConnectionContext(nodeInfos[0]);
 			}
 
 			return currentNode;

@@ -79,7 +79,7 @@ namespace ObjectExplorerMenus
 			if (cmd != null)
 			{
 				Devart.Shell.CommandStatus status = Devart.Shell.ServiceManager.Commands.UpdateCommand(cmd, null);
-				if (status == Devart.Shell.CommandStatus.NoChange)
+				if (status == Devart.Shell.CommandStatus.NotHandled)
 				{
 					Enabled = cmd.Enabled;
 					Visible = cmd.Visible;

@@ -2,11 +2,11 @@ namespace Devart.SytaTor.Sms2008R2
 {
     using ExplorerServices;
     using NavigableExplorers;
-    using NodeExtensions;
     using ObjectExplorerDragDrop;
     using ObjectExplorerExtensions;
     using ObjectExplorerHelpers;
     using ObjectExplorerMenus;
+    using ObjectExplorerMenuHandlers;
     using ObjectExplorerNavigation;
     using SqlDocumentProviders;
     using UrnBuilding;
