@@ -148,14 +148,22 @@ namespace SsmsHost
             }
             catch (Exception exception)
             {
-                while (exception is TargetInvocationException && exception.InnerException != null)
-                {
-                    exception = exception.InnerException;
-                }
-                ShowStatus(failure + ": " + exception.Message);
-                Console.Error.WriteLine(exception);
+                ShowFailure(failure, exception);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// An add-in's failure is shown in the status bar, and the host goes on.
+        /// </summary>
+        internal void ShowFailure(string failure, Exception exception)
+        {
+            while (exception is TargetInvocationException && exception.InnerException != null)
+            {
+                exception = exception.InnerException;
+            }
+            ShowStatus(failure + ": " + exception.Message);
+            Console.Error.WriteLine(exception);
         }
 
         private void ShowStatus(string text)
