@@ -199,6 +199,7 @@ namespace Devart.Shell {
             commandLine = string.Empty;
             executablePath = string.Empty;
             mainArgument = string.Empty;
+            outputRedirect = null;
 
             arguments.Clear();
             options.Clear();

@@ -86,7 +86,7 @@ namespace Devart.Shell {
             if (attribute[0] != '\x0022') {
                 // Splitting applies only to a named or valued option, so the unnamed collector
                 // keeps each token whole; IndexOf here does not skip quoted text.
-                if (!string.IsNullOrEmpty(Name) || !string.IsNullOrEmpty(Value)) {
+                if (!string.IsNullOrEmpty(Name) || !string.IsNullOrEmpty(mValue)) {
                     int pos = attribute.IndexOf(attributeSign);
                     if (pos > -1) {
                         attrName = attribute.Substring(0, pos).Trim();
@@ -103,9 +103,12 @@ namespace Devart.Shell {
         /// </summary>
         public string GetArgumentsLine() {
             StringBuilder builder = new StringBuilder();
-            // When attributes exist, the value is written only through them: option "out" with '/'
-            // and ':' and one unnamed attribute "my file" gives /out "my file".
+            // When attributes exist, an explicit value is written before them and a lone unnamed
+            // attribute standing in for the value is written only as an attribute: option "out"
+            // with '/' and ':' and one unnamed attribute "my file" gives /out "my file".
             builder.AppendFormat(optionSign + Name);
+            if (Attributes.Count > 0 && !string.IsNullOrEmpty(mValue))
+                builder.Append(attributeSign).Append(CommandLine.AddQuotes(mValue));
             if (Attributes.Count > 0) {
                 foreach (ICommandLineOption att in Attributes) {
                     builder.Append(" ");
