@@ -161,10 +161,10 @@ namespace Devart.Shell
             {
                 filesProcessed++;
                 var openedFile = GetOpenedFileProvider(fileName);
-                // A file already open in an editor ends the walk by returning null here, and it is
-                // still counted as processed.
+                // A file already open in an editor is searched through the editor's target, and it
+                // is still counted as processed.
                 if (openedFile != null)
-                    return null;
+                    return openedFile;
                 return new Devart.Shell.Utils.FileItem(fileName, 0);
             }
             else if (Directory.Exists(fileName))

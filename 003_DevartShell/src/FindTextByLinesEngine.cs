@@ -33,8 +33,9 @@ namespace Devart.Shell
             while (!Parameters.CancelRequested && !IsEndReached)
             {
                 int yIndex = currentPos.Y;
+                int start;
                 // Hidden lines count as no match unless hidden search is on.
-                int xIndex = (searchHidden || !Lines.IsLineHidden(yIndex)) ? engine.Find(LineText) : -1;
+                int xIndex = (searchHidden || !Lines.IsLineHidden(yIndex)) ? engine.Find(GetLineText(out start), start) : -1;
 
                 currentPos = GetNextPoint(ref xIndex);
                 if (xIndex >= 0)
@@ -63,7 +64,7 @@ namespace Devart.Shell
             string result = Lines.Replace(newText, span);
             // The next search resumes after the inserted text, so a replacement that contains the
             // pattern is not matched again.
-            this.currentPos.X += newText.Length - 1;
+            this.currentPos.X += newText.Length - Math.Max(span.Right - span.Left, 1);
             return result;
         }
 
@@ -124,29 +125,30 @@ namespace Devart.Shell
             }
         }
 
-        private string LineText
+        /// <summary>
+        /// The line up to where the search ends, and in start the column where it begins; the
+        /// engines get the text before start too.
+        /// </summary>
+        private string GetLineText(out int start)
         {
-            get
+            var index = this.currentPos.X;
+            var line = this.currentPos.Y;
+            var text = this.Lines[line];
+            int length;
+            if (searchUp)
             {
-                var index = this.currentPos.X;
-                var line = this.currentPos.Y;
-                var text = this.Lines[line];
-                int start, length;
-                if (searchUp)
-                {
-                    start = line == this.Lines.Start.Y ? this.Lines.Start.X : 0;
-                    // Searching upward looks only at the text before the cursor. Searching forward
-                    // looks at the text from the cursor to the line end, or to End.X on the last
-                    // line.
-                    length = Math.Max(Math.Min(index, text.Length) - start, 0);
-                }
-                else
-                {
-                    start = Math.Min(index, text.Length);
-                    length = line == this.Lines.End.Y ? Math.Max(Math.Min(this.Lines.End.X, text.Length) - start, 0) : text.Length - start;
-                }
-                return text.Substring(start, length);
+                start = line == this.Lines.Start.Y ? this.Lines.Start.X : 0;
+                // Searching upward looks only at the text before the cursor. Searching forward
+                // looks at the text from the cursor to the line end, or to End.X on the last
+                // line.
+                length = Math.Max(Math.Min(index, text.Length) - start, 0);
             }
+            else
+            {
+                start = Math.Min(index, text.Length);
+                length = line == this.Lines.End.Y ? Math.Max(Math.Min(this.Lines.End.X, text.Length) - start, 0) : text.Length - start;
+            }
+            return text.Substring(0, start + length);
         }
 
         private IFindTextEngine CreateEngine(bool forwardOnly)
@@ -169,11 +171,10 @@ namespace Devart.Shell
             }
             else
             {
-                if (!searchUp)
-                    matchIndex = matchIndex + x;
-                // Searching up, the next scan ends just before the match, so a match can reach the
-                // cursor but never overlap it.
-                x = searchUp ? matchIndex - 1 : matchIndex + 1;
+                // Searching forward resumes after the match, so each match is found once (an empty
+                // one moves on by a char). Searching up, the next scan ends just before the match,
+                // so a match can reach the cursor but never overlap it.
+                x = searchUp ? matchIndex - 1 : matchIndex + Math.Max(engine.MatchValue.Length, 1);
             }
             return new Point(x, y);
         }

@@ -29,10 +29,10 @@ namespace Devart.Shell
 
         public string ReplaceWith { get { return parameters.ReplacePattern; } }
 
-        public int Find(string text)
+        public int Find(string text, int startIndex)
         {
             this.text = text;
-            lastMatchIndex = searchUp ? FindBackward() : FindForward();
+            lastMatchIndex = searchUp ? FindBackward() : FindForward(startIndex);
             return lastMatchIndex;
         }
 
@@ -126,9 +126,8 @@ namespace Devart.Shell
             return -1;
         }
 
-        private int FindForward()
+        private int FindForward(int textPosition)
         {
-            int textPosition = 0;
             int subStrPosition = 0;
             while (textPosition + subStrPosition < this.text.Length)
             {

@@ -24,17 +24,20 @@ namespace Devart.Shell
         {
             get
             {
-                // $1-style groups in the replace pattern are expanded against the last match.
-                return lastMatch == null || !lastMatch.Success ? string.Empty : lastMatch.Result(parameters.ReplacePattern);
+                // $1-style groups in the replace pattern are expanded against the last match; in a
+                // regular expression search the \1-style tagged expressions are turned into them first.
+                return lastMatch == null || !lastMatch.Success ? string.Empty : lastMatch.Result(tagCount < 0 ? parameters.ReplacePattern : PatternBuilder.MakeReplacePattern(parameters.ReplacePattern, tagCount));
             }
         }
 
-        public int Find(string text)
+        public int Find(string text, int startIndex)
         {
-            // An empty line never matches, even for patterns that can match empty text.
-            if (regex == null || string.IsNullOrEmpty(text))
+            // Nothing is left once the start reaches the line end, so an empty line never matches,
+            // even for patterns that can match empty text. The match starts at startIndex in the
+            // whole line, so ^, \b and lookbehinds see the real text before it.
+            if (regex == null || startIndex >= text.Length)
                 return -1;
-            lastMatch = regex.Match(text);
+            lastMatch = regex.RightToLeft ? regex.Match(text) : regex.Match(text, startIndex);
             if (!lastMatch.Success)
                 return -1;
             return lastMatch.Index;
@@ -45,6 +48,7 @@ namespace Devart.Shell
         private IFindReplaceParameters parameters;
         private Regex regex;
         private Match lastMatch;
+        private int tagCount = -1;
 
         private void InitRegex(bool forwardOnly)
         {
@@ -53,8 +57,7 @@ namespace Devart.Shell
             switch (parameters.PatternType)
             {
                 case FindReplacePattern.RegularExpressions:
-                    int engineType;
-                    pattern = PatternBuilder.MakeRegexPattern(pattern, out engineType);
+                    pattern = PatternBuilder.MakeRegexPattern(pattern, out tagCount);
                     if ((options & FindReplaceOptions.WholeWordsOnly) != 0)
                         pattern = PatternBuilder.EncloseByWholeWord(pattern);
                     break;

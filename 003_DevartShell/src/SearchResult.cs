@@ -28,16 +28,16 @@ namespace Devart.Shell
       : this(target, textSpan, matchTextLine, (textSpan.Top + 1).ToString(CultureInfo.InvariantCulture)) { }
 
     /// <summary>
-    /// Constructor of SearchResult object.
+    /// Constructor of SearchResult object. Results found in a plain string have no target.
     /// </summary>
     public SearchResult(ISearchable target, TextSpan textSpan, string matchTextLine, string locationInfo)
-      : base(target.Moniker, textSpan, 0, 0)
+      : base(target?.Moniker, textSpan, 0, 0)
     {
       Target = target;
       MatchTextLine = matchTextLine;
       LocationInfo = locationInfo;
-      DocumentView = target.DocumentView;
-      EditorFactoryId = target.EditorFactoryId;
+      DocumentView = target?.DocumentView;
+      EditorFactoryId = target?.EditorFactoryId ?? Guid.Empty;
     }
 
     #region Public properties

@@ -730,6 +730,7 @@ namespace Devart.Shell.Utils
 						foreach (string s in File.ReadLines(filePath, fileEncoding))
 						{
 							int caret = 0;
+							int firstValue = startIndex;
 							// Assumes the group is sorted by position and that each span lies
 							// within one line. Several spans on one line are applied left to right
 							// from caret.
@@ -756,7 +757,8 @@ namespace Devart.Shell.Utils
 							if (line > 0)
 								writer.WriteLine(string.Empty);
 
-							writer.Write((sb.Length > 0) ? sb.ToString() : s);
+							// A line with replacements is written as rebuilt, even when it became empty.
+							writer.Write((startIndex > firstValue) ? sb.ToString() : s);
 							sb.Clear();
 							line++;
 						}
@@ -823,9 +825,9 @@ namespace Devart.Shell.Utils
 				dy += refactorItemsEnum.Current.Value.Length - curReplace.Size.Width;
 			}
 
-			// AppendLine adds a newline after the last changed line. Lines after the last change
-			// are not read, so they are left out.
-			return result.AppendLine(line);
+			// AppendLine adds a newline after the last changed line; the lines after it are copied
+			// as they are.
+			return result.AppendLine(line).Append(reader.ReadToEnd());
 		}
 
 		/// <summary>

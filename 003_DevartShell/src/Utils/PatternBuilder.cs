@@ -221,7 +221,7 @@ namespace Devart.Shell.Utils {
                 if(nextSymbolIndex < inputString.Length) {
                   
                     if(PatternBuilder.specialEscapes.IndexOf(inputString[nextSymbolIndex]) >= 0) {
-                      regexPattern.Append(inputString[nextSymbolIndex]);
+                      regexPattern.Append('\\').Append(inputString[nextSymbolIndex]);
                       i = nextSymbolIndex;
                     } else {
                       regexPattern.Append(realPatterns[pattern] + inputString[nextSymbolIndex]);
