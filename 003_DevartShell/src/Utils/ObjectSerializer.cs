@@ -108,7 +108,7 @@ namespace Devart.Shell.Utils {
 						{
 							value = Convert.ToInt32(value);
 						}
-						if (converter != null) {
+						else if (converter != null) {
 							value = converter.ConvertToInvariantString(value);
 						} else if (CanCallToStringForData(value)) {
 							MethodInfo toStringMethod = valueType.GetMethod("ToString", new Type[] { typeof(IFormatProvider) });
@@ -182,9 +182,8 @@ namespace Devart.Shell.Utils {
 					object tmp = storage[name];
 					if (tmp == null)
 					{
-						// A null stored value ends the whole load, so members after it are not
-						// loaded.
-						return;
+						// A null stored value leaves its member as it is, and the load goes on.
+						continue;
 					}
 					object data = null;
 

@@ -200,14 +200,9 @@ namespace Devart.Shell.Utils
 
       foreach (IOptionGroup options in optionGroups)
       {
-        // Clones are registered in the target with persistence on; the next line then overwrites
-        // the target's persisted list.
-        context.RegisterOptionGroup((IOptionGroup)((ICloneable)options).Clone());
+        // Clones are registered in the target and persisted there as their groups are here.
+        context.RegisterOptionGroup((IOptionGroup)((ICloneable)options).Clone(), saveOptionGroups.Contains(options));
       }
-
-      // The copied list holds the source's own groups, not the clones, so in the target Contains
-      // finds none of its embedded groups and Load and Save skip them.
-      context.saveOptionGroups = new List<IOptionGroup>(saveOptionGroups);
     }
 
     /// <summary>

@@ -105,6 +105,7 @@ namespace Devart.Shell.Utils {
     /// <param name="profile">Profile to copy options to.</param>
     public void CopyOptionsTo(IOptionProfile profile) {
       base.CopyTo(profile);
+      ((OptionProfile)profile).ResetCache();
     }
 
     /// <summary>
@@ -134,6 +135,7 @@ namespace Devart.Shell.Utils {
       }
 
       base.CopyTo(optionGroup);
+      profile.ResetCache();
     }
 
     /// <summary>
@@ -151,6 +153,14 @@ namespace Devart.Shell.Utils {
         valuesCache[optionName] = value;
       }
       return value;
+    }
+
+    /// <summary>
+    /// Writing an option drops the cache, so GetValue returns the new value.
+    /// </summary>
+    public override void SetValue(string optionName, object value) {
+      ResetCache();
+      base.SetValue(optionName, value);
     }
 
     public override void Load(IObjectStorage storage) {

@@ -284,9 +284,14 @@ namespace Devart.Shell.Utils {
             : base(xmlIn, xmlOut, convention) {
         }
 
+        /// <summary>
+        /// The stream holds the property elements side by side, as the writer puts them, so it is
+        /// read as a fragment; an empty stream gives an empty cache.
+        /// </summary>
         private static XmlTextReader CreateReader(Stream stream) {
-            XmlTextReader reader = new XmlTextReader(stream);
+            XmlTextReader reader = new XmlTextReader(stream, XmlNodeType.Element, null);
             reader.XmlResolver = null;
+            reader.MoveToContent();
             return reader;
         }
         #endregion

@@ -316,9 +316,9 @@ namespace Devart.SytaTor {
     /// Restores the default options values.
     /// </summary>
     public void ResetProfileToDefaults(IOptionProfile profile) {
-      // The resource name has the form "<signature>.<profile name>..xml"; the format adds its own
-      // dot before ".xml".
-      string resName = ProfileSignature != null ? string.Format("{0}.{1}.{2}", ProfileSignature, profile.ProfileName, ".xml") : null;
+      // The resource name has the form "<signature>.<profile name>.xml", as the built-in profiles
+      // are found by.
+      string resName = ProfileSignature != null ? string.Format("{0}.{1}{2}", ProfileSignature, profile.ProfileName, ".xml") : null;
       Assembly  asm = profile.GetType().Assembly;
       ManifestResourceInfo info = string.IsNullOrEmpty(resName) ? null : asm.GetManifestResourceInfo(resName);
       if(info != null) {
