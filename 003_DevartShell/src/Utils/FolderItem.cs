@@ -163,7 +163,7 @@ namespace Devart.Shell.Utils {
 		public void ChangePath(FolderItem folderItem) {
 			string p = folderItem.Path;
 			if (p != "")
-				p = p + @"\";
+				p = p + System.IO.Path.DirectorySeparatorChar;
 			// Goes through every level below; each nested FolderItem is handled by a recursive
 			// call.
 			foreach (IFileSystemObject item in folderItem) {
@@ -184,13 +184,13 @@ namespace Devart.Shell.Utils {
 			}
 			// Probes NewFolder1, NewFolder2 and so on until a name is free, checking the disk for
 			// real folders and the child list for virtual ones. At the root the path is just
-			// "NewFolder1", with no leading backslash.
+			// "NewFolder1", with no leading separator.
 			int i = 1;
 			string path = "";
 			while (true) {
 				path = Path;
 				if (path != "")
-					path += @"\";
+					path += System.IO.Path.DirectorySeparatorChar;
 				path = path + "NewFolder" + i;
 				bool ext = isVirtual ? ContainsItemByPath(path) : Directory.Exists(path);
 				if (!ext)
@@ -223,13 +223,13 @@ namespace Devart.Shell.Utils {
 		protected virtual void Rename(string text) {
 			if (isVirtual)
 				FileUtils.IsDirectoryNameValid(text, true, UtilsSR.InvalidFolderName);
-			// The new path keeps everything up to the last backslash and replaces the final
-			// segment. A path with no backslash becomes just the new text, for example "Data"
+			// The new path keeps everything up to the last separator and replaces the final
+			// segment. A path with no separator becomes just the new text, for example "Data"
 			// renamed to "Db" gives "Db".
-			int p = folder.LastIndexOf('\\');
+			int p = folder.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 			string newPath = "";
 			if (p > -1)
-				newPath = folder.Substring(0, p) + @"\";
+				newPath = folder.Substring(0, p) + System.IO.Path.DirectorySeparatorChar;
 			newPath += text;
 			// 259 characters is the limit; one more than that is rejected before the disk or the
 			// tree is touched.

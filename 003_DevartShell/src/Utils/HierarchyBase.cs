@@ -853,7 +853,7 @@ namespace Devart.Shell.Utils {
           }
         }
         if (nodeOperation == NodeOperation.Delete)
-          DeleteNodeFromCache(nodetemp);
+          DeleteNodeFromCache(node);
       } else {
         switch (nodeOperation) {
           case NodeOperation.Delete:
