@@ -58,7 +58,7 @@ namespace Devart.Shell.Utils
 			get { return span.Top; }
 			// Setting Line moves the whole span vertically by the difference, keeping its height
 			// and columns.
-			set { span.Shift(0, value - span.Top); }
+			set { span = span.Shift(0, value - span.Top); }
 		}
 
 		string location;

@@ -146,7 +146,8 @@ namespace Devart.Shell.Utils {
 						} else {
 							throw;
 						}
-					}
+					} else
+						throw;
 					continue;
 				}
 				break;

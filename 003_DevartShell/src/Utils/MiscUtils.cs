@@ -157,7 +157,7 @@ namespace Devart.Shell.Utils
 				char ch = hexString[i];
 				if (ch == ' ')
 					continue; // Spaces are also allowed.
-				int hexCode = Array.IndexOf(hexadecimals, ch);
+				int hexCode = Array.IndexOf(hexadecimals, char.ToUpperInvariant(ch));
 				if (hexCode < 0) // The symbol is incorrect.
 					throw new ArgumentException("hexString contains incorrect symbols");
 				if (skipFirstSymbol)
@@ -1093,8 +1093,8 @@ namespace Devart.Shell.Utils
 						{
 							if (i > 0)
 							{
-								newText = new StringBuilder(text.Substring(0, i - 1)); // cut last symbol '\n' or '\r'
-								newText.Append(Environment.NewLine);
+								newText = new StringBuilder(text.Substring(0, i));
+								newText.Append(Environment.NewLine).Append(thisChar);
 							}
 							else
 							{
@@ -1746,6 +1746,9 @@ namespace Devart.Shell.Utils
 						{
 							if (j >= lastIndex + maxSymbolsPerLine)
 							{
+								// A last word with no space before it has nowhere to break and stays whole.
+								if (lastSpace == -1 && mess[j] != ' ')
+									break;
 								if (lastSpace == -1)
 									lastSpace = j;
 								mess = mess.Remove(lastSpace, 1);

@@ -78,10 +78,13 @@ namespace Devart.Shell.Utils
 			if (key != null) {
 				list.Clear();
 				// The unnamed (default) value of the key holds DefaultValue. Every other non-empty
-				// value becomes a list entry, in the order the registry returns the names.
+				// value becomes a list entry, in the order of the numbers SaveToRegistry gives the
+				// names (File1, File2, ... File10), which a registry need not list them in.
 				defaultValue = (string)key.GetValue("", "");
 
-				foreach(string name in key.GetValueNames()){
+				string[] names = key.GetValueNames();
+				Array.Sort(names, (x, y) => x.Length != y.Length ? x.Length - y.Length : string.CompareOrdinal(x, y));
+				foreach(string name in names){
 					if (name != ""){
 						string value = (string)key.GetValue(name);
 						if (value != string.Empty){

@@ -108,9 +108,7 @@ namespace Devart.Shell.Utils
           rect.Width = (int)key.GetValue(Width, rect.Width);
           rect.Height = (int)key.GetValue(Height, rect.Height);
 
-          // The height passed here is Height minus Top, so a window whose stored top lies below
-          // its own stored height yields a non-positive height and an empty intersection.
-          Rectangle rc = new Rectangle(rect.Left, rect.Top, rect.Width, rect.Height - rect.Top);
+          Rectangle rc = new Rectangle(rect.Left, rect.Top, rect.Width, rect.Height);
           rc.Intersect(Screen.PrimaryScreen.Bounds);
           // An overlap narrower than 10 pixels or with no height counts as off the primary screen:
           // only the location is reset to the origin, and the stored size is kept.
