@@ -257,8 +257,10 @@ namespace Devart.Shell.Utils {
       }
       OnSendMailCompleted(new AsyncCompletedEventArgs(e.Error, e.Cancelled, mailState.UserState));
       // Removal happens after the event is raised, so a handler that calls SendAsync again with
-      // the same user state gets an ArgumentException.
-      mailOperations.Remove(mailState.UserState);
+      // the same user state gets an ArgumentException. A synchronous send has no user state and
+      // was never registered.
+      if (mailState.UserState != null)
+        mailOperations.Remove(mailState.UserState);
     }
 
     private static void PopulateMailAddressCollection(string addresses, MailAddressCollection target) {
