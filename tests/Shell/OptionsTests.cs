@@ -123,14 +123,15 @@ namespace Devart.Tests.Shell {
           Assert.Equal(Mode.Off, loaded.GetValue("Mode"));
         }
 
-        var stream = new MemoryStream();
-        using (var storage = new XmlStorage(stream))
+        string file = Path.Combine(FindTextTests.TempDir(), "options.xml");
+        using (var storage = new XmlStorage(File.Create(file)))
           options.Save(storage, true);
         var fromStream = new EditorOptions();
-        using (var storage = new XmlStorage(new MemoryStream(stream.ToArray())))
+        using (var storage = new XmlStorage(new MemoryStream(File.ReadAllBytes(file))))
           fromStream.Load(storage);
         Assert.Equal(12, fromStream.Size);
         Assert.Equal(Mode.Auto, fromStream.Mode);
+        Directory.Delete(Path.GetDirectoryName(file), true);
 
         var objects = new RegistryStorage(key, "Connection");
         ObjectSerializer.SaveObject(objects, new Connection { Name = "db", Port = 5432, Mode = Mode.Auto });
