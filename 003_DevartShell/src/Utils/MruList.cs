@@ -89,8 +89,7 @@ namespace Devart.Shell.Utils
 						string value = (string)key.GetValue(name);
 						if (value != string.Empty){
 							list.Add(value);
-							// Stops one short of MaxCount. Example: MaxCount 3 loads only two
-							// entries.
+							// Stops once MaxCount entries are loaded.
 							if (list.Count + 1 > MaxCount){
 								break;
 							}
