@@ -68,6 +68,9 @@ namespace Devart.Tests.Shell {
         commands.Add(group + "." + name, command = new Command { Name = name, Group = group });
       return command;
     }
+    public CommandStatus UpdateCommand(ICommand command, object parameter) => throw new NotSupportedException();
+    public CommandStatus InvokeCommand(ICommand command, object parameter) => throw new NotSupportedException();
+    public CommandStatus InvokeCommand(string name, string group, object parameter) => throw new NotSupportedException();
   }
 
   [Collection("Shell")]
