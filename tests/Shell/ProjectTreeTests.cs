@@ -61,6 +61,7 @@ namespace Devart.Tests.Shell {
       public string Text { get; set; }
       public bool Enabled { get; set; }
       public bool Visible { get; set; }
+      public System.Drawing.Image Image { get; set; }
     }
     public ICommand FindCommand(string name, string group) {
       ICommand command;
