@@ -13,37 +13,32 @@ using Xunit;
 
 namespace Devart.Tests.AddIn {
 
+  [Collection("Shell")]
   public class AddInTests {
 
     [Fact]
     public void LoadingRegistersTheModulesServicesAndResolvesThem() {
-      using (var host = new HostedAddIn()) {
-        // The navigator runs as an asynchronous operation of the shell's service.
-        ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService(host.Tree));
-        try {
-          foreach (var service in new[] { typeof(IObjectExplorerMenuHandler), typeof(IObjectExplorerHelper),
+      HostedAddIn.Run(host => {
+        foreach (var service in new[] { typeof(IObjectExplorerMenuHandler), typeof(IObjectExplorerHelper),
               typeof(IObjectExplorerDragDropHandler), typeof(IToolWindowManager), typeof(IUrnStringBuilder),
               typeof(IOpenSqlDocumentProvider), typeof(INavigable), typeof(IObjectExplorerNodeExtensionManager) })
-            Assert.IsAssignableFrom(service, host.Container.Resolve(service));
-        } finally {
-          ServiceManager.RemoveService(typeof(IAsyncOperationService));
-        }
-      }
+          Assert.IsAssignableFrom(service, host.Container.Resolve(service));
+      });
     }
 
     [Fact]
     public void DatabaseNodesMenuHoldsSchemaCompareAndOtherNodesMenuDoesNot() {
-      using (var host = new HostedAddIn()) {
+      HostedAddIn.Run(host => {
         Assert.Empty(host.MenuOf(host.ServerNode));
         var compare = (ToolStripMenuItem)Assert.Single(host.MenuOf(host.Database("Sales")));
         Assert.Equal("Schema Compare", compare.Text);
         Assert.Equal(new[] { "Set as Source", "Set as Target" }, compare.DropDownItems.Cast<ToolStripItem>().Select(item => item.Text));
-      }
+      });
     }
 
     [Fact]
     public void SelectedNodeGivesServerDatabaseUserAndConnectionString() {
-      using (var host = new HostedAddIn()) {
+      HostedAddIn.Run(host => {
         var helper = host.Resolve<IObjectExplorerHelper>();
         host.Select(host.Database("O'Hara"));
         var node = helper.GetSelectedNode();
@@ -56,18 +51,18 @@ namespace Devart.Tests.AddIn {
 
         host.Select(host.ServerNode);
         Assert.False(helper.GetSelectedNode().IsDatabaseNode);
-      }
+      });
     }
 
     [Fact]
     public void UrnStringBuilderQuotesNames() {
-      using (var host = new HostedAddIn())
-        Assert.Equal("Server[@Name='O''Neil']/Database[@Name='Sales']", host.Resolve<IUrnStringBuilder>().BuildDatabaseUrn("O'Neil", "Sales"));
+      HostedAddIn.Run(host =>
+        Assert.Equal("Server[@Name='O''Neil']/Database[@Name='Sales']", host.Resolve<IUrnStringBuilder>().BuildDatabaseUrn("O'Neil", "Sales")));
     }
 
     [Fact]
     public void StateCheckOfASideOnAnUnreachableServerCannotObtainTheStatus() {
-      using (var host = new HostedAddIn()) {
+      HostedAddIn.Run(host => {
         host.Select(host.Database("Sales"));
         var node = host.Resolve<IObjectExplorerHelper>().GetSelectedNode();
         // The check that the side's worker runs; nothing listens on the server's port.
@@ -76,42 +71,37 @@ namespace Devart.Tests.AddIn {
         var work = new DoWorkEventArgs(new[] { node.ConnectionString + ";Connect Timeout=1", node.DatabaseName });
         var error = Assert.Throws<TargetInvocationException>(() => check.Invoke(viewModel, new object[] { null, work }));
         Assert.Equal("Cannot obtain database status.", error.InnerException.Message);
-      }
+      });
     }
 
     [Fact]
     public void ProductLinksCarryTheProductAndTheUtmQuery() {
-      using (var host = new HostedAddIn()) {
+      HostedAddIn.Run(host => {
         var info = (AddInProductInfo)host.Field("productInfo");
         Assert.Equal("http://vendor.example/sytator/sql/schemacompare/feedback/?pn=Devart%20Schema%20Compare&pv=4.2.35.0&s=2", info.FeedbackLink);
         var viewModel = (CompareViewModel)host.Field("compareHandler");
         Assert.Equal("www.vendor.example/", Url(viewModel.DevartCommand));
         Assert.Equal("www.vendor.example/sytator/sql/schemacompare/ordering.html?utm_campaign=ui_products&utm_source=devart_schema_compare_4.2.35&utm_medium=startpage",
           Url(viewModel.OrderCommand));
-      }
+      });
     }
 
     [Fact]
     public void NavigatorSelectsTheNodeOfAPath() {
-      using (var host = new HostedAddIn()) {
+      HostedAddIn.Run(host => {
         host.Tree.CreateControl();
-        ServiceManager.AddService(typeof(IAsyncOperationService), new AsyncOperationService(host.Tree));
-        try {
-          var path = new NavigationPath { PathValue = "NavigationRoot.ServerDbObject" };
-          path.NextPath = new NavigationPath { PathValue = "Data Source=" + HostedAddIn.Server };
-          path.NextPath.NextPath = new NavigationPath { PathValue = "Databases", PathType = "PathObjectType" };
-          path.NextPath.NextPath.NextPath = new NavigationPath { PathValue = "O'Hara" };
-          NavigationResult result = null;
-          Assert.Equal(NavigationStatus.NavigationPending, host.Resolve<INavigable>().Navigate(path, (sender, e) => result = e.Result).Status);
-          // The search runs off the UI thread and expands and selects nodes on it.
-          for (var until = DateTime.Now.AddSeconds(10); result == null && DateTime.Now < until; Thread.Sleep(10))
-            Application.DoEvents();
-          Assert.Equal(NavigationStatus.NavigationSuccessful, result.Status);
-          Assert.Same(host.Database("O'Hara"), host.Tree.SelectedNode);
-        } finally {
-          ServiceManager.RemoveService(typeof(IAsyncOperationService));
-        }
-      }
+        var path = new NavigationPath { PathValue = "NavigationRoot.ServerDbObject" };
+        path.NextPath = new NavigationPath { PathValue = "Data Source=" + HostedAddIn.Server };
+        path.NextPath.NextPath = new NavigationPath { PathValue = "Databases", PathType = "PathObjectType" };
+        path.NextPath.NextPath.NextPath = new NavigationPath { PathValue = "O'Hara" };
+        NavigationResult result = null;
+        Assert.Equal(NavigationStatus.NavigationPending, host.Resolve<INavigable>().Navigate(path, (sender, e) => result = e.Result).Status);
+        // The search runs off the UI thread and expands and selects nodes on it.
+        for (var until = DateTime.Now.AddSeconds(10); result == null && DateTime.Now < until; Thread.Sleep(10))
+          Application.DoEvents();
+        Assert.Equal(NavigationStatus.NavigationSuccessful, result.Status);
+        Assert.Same(host.Database("O'Hara"), host.Tree.SelectedNode);
+      });
     }
 
     static string Url(System.Windows.Input.ICommand command) =>

@@ -28,6 +28,12 @@ namespace Devart.Tests.AddIn {
       addIn.Connect();
     }
 
+    /// <summary>
+    /// Runs the test with the host on the shell's UI thread, the one thread that runs a message loop.
+    /// </summary>
+    public static void Run(Action<HostedAddIn> test) =>
+      Shell.ShellServices.OnUi<object>(() => { using (var host = new HostedAddIn()) test(host); return null; });
+
     public IIocContainer Container =>
       (IIocContainer)typeof(ConnectBase).GetProperty("Container", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(addIn.Object);
 
