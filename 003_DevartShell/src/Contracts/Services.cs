@@ -26,6 +26,7 @@ namespace Devart.Shell
 		string ApplicationName { get; }
 		IProductInfo ProductInfo { get; }
 		ShellInitParameters InitParameters { get; }
+		System.Globalization.CultureInfo Culture { get; }
 		string GetRegistryRoot(RegistryHive hive);
 	}
 
@@ -58,7 +59,10 @@ namespace Devart.Shell
 	public interface IWindowService
 	{
 		IWin32Window DialogOwner { get; }
+		IWindow ActiveWindow { get; set; }
 		IWindow GetWindowFromControl(Control control);
+		IToolWindow FindToolWindow(Guid id);
+		IDocumentWindow CreateDocumentWindow(IDocument document);
 	}
 
 	public interface IUIShell

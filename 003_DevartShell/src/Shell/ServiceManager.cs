@@ -159,6 +159,14 @@ namespace Devart.Shell
 		public static IAsyncOperationService AsyncOperations { get { return TryGetService<IAsyncOperationService>(); } }
 		public static ISynchronizeInvokeEx SyncInvoke { get { return TryGetService<ISynchronizeInvokeEx>(); } }
 		public static IImageRepository Images { get { return TryGetService<IImageRepository>(); } }
+		public static ICommandBarService CommandBars { get { return TryGetService<ICommandBarService>(); } }
+		public static IFeatureService Features { get { return TryGetService<IFeatureService>(); } }
+		public static IModuleService Modules { get { return TryGetService<IModuleService>(); } }
+		public static IWaitService Wait { get { return TryGetService<IWaitService>(); } }
+		public static IEventService Events { get { return TryGetService<IEventService>(); } }
+		public static IUIContextsService UIContexts { get { return TryGetService<IUIContextsService>(); } }
+		public static IGlobalsService Globals { get { return TryGetService<IGlobalsService>(); } }
+		public static IVisualStyleService VisualStyle { get { return TryGetService<IVisualStyleService>(); } }
 
 		/// <summary>
 		/// The program's component container, set by the host that builds it.
