@@ -167,7 +167,7 @@ namespace Devart.Shell {
   /// Identifiers for tool windows. Saved window layouts are keyed by these, so changing one loses
   /// the saved placement for that window.
   /// </summary>
-  internal static class ToolWindows {
+  public static class ShellToolWindows {
     public static readonly Guid ProjectManager = new Guid("{3AE79031-E1BC-11d0-8F78-00A0C9110057}");
     public static readonly Guid ObjectView = new Guid("{d08e2afe-44ce-4f20-85eb-139366571570}");
     public static readonly Guid StartPage = new Guid("{22FAD0BA-CC6D-49EE-9C0C-0A12BA977E93}");

@@ -52,35 +52,8 @@ namespace Devart.Tests.Shell {
     public void EditNodeText(INode node) => Calls.Add("edit " + node.Text);
   }
 
-  // The host's commands; nothing in the shell implements the command service.
-  class Commands : ICommandService {
-    readonly Dictionary<string, ICommand> commands = new Dictionary<string, ICommand>();
-    class Command : ICommand {
-      public string Name { get; set; }
-      public string Group { get; set; }
-      public string Text { get; set; }
-      public bool Enabled { get; set; }
-      public bool Visible { get; set; }
-      public System.Drawing.Image Image { get; set; }
-    }
-    public ICommand FindCommand(string name, string group) {
-      ICommand command;
-      if (!commands.TryGetValue(group + "." + name, out command))
-        commands.Add(group + "." + name, command = new Command { Name = name, Group = group });
-      return command;
-    }
-    public CommandStatus UpdateCommand(ICommand command, object parameter) => throw new NotSupportedException();
-    public CommandStatus InvokeCommand(ICommand command, object parameter) => throw new NotSupportedException();
-    public CommandStatus InvokeCommand(string name, string group, object parameter) => throw new NotSupportedException();
-  }
-
   [Collection("Shell")]
   public class ProjectTreeTests {
-    static readonly Commands commands = new Commands();
-
-    static ProjectTreeTests() {
-      ServiceManager.AddService(typeof(ICommandService), commands);
-    }
 
     static IEnumerable<string> Texts(IList nodes) => nodes.Cast<INode>().Select(n => n.Text);
 
@@ -151,6 +124,11 @@ namespace Devart.Tests.Shell {
       IList nodes = tree.GetChildren(null);
       var a = (Node)nodes[0];
       a.CanDeleteNode = true;
+      var commands = new Devart.Shell.Studio.CommandService(new CommandTargetHelper());
+      foreach (string name in new[] { "Rename", "Delete", "Refresh", "ShowProperties" })
+        commands.AddCommand(name, "Standard", null, name, null, -1, CommandBehaviour.None);
+      ServiceManager.RemoveService(typeof(ICommandService));
+      ServiceManager.AddService(typeof(ICommandService), commands);
       var popup = new HierarchyPopupProvider(typeof(Tree));
       var menu = popup.GetPopupCommands(a, null);
       Assert.Equal(new[] { "Rename", "Delete", "Refresh", "ShowProperties" }, menu.Select(c => c.Command.Name));

@@ -14,15 +14,23 @@ namespace Devart.SytaTor
 	/// </summary>
 	public interface IDataConnection
 	{
+		IDataConnectionSupport ConnectionSupport { get; }
 	}
 
 	public interface IDataConnectionSupport
 	{
 		string ConnectionString { get; }
+		string Database { get; }
+		Guid Provider { get; }
+		void CreateDatabaseObject();
 	}
 
 	public interface IDataConnectionService
 	{
+		int Count { get; }
+		IDataConnection PromptAndAddConnection(Guid provider, bool activate);
+		IDataConnection GetDefaultConnection(Guid provider);
+
 		/// <summary>
 		/// Finds the connection of a provider that has the given connection string.
 		/// </summary>
@@ -34,6 +42,9 @@ namespace Devart.SytaTor
 	/// </summary>
 	public interface IDbObject
 	{
+		string Name { get; }
+		string ObjectType { get; }
+		IDataConnectionSupport ConnectionSupport { get; }
 		string GetAlterText(object target, object options);
 	}
 

@@ -44,7 +44,16 @@ namespace Devart.Shell
 	public enum CommandBarControlType
 	{
 		Button,
-		SplitButton
+		Command,
+		Caption,
+		Menu,
+		Separator,
+		SplitButton,
+		DropDown,
+		DropDownButton,
+		ComboBox,
+		DropDownList,
+		ConnectionComboBox
 	}
 
 	/// <summary>

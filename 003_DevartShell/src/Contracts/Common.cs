@@ -144,6 +144,7 @@ namespace Devart.Shell
 	/// </summary>
 	public interface IProductInfo
 	{
+		Version Version { get; }
 		string GetString(ProductInfoString str);
 	}
 

@@ -23,6 +23,7 @@ namespace Devart.Shell
 		void OnClose();
 		void OnClosing(ref SaveOptions saveOptions);
 		void OnActivate();
+		void OnActiveViewChanged(IDocumentView view);
 		void OpenView(IDocumentView view);
 		string MapLogicalView(string viewName);
 		void Load(string moniker);

@@ -32,6 +32,7 @@ namespace Devart.Shell
 
 	public interface ICommandService
 	{
+		ICommand AddCommand(string commandName, string commandGroup, string category, string text, string toolTip, int imageId, CommandBehaviour behaviour);
 		ICommand FindCommand(string commandName, string commandGroup);
 		CommandStatus UpdateCommand(ICommand command, object parameter);
 		CommandStatus InvokeCommand(ICommand command, object parameter);

@@ -84,6 +84,7 @@ namespace Devart.Shell
 	{
 		void RegisterUIContext(string name, Guid id);
 		void SetCommandBarAutoVisibility(string commandBarName, string uiContextName);
+		void SetToolWindowAutoVisibility(Guid toolWindowId, string uiContextName);
 	}
 
 	/// <summary>
@@ -132,6 +133,7 @@ namespace Devart.Shell
 		bool Visible { get; }
 		bool AutoHides { get; }
 		bool Tabbed { get; set; }
+		System.Windows.Forms.Control HostedControl { get; }
 		void Show();
 		void ShowNoActivate();
 	}

@@ -301,6 +301,18 @@ namespace Devart.Shell.Utils
       return isWow64;
     }
 
+    /// <summary>
+    /// True when the program runs on Wine rather than on Windows: Wine's ntdll exports
+    /// wine_get_version.
+    /// </summary>
+    public static bool IsWine()
+    {
+      if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+        return false;
+      IntPtr ntdll = UnsafeNativeMethods.GetModuleHandle("ntdll.dll");
+      return ntdll != IntPtr.Zero && UnsafeNativeMethods.GetProcAddress(ntdll, "wine_get_version") != null;
+    }
+
     public static bool IsUnderWin64()
     {
       return (IntPtr.Size == 8 || IsWow64());

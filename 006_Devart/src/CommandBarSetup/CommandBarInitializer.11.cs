@@ -119,7 +119,7 @@ namespace CommandBarSetup
 			}
 			// Reached for an unknown name or when the target command is not found; the status is
 			// left unchanged.
-			f = CommandStatus.Unchanged;
+			f = CommandStatus.NotHandled;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -144,7 +144,7 @@ namespace CommandBarSetup
 			}
 			// Only unmodified documents are in the list, so closing with no save prompt loses no
 			// edits.
-			documentService.CloseDocuments(list, SaveOptions.No);
+			documentService.CloseDocuments(list, SaveOptions.DontSave);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -6,7 +6,7 @@ using StringTable = LocalizedStrings2.StringTable;
 
 namespace CommandBarSetup
 {
-    internal class CommandBarInitializer
+    internal partial class CommandBarInitializer
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         static public void RegisterToolbarControls()

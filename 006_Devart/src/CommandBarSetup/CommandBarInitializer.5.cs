@@ -10,7 +10,7 @@ namespace CommandBarSetup
     /// Registers menu controls and context command bars with the shell's command-bar service, gated
     /// on feature availability and host IDE type.
     /// </summary>
-    internal class CommandBarInitializer
+    internal partial class CommandBarInitializer
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RegisterCommandBars4()

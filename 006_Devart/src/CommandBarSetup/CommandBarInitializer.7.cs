@@ -5,7 +5,7 @@ using Devart.Shell;
 
 namespace CommandBarSetup
 {
-    class CommandBarInitializer
+    partial class CommandBarInitializer
     {
         /// <summary>
         /// The JIT never inlines this method into its callers, so it always runs as its own frame.

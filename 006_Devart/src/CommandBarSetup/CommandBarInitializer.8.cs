@@ -58,7 +58,7 @@ namespace CommandBarSetup
             commandBarService.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(9850), StringLookup.StringTable.MnEpzPOAV5(5768), StringLookup.StringTable.MnEpzPOAV5(9770), 510, null);
             // This is the only button here gated by the feature looked up with 2732 instead of
             // 5768. It also starts a visual group, so a separator is drawn before it.
-            commandBarService.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(5952), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(9770), 520, CommandBarItemFlags.BeginAGroup);
+            commandBarService.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(5952), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(9770), 520, CommandBarItemFlags.BeginGroup);
             commandBarService.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(9860), StringLookup.StringTable.MnEpzPOAV5(5768), StringLookup.StringTable.MnEpzPOAV5(9770), 530, null);
             commandBarService.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(9874), StringLookup.StringTable.MnEpzPOAV5(5768), StringLookup.StringTable.MnEpzPOAV5(9770), 540, null);
             commandBarService.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(9886), StringLookup.StringTable.MnEpzPOAV5(5768), StringLookup.StringTable.MnEpzPOAV5(9770), 550, null);

@@ -9,7 +9,7 @@ namespace CommandBarSetup
     /// Registers the project menus, toolbars and commands with the shell's command bar service;
     /// nothing is registered unless the projects feature is available.
     /// </summary>
-    internal class CommandBarInitializer
+    internal partial class CommandBarInitializer
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Initialize()
@@ -63,7 +63,7 @@ namespace CommandBarSetup
                 commandBars.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.GetString(10810), StringLookup.StringTable.GetString(10366), StringLookup.StringTable.GetString(5482), 4010, null);
                 // The recent-document and recent-file entries exist only in the standalone
                 // edition; in other editions none of these controls or bars are registered.
-                bool flag2 = ServiceManager.Shell.IdeType == IdeType.Standalone;
+                bool flag2 = ServiceManager.Shell.IdeType == IdeType.Studio;
                 if (flag2)
                 {
                     // Thirty slots are registered on each of the two recent lists. The names share

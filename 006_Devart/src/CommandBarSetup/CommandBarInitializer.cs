@@ -3,7 +3,7 @@ using Devart.Shell;
 
 namespace CommandBarSetup
 {
-	internal class CommandBarInitializer
+	internal partial class CommandBarInitializer
 	{
 		/// <summary>
 		/// NoInlining keeps this method as its own stack frame; whatever depends on that frame

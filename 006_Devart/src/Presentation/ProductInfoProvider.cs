@@ -9,7 +9,7 @@ using Imaging;
 namespace Presentation
 
 {
-	internal sealed class ProductInfoProvider: ProductInfoBase
+	internal sealed class ProductInfoProvider: ProductLicensing.ProductLicenseInfo
 
 	{
 
@@ -23,11 +23,11 @@ namespace Presentation
 
 		{
 
-			if (image == ProductImage.AboutImage)
+			if (image == ProductImage.AboutDialogImage)
 
 				return ProductImages.CreateLogoImage(this, ProductResources.LogoFull);
 
-			if (image == ProductImage.SystemImage)
+			if (image == ProductImage.AppIcon)
 
 				return XamlImage.Load(ProductResources.Logo, 48, 48, true);
 

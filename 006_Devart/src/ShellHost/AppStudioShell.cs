@@ -1,7 +1,7 @@
 using Devart.Shell.Studio;
 using System;
 using Devart.Shell;
-using Devart.Shell.Common.Utils;
+using Devart.Shell.Utils;
 using System.Windows.Forms;
 using Devart.SytaTor.Trial;
 using UserSettings;
@@ -25,7 +25,7 @@ namespace ShellHost {
 			try {
 				ICommandService commands = ServiceManager.Commands;
 				ICommand cmd = commands.FindCommand("RecentProject" + 0.ToString(), "Project");
-				if(cmd != null && commands.UpdateCommand(cmd, null) == CommandStatus.Enabled && cmd.Enabled) {
+				if(cmd != null && commands.UpdateCommand(cmd, null) == CommandStatus.Succeeded && cmd.Enabled) {
 					commands.InvokeCommand(cmd, null);
 				}
 			}
@@ -170,7 +170,7 @@ namespace ShellHost {
 
 		public override void InitializeCommands() {
 			base.InitializeCommands();
-			CommandRegistry.AddCommands();
+			CommandBarSetup.CommandBarInitializer.AddCommands();
 			TrialUI.SetupUI(2010, true);
 
 			ICommandBarService commandBars = ServiceManager.CommandBars;
@@ -196,7 +196,7 @@ namespace ShellHost {
 
 		protected override void RegisterCommandHandlers() {
 			base.RegisterCommandHandlers();
-			CommandRegistry.RegisterCommandHandlers(this);
+			CommandBarSetup.CommandBarInitializer.RegisterAllHandlers(this);
 			if(ServiceManager.Features.IsAvailable("DbObjectEditors") && IsCommandAllowed("NewObject", "Standard")) {
 				RegisterCommandHandlers("NewObject", "Standard", OnNewObjectExecute, OnNewObjectUpdate);
 				RegisterCommandHandlers("NewObjectNew", "Standard", OnNewObjectExecute, OnNewObjectUpdate);
@@ -250,13 +250,13 @@ namespace ShellHost {
 			public void RegisterCommandHandlers(string commandName, string group, CommandHandler execHandler, CommandHandler updateHandler) { }
 
 			public CommandStatus InvokeCommand(ICommand command, object parameter) {
-				return Enabled ? CommandStatus.Enabled : CommandStatus.Disabled;
+				return Enabled ? CommandStatus.Succeeded : CommandStatus.Disabled;
 			}
 
 			public CommandStatus UpdateCommand(ICommand command, object parameter) {
 				if(Enabled) {
 					command.Enabled = false;
-					return CommandStatus.Enabled;
+					return CommandStatus.Succeeded;
 				}
 				return CommandStatus.Disabled;
 			}
@@ -278,12 +278,12 @@ namespace ShellHost {
 					return;
 			}
 			connection.ConnectionSupport.CreateDatabaseObject();
-			status = CommandStatus.Enabled;
+			status = CommandStatus.Succeeded;
 		}
 
 		private static void OnNewObjectUpdate(ICommand command, ref CommandStatus status, object args) {
 			command.Visible = command.Enabled = true;
-			status = CommandStatus.Enabled;
+			status = CommandStatus.Succeeded;
 		}
 
 		protected virtual bool IsCommandAllowed(string commandName, string group) {

@@ -1,5 +1,5 @@
 using Devart.Shell;
-using Devart.Shell.Common.Utils;
+using Devart.Shell.Utils;
 using Devart.Shell.Studio;
 using System;
 
