@@ -244,8 +244,18 @@ namespace Devart.Common
     [DllImport("user32.dll")]
     public static extern bool UnhookWindowsHookEx(IntPtr hhk);
 
-    [DllImport("user32.dll")]
-    public static extern int GetUpdateRect(IntPtr hWnd, ref Rectangle rect, int erase);
+    [DllImport("user32.dll", EntryPoint = "GetUpdateRect")]
+    private static extern int NativeGetUpdateRect(IntPtr hWnd, ref Rectangle rect, int erase);
+
+    /// <summary>
+    /// Off Windows there is no update region to ask for: 0, so the paint goes the usual way.
+    /// </summary>
+    public static int GetUpdateRect(IntPtr hWnd, ref Rectangle rect, int erase)
+    {
+      if (!IsWindows)
+        return 0;
+      return NativeGetUpdateRect(hWnd, ref rect, erase);
+    }
 
     [DllImport("user32.dll")]
     public static extern IntPtr BeginPaint(IntPtr hWnd, ref NativeMethods.PAINTSTRUCT paint);

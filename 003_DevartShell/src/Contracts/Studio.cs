@@ -158,6 +158,16 @@ namespace Devart.Shell
 	}
 
 	/// <summary>
+	/// The files opened last, most recent first; opening one goes through the shell.
+	/// </summary>
+	public interface IRecentFileProvider
+	{
+		event EventHandler ListChanged;
+		IEnumerable<string> RecentFiles { get; }
+		bool OpenRecentFile(string path, string view);
+	}
+
+	/// <summary>
 	/// Usage analytics; the program asks for it once it is idle.
 	/// </summary>
 	public interface IAnalyticsService

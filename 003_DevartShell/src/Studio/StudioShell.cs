@@ -18,13 +18,15 @@ namespace Devart.Shell.Studio
 	/// registered command bars, lays out the windows and runs the message loop; the first time
 	/// the program is idle it calls OnFirstIdle.
 	/// </summary>
-	public abstract class StudioShell : CommandTargetHelper, IShell
+	public abstract class StudioShell : CommandTargetHelper, IShell, IRecentFileProvider
 	{
+		private const string RecentFilesKey = "Recent Files";
 		private readonly StudioInitParameters initParameters;
 		private readonly FeatureService features = new FeatureService();
 		private StudioMainForm mainForm;
 		private CommandBarService commandBars;
 		private StudioUserSettingsController settingsController;
+		private readonly MruList recentFiles = new MruList { ItemName = "File", MaxCount = 10, IgnoreCase = true };
 
 		protected StudioShell(StudioInitParameters initParameters)
 		{
@@ -119,10 +121,12 @@ namespace Devart.Shell.Studio
 
 		private void RegisterServices()
 		{
+			recentFiles.LoadFromRegistry(Registry.CurrentUser, GetRegistryRoot(RegistryHive.CurrentUser) + RecentFilesKey);
 			mainForm = new StudioMainForm { Text = initParameters.MainFormCaption };
 			ServiceManager.MainWindow = mainForm;
 			var syncInvoke = new SynchronizeInvokeEx();
 			Register(typeof(IShell), this);
+			Register(typeof(IRecentFileProvider), this);
 			Register(typeof(ISynchronizeInvokeEx), syncInvoke);
 			Register(typeof(IAsyncOperationService), new AsyncOperationService(syncInvoke));
 			Register(typeof(IFeatureService), features);
@@ -227,6 +231,26 @@ namespace Devart.Shell.Studio
 
 		#endregion
 
+		#region IRecentFileProvider Members
+
+		public event EventHandler ListChanged
+		{
+			add { recentFiles.MruListChanged += new MruList.MruListChangedEventHandler(value); }
+			remove { recentFiles.MruListChanged -= new MruList.MruListChangedEventHandler(value); }
+		}
+
+		public IEnumerable<string> RecentFiles
+		{
+			get { return recentFiles.ItemList.Cast<string>(); }
+		}
+
+		public bool OpenRecentFile(string path, string view)
+		{
+			return OpenFile(path, view);
+		}
+
+		#endregion
+
 		private void Open_Invoke(ICommand command, ref CommandStatus status, object args)
 		{
 			using (var dialog = new OpenFileDialog { Filter = ShellSR.OpenFileFilter }) {
@@ -250,6 +274,8 @@ namespace Devart.Shell.Studio
 					ServiceManager.Windows.CreateDocumentWindow(document);
 				else
 					document.Window.Activate();
+				recentFiles.AddItem(fileName);
+				recentFiles.SaveToRegistry(Registry.CurrentUser, GetRegistryRoot(RegistryHive.CurrentUser) + RecentFilesKey);
 				return true;
 			}
 			catch (IOException e) {

@@ -302,6 +302,19 @@ namespace Devart.Shell.Utils
     }
 
     /// <summary>
+    /// The shell's UI fonts, Tahoma 8.25 regular and bold.
+    /// </summary>
+    public static Font FontTahoma
+    {
+      get { return VisualStyleConstants.FontUI; }
+    }
+
+    public static Font FontTahomaBold
+    {
+      get { return VisualStyleConstants.FontUIBold; }
+    }
+
+    /// <summary>
     /// True when the program runs on Wine rather than on Windows: Wine's ntdll exports
     /// wine_get_version.
     /// </summary>

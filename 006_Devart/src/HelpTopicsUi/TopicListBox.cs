@@ -15,10 +15,10 @@ namespace HelpTopicsUi
     /// An owner-drawn list of TopicItem entries. Each row shows a bold, coloured title above a
     /// wrapped description. Only the title area counts as a hit target.
     /// </summary>
-    internal sealed class TopicListBox : ListBoxControlBase, IContentResizable
+    internal sealed class TopicListBox : ListBoxControlBase, Devart.Shell.Controls.IResizableContent
     {
         // Fields
-        private BackgroundPainter frame;
+        private Devart.Shell.Controls.PageFrame frame;
         private Font titleFont;
         private Font descriptionFont;
         private SolidBrush titleBrush;
@@ -80,7 +80,7 @@ namespace HelpTopicsUi
             }
         }
 
-        public BackgroundPainter Frame
+        public Devart.Shell.Controls.PageFrame Frame
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get

@@ -22,6 +22,7 @@ namespace Devart.SytaTor
 		public static string NewSqlEditorToolCmdTooltip { get { return "Open a new SQL document"; } }
 		public static string NoRecentFiles { get { return "No recent files"; } }
 		public static string Points { get { return "..."; } }
+		public static string StartPage { get { return "Start Page"; } }
 		public static string StartPageDevart { get { return "Vendor Site"; } }
 		public static string StartPageForum { get { return "Forum"; } }
 		public static string StartPageProductHome { get { return "Product Home"; } }

@@ -1,4 +1,4 @@
-using Devart.Shell.Common;
+using Devart.Shell.Mvvm;
 using System.Runtime.CompilerServices;
 using System.Windows;
 

@@ -1,9 +1,8 @@
 using System.ComponentModel;
 
 using Devart.Shell;
-using Devart.Shell.Common.OptionGroup;
+using Devart.Shell.Utils;
 
-using Add_Ins.Studio.Common;
 
 namespace Devart.SytaTor.MySql
 {

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using Devart.Shell.Common.OptionGroup;
+using Devart.Shell.Utils;
 
 namespace Devart.SytaTor.MySql
 {

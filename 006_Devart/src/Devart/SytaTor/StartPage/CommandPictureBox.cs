@@ -9,6 +9,8 @@ using DevExpress.Utils.Drawing;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
 using Devart.Shell;
+using Devart.Shell.Utils;
+using SourceFiles;
 
 namespace Devart.SytaTor.StartPage
 {
@@ -190,13 +192,13 @@ namespace Devart.SytaTor.StartPage
 			}
 		}
 
-		public RecentFileItem SelectedRecentItem
+		public SourceFile SelectedRecentItem
 		{
 			get
 			{
 				if (recentItems == null)
 					return null;
-				return recentItems.SelectedValue as RecentFileItem;
+				return recentItems.SelectedValue as SourceFile;
 			}
 		}
 
@@ -482,7 +484,7 @@ namespace Devart.SytaTor.StartPage
 						return;
 
 					ListBoxItem item = recentItems.GetItem(itemIndex) as ListBoxItem;
-					string text = item == null ? null : ((RecentFileItem)item.Value).Path;
+					string text = item == null ? null : ((SourceFile)item.Value).Path;
 					e.Info = new ToolTipControlInfo(item, text);
 				};
 
@@ -498,7 +500,7 @@ namespace Devart.SytaTor.StartPage
 					recentItems.ImageList = ServiceManager.Images.ImageList;
 				recentItems.SelectedValueChanged += delegate(object sender, EventArgs e)
 				{
-					RecentFileItem selItem = SelectedRecentItem;
+					SourceFile selItem = SelectedRecentItem;
 					if (buttonsPanel != null)
 						foreach (SimpleButton button in buttonsPanel.Controls)
 							button.Enabled = selItem != null;
@@ -507,7 +509,7 @@ namespace Devart.SytaTor.StartPage
 				recentItems.ToolTipController = recItemsToolTipController;
 				recentItems.DoubleClick += delegate(object sender, EventArgs e)
 				{
-					RecentFileItem item = SelectedRecentItem;
+					SourceFile item = SelectedRecentItem;
 					if (item != null)
 						recentFileProvider.OpenRecentFile(item.Path, null);
 				};
@@ -539,7 +541,7 @@ namespace Devart.SytaTor.StartPage
 			foreach (string s in recentFileProvider.RecentFiles)
 				if (recentExtensionFilter == null || string.Compare(Path.GetExtension(s), recentExtensionFilter, StringComparison.CurrentCultureIgnoreCase) == 0)
 				{
-					RecentFileItem item = new RecentFileItem(s, true);
+					SourceFile item = new SourceFile(s, true);
 					recentItems.Items.Add(item, recentItemImageIndex);
 				}
 			// No item is preselected, so the recent buttons stay disabled until the user picks

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using Devart.Common;
 using Devart.Shell;
-using Devart.Shell.Common.Utils;
+using Devart.Shell.Utils;
 
 namespace Devart.SytaTor.StartPage
 {
