@@ -20,6 +20,7 @@ namespace Devart.Shell {
     public static string ViewStartPageCmdText { get { return "&Start Page"; } }
     public static string ViewStartPageCmdTooltip { get { return "Show the start page"; } }
     public static string OpenFileFilter { get { return "All files (*.*)|*.*"; } }
+    public static string SaveChangesQuestion { get { return "Save the changes to the open documents?"; } }
     public static string CannotOpenFile { get { return "Cannot open the file {0}."; } }
     public static string LatestVersionFormat { get { return "The latest version is {0}."; } }
     public static string CheckUpdatesFailed { get { return "Cannot check for updates: {0}"; } }

@@ -90,8 +90,14 @@ namespace Devart.Shell.Studio
 			return command;
 		}
 
+		/// <summary>
+		/// The command starts enabled and visible; the filters and handlers asked then set its
+		/// state.
+		/// </summary>
 		public CommandStatus UpdateCommand(ICommand command, object parameter)
 		{
+			command.Enabled = true;
+			command.Visible = true;
 			return target.UpdateCommand(command, parameter);
 		}
 

@@ -45,13 +45,17 @@ namespace Devart.Shell.Studio
 		}
 
 		/// <summary>
-		/// Closing the program closes its documents first.
+		/// Closing the program closes its documents first; modified ones are saved when the user
+		/// says so.
 		/// </summary>
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			IDocumentService documents = ServiceManager.Documents;
-			if (documents != null)
-				documents.CloseDocuments(documents.Cast<IDocument>().ToList(), SaveOptions.DontSave);
+			if (documents != null) {
+				var open = documents.Cast<IDocument>().ToList();
+				bool save = open.Any(d => d.Modified) && ServiceManager.Messages.AskQuestion(this, ShellSR.SaveChangesQuestion);
+				documents.CloseDocuments(open, save ? SaveOptions.None : SaveOptions.DontSave);
+			}
 			base.OnFormClosed(e);
 		}
 	}

@@ -78,9 +78,29 @@ namespace Devart.Shell.Studio
 			get { return mainForm; }
 		}
 
+		/// <summary>
+		/// Starts the program, showing the splash logo while it starts, and runs the message loop
+		/// until the main window closes.
+		/// </summary>
 		public void Run()
 		{
-			Start();
+			Form splash = null;
+			Image logo = initParameters.SplashSettings.SplashLogo;
+			if (logo != null) {
+				splash = new Form {
+					FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.CenterScreen,
+					ClientSize = logo.Size, BackgroundImage = logo, ShowInTaskbar = false
+				};
+				splash.Show();
+				splash.Update();
+			}
+			try {
+				Start();
+			}
+			finally {
+				if (splash != null)
+					splash.Dispose();
+			}
 			Application.Run(mainForm);
 		}
 
@@ -105,6 +125,10 @@ namespace Devart.Shell.Studio
 				initial.Activate();
 			OnStarted();
 			Application.Idle += Application_Idle;
+			mainForm.FormClosed += (s, e) => {
+				Application.Idle -= Application_Idle;
+				Application.Idle -= UpdateCommandBars;
+			};
 		}
 
 		private static void Register(Type serviceType, object service)
@@ -156,8 +180,13 @@ namespace Devart.Shell.Studio
 		private void Application_Idle(object sender, EventArgs e)
 		{
 			Application.Idle -= Application_Idle;
-			Application.Idle += (s, a) => commandBars.UpdateItems();
+			Application.Idle += UpdateCommandBars;
 			OnFirstIdle();
+		}
+
+		private void UpdateCommandBars(object sender, EventArgs e)
+		{
+			commandBars.UpdateItems();
 		}
 
 		#region Life cycle

@@ -6,6 +6,7 @@ using Devart.Shell.Utils;
 
 namespace Devart.SytaTor.MySql
 {
+	[OptionGroup(Name = "MySql")]
 	public class MySqlOptionGroup : OptionGroup
 	{
 		/// <summary>

@@ -22,6 +22,11 @@ namespace Devart.SytaTor.Studio
 				windows => ((WindowService)windows).RegisterToolWindow(ToolWindows.StartPage, StudioSR.StartPage, () => new StartPageControl()), null);
 		}
 
+		internal AppStudioShell Shell
+		{
+			get { return shell; }
+		}
+
 		public void Start()
 		{
 			shell.Run();
