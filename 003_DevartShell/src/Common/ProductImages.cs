@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace Devart.Shell.Common
+namespace Devart.Shell
 {
 	/// <summary>
 	/// The images a product gives the shell: its icon, the about box image and the splash.
@@ -11,7 +11,10 @@ namespace Devart.Shell.Common
 		AboutDialogImage,
 		SplashScreenImage
 	}
+}
 
+namespace Devart.Shell.Common
+{
 	/// <summary>
 	/// Stand-in for the renderer of XAML vector images, which needs WPF (not available under
 	/// Mono): it gives a blank bitmap of the size asked for.

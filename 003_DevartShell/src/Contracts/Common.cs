@@ -19,6 +19,14 @@ namespace Devart.Shell
 	/// <summary>
 	/// An error whose message is meant to be shown to the user as it is.
 	/// </summary>
+	/// <summary>
+	/// An operation that could not go on and was given up.
+	/// </summary>
+	[Serializable]
+	public class OperationAbortedException : Exception
+	{
+	}
+
 	[Serializable]
 	public class MessageException : Exception
 	{

@@ -37,6 +37,12 @@ namespace Devart.Shell.Utils
 			InitTiming();
 		}
 
+		/// <summary>Whether the program runs as a 32-bit process.</summary>
+		public static bool IsX86Edition
+		{
+			get { return IntPtr.Size == 4; }
+		}
+
 		#region UtilsForm
 		/// <summary>
 		/// Returns the control's moniker.

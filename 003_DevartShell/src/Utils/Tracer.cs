@@ -123,6 +123,7 @@ namespace Devart.Shell.Utils
 
 
       folderPath = pia != null ? pia.ConfigFolderPath : Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+      Directory.CreateDirectory(folderPath);
       // The local start time, to the second, is appended to the base name. Two runs started in the
       // same second share one file, and append mode keeps both.
       filePath = System.IO.Path.Combine(folderPath, baseFileName + DateTime.Now.ToString("_yyyy-MM-dd_HH-mm-ss") + ".log");

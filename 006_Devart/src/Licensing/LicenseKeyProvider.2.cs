@@ -1,4 +1,5 @@
 using System;
+using cv;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;

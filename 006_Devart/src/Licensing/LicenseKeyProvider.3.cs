@@ -212,7 +212,7 @@ namespace Licensing {
 			/// past the prefix and the chunk. Example: offset 10 with source[10] = 3 copies bytes
 			/// 11 to 13 and leaves offset at 14. Too short a source makes Array.Copy throw.
 			/// </summary>
-			private static byte[] ReadPrefixedBytes(ref int offset, byte[] source) {
+			private static byte[] ReadKeyPart(ref int offset, byte[] source) {
 				byte[] result = new byte[source[offset]];
 				Array.Copy(source, offset + 1, result, 0, result.Length);
 				offset = offset + 1 + result.Length;

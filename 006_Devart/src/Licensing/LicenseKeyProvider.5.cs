@@ -1,4 +1,5 @@
 using System;
+using cv;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -635,7 +636,7 @@ internal partial class LicenseKeyProvider : LicenseProvider
 				}
 				ShowMessage(message);
 			}
-			HostEnvironment.Current.NotifyLicenseChanged();
+			HostEnvironment.Runtime.NotifyLicenseChanged();
 			if (state.AllowRepair)
 			{
 				try
@@ -724,23 +725,23 @@ internal partial class LicenseKeyProvider : LicenseProvider
 		{
 			if ((DateTime.Now - LastCheck).TotalSeconds > (double)IntervalSeconds)
 			{
-				if (HostEnvironment.Current.GetKeyStore().IsTemporary)
+				if (HostEnvironment.Runtime.GetKeyStore().IsDeferred)
 				{
-					HostEnvironment.Current.GetKeyStore().PendingAction = LicenseActions.ActionCode.conflict_status_plan_changed;
+					HostEnvironment.Runtime.GetKeyStore().DeferredAction = LicenseActions.ActionCode.conflict_status_plan_changed;
 				}
 				else
 				{
-					if (HostEnvironment.Current.GetKeyStore().GetSource() == KeySource.HDD)
+					if (HostEnvironment.Runtime.GetKeyStore().GetKeySource() == KeySource.HDD)
 					{
-						HostEnvironment.Current.GetKeyStore().SaveToDisk(LicenseActions.ActionCode.conflict_status_plan_changed);
+						HostEnvironment.Runtime.GetKeyStore().WriteActionToDisk(LicenseActions.ActionCode.conflict_status_plan_changed);
 					}
-					if (HostEnvironment.Current.GetKeyStore().GetSource() == KeySource.ExternalAssembly)
+					if (HostEnvironment.Runtime.GetKeyStore().GetKeySource() == KeySource.ExternalAssembly)
 					{
-						HostEnvironment.Current.GetKeyStore().SaveToAssembly(LicenseActions.ActionCode.conflict_status_plan_changed);
+						HostEnvironment.Runtime.GetKeyStore().WriteActionToAssembly(LicenseActions.ActionCode.conflict_status_plan_changed);
 					}
 				}
 				StopHeartbeat();
-				HostEnvironment.Current.ResetLicense();
+				HostEnvironment.Runtime.ResetLicense();
 				ApplyState(State);
 				return;
 			}

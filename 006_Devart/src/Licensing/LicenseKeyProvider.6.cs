@@ -1,4 +1,5 @@
 using System;
+using cv;
 using System.IO;
 using System.Text;
 using System.Timers;

@@ -5,13 +5,10 @@ using System.Management;
 using System.Drawing;
 using Devart.Shell;
 using Devart.SytaTor.Trial;
-using Devart.Shell.UI;
-using Devart.SytaTor.Resources;
 using System.Reflection;
 using System.Configuration;
-using Devart.Shell.Common.Utils;
+using Devart.Shell.Utils;
 using System.IO;
-using Devart.Shell.Common.Diagnostics;
 
 namespace ProductLicensing
 {
@@ -204,14 +201,14 @@ namespace ProductLicensing
         /// only on x86 editions. Fields that were never set are passed as null, which string.Format
         /// treats as empty.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] protected virtual string GetDownloadLinkPattern() { string x86Suffix = Devart.Shell.Common.Utils.MiscUtils.IsX86Edition ? LocalizedStrings2.StringTable.Get(1876) : string.Empty; string trialSuffix = edition == "Trial" ? "Trial".ToLowerInvariant() : string.Empty; return string.Format(LocalizedStrings2.StringTable.Get(1894), productLabel, architecture, trialSuffix, x86Suffix); }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] protected virtual string GetDownloadLinkPattern() { string x86Suffix = Devart.Shell.Utils.MiscUtils.IsX86Edition ? LocalizedStrings2.StringTable.Get(1876) : string.Empty; string trialSuffix = edition == "Trial" ? "Trial".ToLowerInvariant() : string.Empty; return string.Format(LocalizedStrings2.StringTable.Get(1894), productLabel, architecture, trialSuffix, x86Suffix); }
 
         /// <summary>
         /// LoadImage returns null for a null or empty resource name instead of calling GetBitmap.
         /// GetImage supports only the app icon (from the logo resource) and the about-dialog image
         /// (from the splash resource); any other kind returns null.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private System.Drawing.Image LoadImage(string iconResourceName) { if (string.IsNullOrEmpty(iconResourceName)) { return null; } return Devart.Shell.Common.Utils.MiscUtils.GetBitmap(GetType().Assembly, iconResourceName); } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public virtual System.Drawing.Image GetImage(ProductImage image) { switch (image) { case ProductImage.AppIcon: return LoadImage(GetLogoResource()); case ProductImage.AboutDialogImage: return LoadImage(GetSplashResource()); default: break; } return null; }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private System.Drawing.Image LoadImage(string iconResourceName) { if (string.IsNullOrEmpty(iconResourceName)) { return null; } return Devart.Shell.Utils.MiscUtils.GetBitmap(GetType().Assembly, iconResourceName); } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public virtual System.Drawing.Image GetImage(ProductImage image) { switch (image) { case ProductImage.AppIcon: return LoadImage(GetLogoResource()); case ProductImage.AboutDialogImage: return LoadImage(GetSplashResource()); default: break; } return null; }
 
         /// <summary>
         /// GetString never returns null: a null from GetProductString, such as a field that was

@@ -24,5 +24,10 @@ namespace LocalizedStrings2
 		{
 			return StringLookup.StringTable.MnEpzPOAV5(id);
 		}
+
+		public static string Get(int id)
+		{
+			return MnEpzPOAV5(id);
+		}
 	}
 }

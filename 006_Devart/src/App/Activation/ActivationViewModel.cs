@@ -1,13 +1,11 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using System.Windows.Input;
+using ICommand = System.Windows.Input.ICommand;
 using Devart.SytaTor;
 using Devart.SytaTor.Trial;
 using Devart.Shell;
-using Devart.Shell.Common;
-using CWMI0XajBjnIMDHV0Ou;
-using mjMpceanIvcKAt5U2T4;
+using Devart.Shell.Mvvm;
 
 namespace App.Activation
 {

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using Presentation;
+using Licensing;
 
 namespace Devart.SytaTor.Studio
 {

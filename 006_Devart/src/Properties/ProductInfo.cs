@@ -1,0 +1,3 @@
+using Devart.Shell;
+
+[assembly: ProductInfo(ProductName = "SytaTor Studio")]
