@@ -149,7 +149,15 @@ namespace Devart.Shell.Studio
 
 		public void Hide()
 		{
+			// Mono's tab control can keep the index of a removed page selected and fail on it, so
+			// nothing is selected while the page goes.
+			TabPage selected = service.Tabs.SelectedTab;
+			service.Tabs.SelectedIndex = -1;
 			service.Tabs.TabPages.Remove(page);
+			if (selected != null && selected != page)
+				service.Tabs.SelectedTab = selected;
+			else if (service.Tabs.TabCount > 0)
+				service.Tabs.SelectedIndex = 0;
 		}
 	}
 
