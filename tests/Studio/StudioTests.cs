@@ -36,9 +36,13 @@ namespace Devart.Tests.Studio {
               p.DefaultLayoutResourceName = "DefaultLayout.xml";
               p.UI.MenuFileNew = false;
               var studio = new StudioApplication(p);
+              // The registry root names the product's edition, which the licence check sets later.
+              string root = studio.Shell.GetRegistryRoot(RegistryHive.CurrentUser);
               studio.Shell.Start();
-              AppDomain.CurrentDomain.ProcessExit += (s, e) =>
+              AppDomain.CurrentDomain.ProcessExit += (s, e) => {
+                Registry.CurrentUser.DeleteSubKeyTree(root, false);
                 Registry.CurrentUser.DeleteSubKeyTree(studio.Shell.GetRegistryRoot(RegistryHive.CurrentUser), false);
+              };
               return studio;
             });
           return app.Shell;
