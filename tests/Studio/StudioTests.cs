@@ -106,8 +106,8 @@ namespace Devart.Tests.Studio {
       }
     }
 
-    // ShowStartPage opens the start page with the shell's recent files; choosing one and its Open
-    // button opens the file through the shell.
+    // ShowStartPage, from the View menu once licensed, opens the start page with the shell's recent
+    // files; choosing one and its Open button opens the file through the shell.
     [Fact]
     public void StartPageListsRecentFilesAndOpensTheChosenOne() {
       var shell = StudioUnderTest.Shell;
@@ -116,7 +116,17 @@ namespace Devart.Tests.Studio {
       try {
         Ui(() => shell.OpenFile(file, null));
         Ui(() => { ServiceManager.Documents.CloseDocuments(new[] { ServiceManager.Documents.FindDocument(file) }, SaveOptions.DontSave); return 0; });
-        Ui(() => ServiceManager.Commands.InvokeCommand("ShowStartPage", "Standard", null));
+        var startPage = Ui(() => ServiceManager.Windows.FindToolWindow(ToolWindows.StartPage));
+        Ui(() => ((IStudioToolWindow)startPage).Visibility = WindowVisibility.Hidden);
+        ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(true));
+        Ui(() => { Application.RaiseIdle(EventArgs.Empty); return 0; });
+        Ui(() => {
+          var command = ServiceManager.Commands.FindCommand("ShowStartPage", "Standard");
+          var view = ((StudioMainForm)shell.MainForm).MenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Name == "CRViewMenu");
+          view.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == command.Text).PerformClick();
+          return 0;
+        });
+        Assert.True(Ui(() => startPage.Visible));
         var page = Ui(() => (StartPageControl)((ToolWindow)ServiceManager.Windows.FindToolWindow(ToolWindows.StartPage)).HostedControl);
         Ui(() => {
           var list = page.Recent.Controls.OfType<ImageListBoxControl>().Single();
@@ -129,6 +139,7 @@ namespace Devart.Tests.Studio {
         Assert.Equal(4, Ui(() => page.Resources.Controls.OfType<Devart.Shell.Controls.ResourceListBox>().Single().Items.Count));
       }
       finally {
+        ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(false));
         Ui(() => { var open = ServiceManager.Documents.FindDocument(file); if (open != null) ServiceManager.Documents.CloseDocuments(new[] { open }, SaveOptions.DontSave); return 0; });
         File.Delete(file);
       }

@@ -1,9 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Net.NetworkInformation;
-using System.Security.Cryptography;
-using System.Text;
 using Devart.Shell;
 using Devart.Shell.Utils;
 
@@ -54,28 +50,13 @@ namespace LicensingClient
 	}
 
 	/// <summary>
-	/// The hardware id that binds a license to this computer.
+	/// The hardware id that binds a license to this computer: the licence provider's machine key.
 	/// </summary>
 	internal static class HardwareIdentity
 	{
-		/// <summary>
-		/// A hash of the machine name and the addresses of the network adapters, in hexadecimal.
-		/// </summary>
 		public static string j1VlqHc0Fn()
 		{
-			StringBuilder source = new StringBuilder(Environment.MachineName);
-			foreach (string address in NetworkInterface.GetAllNetworkInterfaces()
-				.Where(adapter => adapter.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-				.Select(adapter => adapter.GetPhysicalAddress().ToString())
-				.OrderBy(address => address, StringComparer.Ordinal))
-			{
-				source.Append('|').Append(address);
-			}
-			using (SHA256 sha = SHA256.Create())
-			{
-				byte[] hash = sha.ComputeHash(Encoding.UTF8.GetBytes(source.ToString()));
-				return BitConverter.ToString(hash).Replace("-", string.Empty);
-			}
+			return Licensing.LicenseKeyProvider.BuildMachineKey();
 		}
 	}
 }
