@@ -38,6 +38,7 @@ namespace Devart.Tests.Studio {
               var studio = new StudioApplication(p);
               // The registry root names the product's edition, which the licence check sets later.
               string root = studio.Shell.GetRegistryRoot(RegistryHive.CurrentUser);
+              Registry.CurrentUser.DeleteSubKeyTree(root, false);
               studio.Shell.Start();
               AppDomain.CurrentDomain.ProcessExit += (s, e) => {
                 Registry.CurrentUser.DeleteSubKeyTree(root, false);
