@@ -375,7 +375,7 @@ namespace Licensing
 				{
 					// The active adapter address is preferred; the class enumeration only runs
 					// when that comes back empty.
-					string s = GetActiveMacAddress();
+					string s = GetMacAddress2();
 					if (s.Length == 0)
 					{
 						s = string.Empty;

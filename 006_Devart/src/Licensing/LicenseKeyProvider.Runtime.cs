@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.IO;
-using System.Linq;
-using System.Net.NetworkInformation;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -185,25 +183,12 @@ namespace Licensing
 
 		private static string EncryptToBase64(string text)
 		{
-			byte[] data = Encoding.Unicode.GetBytes(text);
-			using (SymmetricAlgorithm algorithm = FeatureFlags.CreateCipher())
-			using (ICryptoTransform encryptor = algorithm.CreateEncryptor(ReplyKey, ReplyIV))
-			{
-				return Convert.ToBase64String(encryptor.TransformFinalBlock(data, 0, data.Length));
-			}
+			return Convert.ToBase64String(Encryption.CryptoHelper.EncryptData(Encoding.Unicode.GetBytes(text)));
 		}
 
 		private static string GetFallbackHardwareId()
 		{
 			return ReadSerialNumber();
-		}
-
-		/// <summary>The address of the first working network adapter, as hex digits.</summary>
-		private static string GetActiveMacAddress()
-		{
-			NetworkInterface adapter = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(n =>
-				n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
-			return adapter == null ? "" : adapter.GetPhysicalAddress().ToString();
 		}
 
 		internal static void ExitApplication(bool force)

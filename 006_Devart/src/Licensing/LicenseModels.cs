@@ -14,11 +14,6 @@ namespace Licensing
 				this.license = license as LicenseKeyProvider.KeyLicense;
 			}
 
-			public bool Licensed
-			{
-				get { return license != null && !license.IsTrial; }
-			}
-
 			public LicenseDetailsModel.LicenseDetails GetDetails()
 			{
 				return new LicenseDetailsModel.LicenseDetails(license);

@@ -26,12 +26,10 @@ namespace Devart.SytaTor.Trial
 	/// </summary>
 	internal static class TrialUI
 	{
-		internal static int ReleaseYear { get; private set; }
 		internal static bool ShowTrialNotice { get; private set; }
 
 		public static void SetupUI(int releaseYear, bool showTrialNotice)
 		{
-			ReleaseYear = releaseYear;
 			ShowTrialNotice = showTrialNotice;
 		}
 
