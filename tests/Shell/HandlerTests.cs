@@ -18,15 +18,15 @@ namespace Devart.Tests.Shell {
   [Collection("Shell")]
   public class HandlerTests {
 
-    static TcpListener Listen() {
+    internal static TcpListener Listen() {
       var listener = new TcpListener(IPAddress.Loopback, 0);
       listener.Start();
       return listener;
     }
 
-    static int Port(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
+    internal static int Port(TcpListener listener) => ((IPEndPoint)listener.LocalEndpoint).Port;
 
-    static void Serve(TcpListener listener, Action<TextReader, TextWriter> session) {
+    internal static void Serve(TcpListener listener, Action<TextReader, TextWriter> session) {
       Task.Run(() => {
         try {
           while (true)
@@ -37,6 +37,23 @@ namespace Devart.Tests.Shell {
         } catch (ObjectDisposedException) {
         }
       });
+    }
+
+    // The update site comes from the program's configuration file.
+    internal static void WithUpdateSite(string site, Action run) {
+      Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+      bool existed = File.Exists(config.FilePath);
+      config.AppSettings.Settings.Add("DevartSite", site);
+      config.Save();
+      try {
+        run();
+      } finally {
+        config.AppSettings.Settings.Remove("DevartSite");
+        if (existed)
+          config.Save();
+        else
+          File.Delete(config.FilePath);
+      }
     }
 
     [Fact]
@@ -51,33 +68,25 @@ namespace Devart.Tests.Shell {
           : request.Contains("op=1") ? "r:0;s:3145728;n:setup.exe" : "installer";
         writer.Write("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: " + body.Length + "\r\n\r\n" + body);
       });
-      // The update site comes from the program's configuration file.
-      Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-      bool existed = File.Exists(config.FilePath);
-      config.AppSettings.Settings.Add("DevartSite", "127.0.0.1:" + Port(server));
-      config.Save();
       try {
-        var http = new HttpHandler();
-        var culture = CultureInfo.GetCultureInfo("en-US");
-        Assert.Equal("2.1;2.0", http.GetLatestVersion("studio", BuildType.Release, "ide", "pro", false, culture, "1.0", "42", false));
-        HttpFileInfo? file = http.GetFileInfo("studio", BuildType.Beta, "ide", "pro", true, culture, false);
-        Assert.Equal("setup.exe", file.Value.Name);
-        Assert.Equal(3.0, file.Value.Size);
-        Assert.Throws<MessageException>(() => http.GetFileInfo("gone", BuildType.Release, "ide", "pro", false, culture, false));
+        WithUpdateSite("127.0.0.1:" + Port(server), () => {
+          var http = new HttpHandler();
+          var culture = CultureInfo.GetCultureInfo("en-US");
+          Assert.Equal("2.1;2.0", http.GetLatestVersion("studio", BuildType.Release, "ide", "pro", false, culture, "1.0", "42", false));
+          HttpFileInfo? file = http.GetFileInfo("studio", BuildType.Beta, "ide", "pro", true, culture, false);
+          Assert.Equal("setup.exe", file.Value.Name);
+          Assert.Equal(3.0, file.Value.Size);
+          Assert.Throws<MessageException>(() => http.GetFileInfo("gone", BuildType.Release, "ide", "pro", false, culture, false));
 
-        var downloaded = new TaskCompletionSource<DownloadCompletedEventArgs<byte[]>>();
-        http.DownloadDataCompleted += (s, e) => downloaded.SetResult(e);
-        http.DownloadFileAsync("job", "studio", BuildType.Release, "ide", "pro", false, culture, false);
-        Assert.True(downloaded.Task.Wait(10000));
-        Assert.Equal("installer", Encoding.ASCII.GetString(downloaded.Task.Result.Result));
-        Assert.False(http.IsBusy);
+          var downloaded = new TaskCompletionSource<DownloadCompletedEventArgs<byte[]>>();
+          http.DownloadDataCompleted += (s, e) => downloaded.SetResult(e);
+          http.DownloadFileAsync("job", "studio", BuildType.Release, "ide", "pro", false, culture, false);
+          Assert.True(downloaded.Task.Wait(10000));
+          Assert.Equal("installer", Encoding.ASCII.GetString(downloaded.Task.Result.Result));
+          Assert.False(http.IsBusy);
+        });
       } finally {
         server.Stop();
-        config.AppSettings.Settings.Remove("DevartSite");
-        if (existed)
-          config.Save();
-        else
-          File.Delete(config.FilePath);
       }
       Assert.Equal("GET /FileUpdateHandler.axd?op=0&product=studio&beta=0&ide=ide&edition=pro&trial=0&lang=en&userversion=1.0&cpid=42 HTTP/1.1", requests[0]);
       Assert.StartsWith("GET /FileUpdateHandler.axd?op=1&product=studio&beta=1&ide=ide&edition=pro&trial=1", requests[1]);

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using Devart.Shell;
@@ -23,19 +25,17 @@ namespace Devart.Tests.Studio {
   // builds, started on the UI thread of the tests.
   static class StudioUnderTest {
     static StudioApplication app;
+    static bool started;
 
+    // A later start keeps what the earlier one left in the registry, as a new run does.
     public static AppStudioShell Shell {
       get {
         lock (typeof(StudioUnderTest)) {
+          if (app == null && started)
+            app = ShellServices.OnUi(() => { var studio = new StudioApplication(Parameters()); studio.Shell.Start(); return studio; });
           if (app == null)
             app = ShellServices.OnUi(() => {
-              var p = new StudioInitParameters(new ProductInfoProvider());
-              p.MainFormCaption = p.ApplicationName;
-              p.SplashSettings.SplashLogo = ProductResources.SplashLogo;
-              p.DefaultLayoutResourceAssembly = typeof(Startup).Assembly;
-              p.DefaultLayoutResourceName = "DefaultLayout.xml";
-              p.UI.MenuFileNew = false;
-              var studio = new StudioApplication(p);
+              var studio = new StudioApplication(Parameters());
               // The registry root names the product's edition, which the licence check sets later.
               string root = studio.Shell.GetRegistryRoot(RegistryHive.CurrentUser);
               Registry.CurrentUser.DeleteSubKeyTree(root, false);
@@ -46,15 +46,51 @@ namespace Devart.Tests.Studio {
               };
               return studio;
             });
+          started = true;
           return app.Shell;
         }
       }
     }
 
+    static StudioInitParameters Parameters() {
+      var p = new StudioInitParameters(new ProductInfoProvider());
+      p.MainFormCaption = p.ApplicationName;
+      p.SplashSettings.SplashLogo = ProductResources.SplashLogo;
+      p.DefaultLayoutResourceAssembly = typeof(Startup).Assembly;
+      p.DefaultLayoutResourceName = "DefaultLayout.xml";
+      p.UI.MenuFileNew = false;
+      return p;
+    }
+
+    // Closes the main window, as the user ends the program; the next use starts it again.
+    public static void Exit() {
+      lock (typeof(StudioUnderTest)) {
+        var shell = Shell;
+        ShellServices.OnUi(() => { shell.MainForm.Close(); return 0; });
+        app = null;
+      }
+    }
+
+    public static void ClickMenuItem(string menu, string command) => ShellServices.OnUi(() => {
+      var item = ((StudioMainForm)Shell.MainForm).MenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Name == menu);
+      item.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == ServiceManager.Commands.FindCommand(command, "Standard").Text).PerformClick();
+      return 0;
+    });
+
     public static void FirstIdle(StartupActionKind action) {
       ServiceManager.Options.SetValue("Shell", "StartupAction", action);
       ShellServices.OnUi(() => typeof(AppStudioShell).GetMethod("OnFirstIdle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Shell, null));
     }
+  }
+
+  // Keeps the messages that the studio shows instead of showing them.
+  class MessagesSeen : IMessageService {
+    public readonly BlockingCollection<string> Texts = new BlockingCollection<string>();
+    public void ShowError(IWin32Window owner, string text, params object[] args) => Texts.Add(string.Format(text, args));
+    public void ShowWarning(IWin32Window owner, string text) => Texts.Add(text);
+    public bool AskQuestion(IWin32Window owner, string text) { Texts.Add(text); return false; }
+    public int ShowCustomMessage(IWin32Window owner, string text, string caption, string[] buttons, int defaultButton, int cancelButton, MessageBoxIcon icon) => throw new NotSupportedException();
+    public int ShowCustomMessage(IWin32Window owner, string text, string caption, string helpKeyword, string[] buttons, int defaultButton, int cancelButton, MessageBoxIcon icon) => throw new NotSupportedException();
   }
 
   [Collection("Shell")]
@@ -121,12 +157,7 @@ namespace Devart.Tests.Studio {
         Ui(() => ((IStudioToolWindow)startPage).Visibility = WindowVisibility.Hidden);
         ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(true));
         Ui(() => { Application.RaiseIdle(EventArgs.Empty); return 0; });
-        Ui(() => {
-          var command = ServiceManager.Commands.FindCommand("ShowStartPage", "Standard");
-          var view = ((StudioMainForm)shell.MainForm).MenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Name == "CRViewMenu");
-          view.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == command.Text).PerformClick();
-          return 0;
-        });
+        StudioUnderTest.ClickMenuItem("CRViewMenu", "ShowStartPage");
         Assert.True(Ui(() => startPage.Visible));
         var page = Ui(() => (StartPageControl)((ToolWindow)ServiceManager.Windows.FindToolWindow(ToolWindows.StartPage)).HostedControl);
         Ui(() => {
@@ -177,6 +208,94 @@ namespace Devart.Tests.Studio {
       ServiceManager.Options.SetValue(group, option, value);
       Assert.Equal(value, ServiceManager.Options.GetValue(group, option));
       ServiceManager.Options.SetValue(group, option, old);
+    }
+
+    // Help > Check for Updates asks the update server that the settings name and reports its
+    // answer, or the failure when nothing answers; either way it can be run again.
+    [Fact]
+    public void CheckForUpdatesReportsTheLatestVersionOrTheFailure() {
+      var shell = StudioUnderTest.Shell;
+      var messages = new MessagesSeen();
+      IMessageService shown = ServiceManager.Messages;
+      TcpListener server = HandlerTests.Listen(), closed = HandlerTests.Listen();
+      closed.Stop();
+      HandlerTests.Serve(server, (reader, writer) => {
+        while (reader.ReadLine() != "") { }
+        writer.Write("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: 9\r\n\r\nr:0;v:2.1");
+      });
+      ServiceManager.RemoveService(typeof(IMessageService));
+      ServiceManager.AddService(typeof(IMessageService), messages);
+      ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(true));
+      try {
+        string text = null;
+        HandlerTests.WithUpdateSite("127.0.0.1:" + HandlerTests.Port(server), () => {
+          StudioUnderTest.ClickMenuItem("CRHelpMenu", "CheckUpdates");
+          Assert.True(messages.Texts.TryTake(out text, 20000));
+        });
+        Assert.Equal(string.Format(ShellSR.LatestVersionFormat, "2.1"), text);
+        HandlerTests.WithUpdateSite("127.0.0.1:" + HandlerTests.Port(closed), () => {
+          StudioUnderTest.ClickMenuItem("CRHelpMenu", "CheckUpdates");
+          Assert.True(messages.Texts.TryTake(out text, 20000));
+        });
+        Assert.StartsWith(ShellSR.CheckUpdatesFailed.Replace("{0}", ""), text);
+        var command = Ui(() => ServiceManager.Commands.FindCommand("CheckUpdates", "Standard"));
+        Ui(() => ServiceManager.Commands.UpdateCommand(command, null));
+        Assert.True(command.Enabled);
+      }
+      finally {
+        server.Stop();
+        ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(false));
+        ServiceManager.RemoveService(typeof(IMessageService));
+        ServiceManager.AddService(typeof(IMessageService), shown);
+      }
+    }
+
+    // Recent files are kept under the registry root that the studio starts with, so a file opened
+    // once the licence check has set the edition is listed at the next start.
+    [Fact]
+    public void RecentFilesOpenedAfterTheLicenceCheckAreListedAtTheNextStart() {
+      var shell = StudioUnderTest.Shell;
+      string file = Path.Combine(Path.GetTempPath(), "recent-" + Guid.NewGuid().ToString("N") + ".sql");
+      File.WriteAllText(file, "select 1");
+      try {
+        Ui(() => { ((ILicenseInfo)shell.ProductInfo).ValidateLicense(true); return shell.OpenFile(file, null); });
+        Ui(() => { ServiceManager.Documents.CloseDocuments(new[] { ServiceManager.Documents.FindDocument(file) }, SaveOptions.DontSave); return 0; });
+        StudioUnderTest.Exit();
+        Assert.Equal(file, StudioUnderTest.Shell.RecentFiles.First());
+      }
+      finally {
+        File.Delete(file);
+      }
+    }
+
+    // The restorable documents open when the main window closes come back at the next start, the
+    // active one activated; a file deleted in between and other types are not reopened.
+    [Fact]
+    public void DocumentsOpenAtExitAreReopenedAtTheNextStart() {
+      var shell = StudioUnderTest.Shell;
+      string dir = Path.Combine(Path.GetTempPath(), "restore-" + Guid.NewGuid().ToString("N"));
+      string[] files = new[] { "a.sql", "b.txt", "c.sql", "d.csv" }.Select(f => Path.Combine(dir, f)).ToArray();
+      Directory.CreateDirectory(dir);
+      foreach (string file in files)
+        File.WriteAllText(file, "select 1");
+      object startup = ServiceManager.Options.GetValue("Shell", "StartupAction");
+      try {
+        ServiceManager.Options.SetValue("Shell", "StartupAction", StartupActionKind.DisplayEmptyEnvironment);
+        ServiceManager.Options.SetValue("RestoreDocuments", "ActivateLastActiveWindow", true);
+        Assert.True(Ui(() => files.All(f => shell.OpenFile(f, null))));
+        Ui(() => { ServiceManager.Documents.FindDocument(files[0]).Window.Activate(); return 0; });
+        StudioUnderTest.Exit();
+        File.Delete(files[2]);
+        var next = StudioUnderTest.Shell;
+        Assert.Equal(new[] { files[0], files[1] }, Ui(() => ServiceManager.Documents.Cast<IDocument>().Select(d => d.FileName).ToArray()));
+        Assert.Same(Ui(() => ServiceManager.Documents.FindDocument(files[0]).Window), Ui(() => ServiceManager.Windows.ActiveWindow));
+      }
+      finally {
+        ServiceManager.Options.SetValue("Shell", "StartupAction", startup);
+        ServiceManager.Options.SetValue("RestoreDocuments", "ActivateLastActiveWindow", false);
+        Ui(() => { ServiceManager.Documents.CloseDocuments(ServiceManager.Documents.Cast<IDocument>().ToList(), SaveOptions.DontSave); return 0; });
+        Directory.Delete(dir, true);
+      }
     }
   }
 }

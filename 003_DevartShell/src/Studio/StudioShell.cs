@@ -21,6 +21,8 @@ namespace Devart.Shell.Studio
 	public abstract class StudioShell : CommandTargetHelper, IShell, IRecentFileProvider
 	{
 		private const string RecentFilesKey = "Recent Files";
+		private const string OpenDocumentsKey = "Open Documents";
+		private string registryRoot;
 		private readonly StudioInitParameters initParameters;
 		private readonly FeatureService features = new FeatureService();
 		private StudioMainForm mainForm;
@@ -123,8 +125,10 @@ namespace Devart.Shell.Studio
 			mainForm.Show();
 			if (initial != null)
 				initial.Activate();
+			RestoreOpenDocuments();
 			OnStarted();
 			Application.Idle += Application_Idle;
+			mainForm.FormClosing += (s, e) => SaveOpenDocuments();
 			mainForm.FormClosed += (s, e) => {
 				Application.Idle -= Application_Idle;
 				Application.Idle -= UpdateCommandBars;
@@ -145,7 +149,8 @@ namespace Devart.Shell.Studio
 
 		private void RegisterServices()
 		{
-			recentFiles.LoadFromRegistry(Registry.CurrentUser, GetRegistryRoot(RegistryHive.CurrentUser) + RecentFilesKey);
+			registryRoot = GetRegistryRoot(RegistryHive.CurrentUser);
+			recentFiles.LoadFromRegistry(Registry.CurrentUser, registryRoot + RecentFilesKey);
 			mainForm = new StudioMainForm { Text = initParameters.MainFormCaption };
 			ServiceManager.MainWindow = mainForm;
 			var syncInvoke = new SynchronizeInvokeEx();
@@ -154,7 +159,7 @@ namespace Devart.Shell.Studio
 			Register(typeof(ISynchronizeInvokeEx), syncInvoke);
 			Register(typeof(IAsyncOperationService), new AsyncOperationService(syncInvoke));
 			Register(typeof(IFeatureService), features);
-			Register(typeof(IOptionsService), new OptionsService(GetRegistryRoot(RegistryHive.CurrentUser)));
+			Register(typeof(IOptionsService), new OptionsService(registryRoot));
 			Register(typeof(IMessageService), new MessageService(ApplicationName));
 			Register(typeof(ICommandService), new CommandService(this));
 			Register(typeof(ICommandBarService), commandBars = new CommandBarService());
@@ -175,6 +180,43 @@ namespace Devart.Shell.Studio
 			Register(typeof(IEventService), new EventService());
 			Register(typeof(IGlobalsService), new GlobalsService());
 			Register(typeof(IImageRepository), (container, type) => new ImageRepository());
+		}
+
+		/// <summary>
+		/// Keeps the files of the open documents whose extension is restorable beside the recent
+		/// files, the active one as the key's default value.
+		/// </summary>
+		private void SaveOpenDocuments()
+		{
+			if (!ServiceManager.Features.IsAvailable(OptionGroups.RestoreDocuments))
+				return;
+			string[] types = ((string)ServiceManager.Options.GetValue(OptionGroups.RestoreDocuments, Options.RestorableFileTypes)).Split('|');
+			var active = ServiceManager.Windows.ActiveWindow;
+			var openDocuments = new MruList { MaxCount = int.MaxValue, IgnoreCase = true };
+			foreach (IDocument document in ServiceManager.Documents.Cast<IDocument>().Reverse())
+				if (types.Contains(Path.GetExtension(document.FileName).TrimStart('.'), StringComparer.OrdinalIgnoreCase)) {
+					openDocuments.AddItem(document.FileName);
+					if (document.Window != null && document.Window == active)
+						openDocuments.DefaultValue = document.FileName;
+				}
+			openDocuments.SaveToRegistry(Registry.CurrentUser, registryRoot + OpenDocumentsKey);
+		}
+
+		/// <summary>
+		/// Reopens the documents kept at the last exit that still exist, as File > Open does.
+		/// </summary>
+		private void RestoreOpenDocuments()
+		{
+			if (!ServiceManager.Features.IsAvailable(OptionGroups.RestoreDocuments)
+				|| !(bool)ServiceManager.Options.GetValue(OptionGroups.RestoreDocuments, Options.RestoreOpenDocuments))
+				return;
+			var openDocuments = new MruList { MaxCount = int.MaxValue, IgnoreCase = true };
+			openDocuments.LoadFromRegistry(Registry.CurrentUser, registryRoot + OpenDocumentsKey);
+			foreach (string fileName in openDocuments.ItemList.Cast<string>().Where(File.Exists))
+				OpenFile(fileName, null);
+			IDocument active = ServiceManager.Documents.FindDocument(openDocuments.DefaultValue);
+			if (active != null && active.Window != null && (bool)ServiceManager.Options.GetValue(OptionGroups.RestoreDocuments, Options.ActivateLastActiveWindow))
+				active.Window.Activate();
 		}
 
 		private void Application_Idle(object sender, EventArgs e)
@@ -304,7 +346,7 @@ namespace Devart.Shell.Studio
 				else
 					document.Window.Activate();
 				recentFiles.AddItem(fileName);
-				recentFiles.SaveToRegistry(Registry.CurrentUser, GetRegistryRoot(RegistryHive.CurrentUser) + RecentFilesKey);
+				recentFiles.SaveToRegistry(Registry.CurrentUser, registryRoot + RecentFilesKey);
 				return true;
 			}
 			catch (IOException e) {

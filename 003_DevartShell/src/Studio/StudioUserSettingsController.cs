@@ -86,7 +86,7 @@ namespace Devart.Shell.Studio
 				else
 					ServiceManager.Messages.ShowWarning(ServiceManager.Windows.DialogOwner, string.Format(ShellSR.LatestVersionFormat, e.Result));
 			};
-			handler.GetLatestVersionAsync(null, productInfo.GetString(ProductInfoString.ProductCode), BuildType.Release,
+			handler.GetLatestVersionAsync(handler, productInfo.GetString(ProductInfoString.ProductCode), BuildType.Release,
 				null, productInfo.GetString(ProductInfoString.Edition), false, ServiceManager.CultureInfo,
 				Assembly.GetEntryAssembly() != null ? Assembly.GetEntryAssembly().GetName().Version.ToString() : string.Empty, string.Empty, IntPtr.Size == 4);
 		}
