@@ -159,6 +159,12 @@ namespace Devart.Tests.Shell {
       Assert.Equal(new TextSpan(0, 1, 3, 1), utils.GetFirst().TextSpan);
       Assert.Null(utils.GetFirst());
 
+      // Backwards the last match comes first, each span on its own line.
+      var backwards = new FindReplaceUtils("beta", FindReplaceOptions.SearchBackwards, null, "alpha beta" + NL + "beta gamma" + NL + "delta beta");
+      Assert.Equal(new TextSpan(6, 2, 10, 2), backwards.GetFirst().TextSpan);
+      Assert.Equal(new TextSpan(0, 1, 4, 1), backwards.GetFirst().TextSpan);
+      Assert.Equal(new TextSpan(6, 0, 10, 0), backwards.GetFirst().TextSpan);
+
       var entries = new List<ISearchResult>();
       new FindReplaceUtils(find, text).GetAllEntries(null, entries);
       Assert.Equal(new[] { "one two", "two three" }, entries.Select(e => e.MatchTextLine));

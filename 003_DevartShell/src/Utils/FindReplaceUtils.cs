@@ -399,8 +399,8 @@ namespace Devart.Shell.Utils
 		}
 
 		/// <summary>
-		/// Walks line by line from the text start, or from the hint address, toward the offset. X
-		/// is measured from the start of the line that was reached.
+		/// Walks line by line from the text start (its end when searching backwards), or from the
+		/// hint address, toward the offset. X is measured from the start of the line that was reached.
 		/// </summary>
 		private Point GetTextPositionByOffset(int offset, ITextAddress startPos)
 		{
@@ -412,9 +412,12 @@ namespace Devart.Shell.Utils
 			{
 				yPos = startPos.TextSpan.Top;
 				posOffset = startPos.StartOffset;
-				// A backward walk holds a line end here, so X is offset minus the line end. This
-				// gives the column only after the loop has moved past the hint line.
 				lineStartOffset = searchDirection > 0 ? GetLineBeginOffset(wholeText, posOffset) : GetLineEndOffset(wholeText, posOffset);
+			}
+			else if (searchDirection < 0)
+			{
+				posOffset = wholeText.Length;
+				yPos = (wholeText.Length - wholeText.Replace(Environment.NewLine, string.Empty).Length) / Environment.NewLine.Length;
 			}
 			while (true)
 			{
@@ -427,7 +430,8 @@ namespace Devart.Shell.Utils
 				yPos += searchDirection;
 				lineStartOffset = posOffset;
 			}
-			return new Point(offset - lineStartOffset, yPos);
+			// A backward walk stops on the line's beginning.
+			return new Point(offset - (searchDirection > 0 ? lineStartOffset : posOffset), yPos);
 		}
 
 		/// <summary>
