@@ -32,7 +32,7 @@ namespace Devart.Tests.Studio {
       get {
         lock (typeof(StudioUnderTest)) {
           if (app == null && started)
-            app = ShellServices.OnUi(() => { var studio = new StudioApplication(Parameters()); studio.Shell.Start(); return studio; });
+            app = ShellServices.OnUi(() => { var studio = new StudioApplication(Parameters()); studio.Shell.Start(); Application.RaiseIdle(EventArgs.Empty); return studio; });
           if (app == null)
             app = ShellServices.OnUi(() => {
               var studio = new StudioApplication(Parameters());
@@ -40,6 +40,7 @@ namespace Devart.Tests.Studio {
               string root = studio.Shell.GetRegistryRoot(RegistryHive.CurrentUser);
               Registry.CurrentUser.DeleteSubKeyTree(root, false);
               studio.Shell.Start();
+              Application.RaiseIdle(EventArgs.Empty);
               AppDomain.CurrentDomain.ProcessExit += (s, e) => {
                 Registry.CurrentUser.DeleteSubKeyTree(root, false);
                 Registry.CurrentUser.DeleteSubKeyTree(studio.Shell.GetRegistryRoot(RegistryHive.CurrentUser), false);
@@ -71,7 +72,9 @@ namespace Devart.Tests.Studio {
       }
     }
 
+    // The menus' items are brought up to date first, as the program's idle time does.
     public static void ClickMenuItem(string menu, string command) => ShellServices.OnUi(() => {
+      Application.RaiseIdle(EventArgs.Empty);
       var item = ((StudioMainForm)Shell.MainForm).MenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Name == menu);
       item.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text == ServiceManager.Commands.FindCommand(command, "Standard").Text).PerformClick();
       return 0;
@@ -156,7 +159,6 @@ namespace Devart.Tests.Studio {
         var startPage = Ui(() => ServiceManager.Windows.FindToolWindow(ToolWindows.StartPage));
         Ui(() => ((IStudioToolWindow)startPage).Visibility = WindowVisibility.Hidden);
         ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(true));
-        Ui(() => { Application.RaiseIdle(EventArgs.Empty); return 0; });
         StudioUnderTest.ClickMenuItem("CRViewMenu", "ShowStartPage");
         Assert.True(Ui(() => startPage.Visible));
         var page = Ui(() => (StartPageControl)((ToolWindow)ServiceManager.Windows.FindToolWindow(ToolWindows.StartPage)).HostedControl);
