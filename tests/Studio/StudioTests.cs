@@ -100,6 +100,15 @@ namespace Devart.Tests.Studio {
   public class StudioTests {
     static T Ui<T>(Func<T> call) => ShellServices.OnUi(call);
 
+    // A new file that the shell opens and closes again, so that it heads the recent files.
+    static string OpenAndClose(AppStudioShell shell) {
+      string file = Path.Combine(Path.GetTempPath(), "recent-" + Guid.NewGuid().ToString("N") + ".sql");
+      File.WriteAllText(file, "select 1");
+      Ui(() => shell.OpenFile(file, null));
+      Ui(() => { ServiceManager.Documents.CloseDocuments(new[] { ServiceManager.Documents.FindDocument(file) }, SaveOptions.DontSave); return 0; });
+      return file;
+    }
+
     [Fact]
     public void MainWindowHasCaptionMenusAndToolbars() {
       var shell = StudioUnderTest.Shell;
@@ -151,11 +160,8 @@ namespace Devart.Tests.Studio {
     [Fact]
     public void StartPageListsRecentFilesAndOpensTheChosenOne() {
       var shell = StudioUnderTest.Shell;
-      string file = Path.Combine(Path.GetTempPath(), "recent-" + Guid.NewGuid().ToString("N") + ".sql");
-      File.WriteAllText(file, "select 1");
+      string file = OpenAndClose(shell);
       try {
-        Ui(() => shell.OpenFile(file, null));
-        Ui(() => { ServiceManager.Documents.CloseDocuments(new[] { ServiceManager.Documents.FindDocument(file) }, SaveOptions.DontSave); return 0; });
         var startPage = Ui(() => ServiceManager.Windows.FindToolWindow(ToolWindows.StartPage));
         Ui(() => ((IStudioToolWindow)startPage).Visibility = WindowVisibility.Hidden);
         ServiceManager.Events.GetEvent<LicenseInfoEvent>().Publish(new LicenseInfoEventArgs(true));
@@ -257,11 +263,9 @@ namespace Devart.Tests.Studio {
     [Fact]
     public void RecentFilesOpenedAfterTheLicenceCheckAreListedAtTheNextStart() {
       var shell = StudioUnderTest.Shell;
-      string file = Path.Combine(Path.GetTempPath(), "recent-" + Guid.NewGuid().ToString("N") + ".sql");
-      File.WriteAllText(file, "select 1");
+      Ui(() => { ((ILicenseInfo)shell.ProductInfo).ValidateLicense(true); return 0; });
+      string file = OpenAndClose(shell);
       try {
-        Ui(() => { ((ILicenseInfo)shell.ProductInfo).ValidateLicense(true); return shell.OpenFile(file, null); });
-        Ui(() => { ServiceManager.Documents.CloseDocuments(new[] { ServiceManager.Documents.FindDocument(file) }, SaveOptions.DontSave); return 0; });
         StudioUnderTest.Exit();
         Assert.Equal(file, StudioUnderTest.Shell.RecentFiles.First());
       }
