@@ -415,6 +415,11 @@ namespace CompareViewModels
 				System.Windows.Forms.MessageBox.Show(ex.Message);
 				return;
 			}
+			catch (COMException ex)
+			{
+				System.Windows.Forms.MessageBox.Show(ex.Message);
+				return;
+			}
 			// Connection strings are rebuilt from the stored nodes, so each node's user and
 			// password apply.
 			ISchemaComparisonFeature comparisonFeature = (ISchemaComparisonFeature)this.serviceClient.GetService();
