@@ -171,11 +171,11 @@ namespace Devart.SytaTor.SchemaCompare.SqlServer.AddIn
         /// <param name="executeOption"></param>
         protected override bool CommandExecute(string cmdName, vsCommandExecOption executeOption)
 		{
-			// Only non-default execution options are reported as handled; the default option
-			// returns false.
-			if (executeOption != vsCommandExecOption.vsCommandExecOptionDoDefault)
+			// Only the default execution option for this add-in's own command is reported as
+			// handled; anything else returns false.
+			if (executeOption == vsCommandExecOption.vsCommandExecOptionDoDefault && this.command != null && cmdName == this.command.Name)
 			{
-				MessageBox.Show("ExeFileName");
+				ShowCompareWindow();
 
                 return true;
 			}
