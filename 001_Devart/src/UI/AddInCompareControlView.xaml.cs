@@ -127,7 +127,9 @@ namespace UI
 
         private void OnSourceDrop(object sender, DragEventArgs e)
         {
-            viewModel.SourceNode = (IDbExplorerNode)e.Data.GetData(typeof(IDbExplorerNode));
+            var node = e.Data.GetData(typeof(IDbExplorerNode)) as IDbExplorerNode;
+            if ((node != null) && (node.IsDatabaseNode) && (!viewModel.IsSourceBusy))
+                viewModel.SourceNode = node;
             // No DragLeave follows a drop, so the highlight is cleared here.
             this.SetDropHighlight(borderSource, tbSourceDragText, imSourceDrag, false);
             e.Handled = true;
@@ -157,7 +159,9 @@ namespace UI
 
         private void OnTargetDrop(object sender, DragEventArgs e)
         {
-            viewModel.TargetNode = (IDbExplorerNode)e.Data.GetData(typeof(IDbExplorerNode));
+            var node = e.Data.GetData(typeof(IDbExplorerNode)) as IDbExplorerNode;
+            if ((node != null) && (node.IsDatabaseNode) && (!viewModel.IsTargetBusy))
+                viewModel.TargetNode = node;
             this.SetDropHighlight(borderTarget, tbTargetDragText, imTargetDrag, false);
             e.Handled = true;
         }
