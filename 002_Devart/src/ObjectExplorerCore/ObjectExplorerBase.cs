@@ -196,7 +196,8 @@ namespace ObjectExplorerCore
 
                 // Checks depth before reading the type; only "Table" maps to tables, and every
                 // other type maps to views.
-                if (catalogs.NextPath.NextPath != null && catalogs.NextPath.NextPath.NextPath.NextPath != null)
+                if (catalogs.NextPath.NextPath != null && catalogs.NextPath.NextPath.NextPath != null
+                    && catalogs.NextPath.NextPath.NextPath.NextPath != null)
                 {
                     string type = (catalogs.NextPath.NextPath.NextPath.NextPath.PathValue).ToString();
 
