@@ -52,15 +52,16 @@ namespace ObjectExplorerExtensions
         public void AddExtension(INodeExtension nodeExtension)
         {
             extensions.Add(new NodeExtensionInfo(nodeExtension));
+            if (updateCounter == 0) UpdateImageIndices();
             UpdateNodes();
             hasChanges = true;
         }
 
         public void RemoveExtension(INodeExtension nodeExtension)
         {
-            // Marks only the matching extension and clears the mark on every other one, so a
-            // removal still pending from an earlier call is cancelled.
-            extensions.ForEach(nodeExtensionInfo => nodeExtensionInfo.MarkedForRemoval = (nodeExtensionInfo.Extension == nodeExtension));
+            // Marks only the matching extension and keeps the marks on every other one, so a
+            // removal still pending from an earlier call is kept.
+            extensions.ForEach(nodeExtensionInfo => { if (nodeExtensionInfo.Extension == nodeExtension) nodeExtensionInfo.MarkedForRemoval = true; });
             // Marked entries have their saved images restored and are then dropped inside
             // UpdateNodes, unless an update batch is open.
             UpdateNodes();
@@ -174,6 +175,9 @@ namespace ObjectExplorerExtensions
             {
                 UpdateNodes(hierarchy);    
             }
+            // Marked entries are removed only after every hierarchy has been updated, so their saved
+            // images are put back first.
+            extensions.RemoveAll(nodeExtensionInfo => nodeExtensionInfo.MarkedForRemoval);
         }
 
         /// <summary>
@@ -185,18 +189,10 @@ namespace ObjectExplorerExtensions
             if (extensions.Count == 0) return;
             Type notifyHandlerType = objectExplorerTreeView.GetType().Assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer.NotifyHandler");
             object itemChangedHandler = ReflectionUtils.Get<object>(notifyHandlerType, "ItemChangedHandler");
-            bool removeExtensionInformation = false;
             foreach (NodeExtensionInfo nodeExtensionInfo in extensions)
             {
-                if (nodeExtensionInfo.MarkedForRemoval)
-                {
-                    removeExtensionInformation = true;
-                }
                 UpdateNode(itemChangedHandler, hierarchy.Root, nodeExtensionInfo);
             }
-            // Marked entries are removed only after every one has been applied, so their saved
-            // images are put back first.
-            if (removeExtensionInformation) extensions.RemoveAll(nodeExtensionInfo => nodeExtensionInfo.MarkedForRemoval);
         }
 
         private void UpdateNode(object itemChangedHandler, TreeNode expandedNode, NodeExtensionInfo nodeExtensionInfo)
