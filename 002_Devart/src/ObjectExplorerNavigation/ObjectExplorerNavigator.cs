@@ -209,12 +209,13 @@ namespace ObjectExplorerNavigation
 				INavigationNode child = FindChild(root, nextPath, compareAltName ? true : isCloseNode);
 				if (child != null) // Found the required node
 				{
+					bool childCompareAltName = compareAltName;
 					if (isCloseNode)
 					{
 						RestoreFolderName(child, nextPath);
 						// Folders listed in CompareAltNameInPath switch matching to the node Name
 						// for the rest of this branch.
-						compareAltName = CompareAltNameInPath(nextPath);
+						childCompareAltName = CompareAltNameInPath(nextPath);
 					}
 					// Entering the system databases folder turns system object mode on; regular
 					// databases turn it back off.
@@ -232,7 +233,7 @@ namespace ObjectExplorerNavigation
 						result = true;
 						break;
 					}
-					else if (FindExactNode(child, nextPath, compareAltName)) // Not the required node, nodes go further
+					else if (FindExactNode(child, nextPath, childCompareAltName)) // Not the required node, nodes go further
 					{
 						result = true;
 						break;
