@@ -115,7 +115,10 @@ namespace Devart.Shell {
                     if (!string.IsNullOrEmpty(att.Name))
                         builder.Append(att.Name).Append(attributeSign);
                     // AddQuotes throws ArgumentException for a null or empty value.
-                    builder.Append(CommandLine.AddQuotes(att.Value));
+                    if (!string.IsNullOrEmpty(att.Value))
+                        builder.Append(CommandLine.AddQuotes(att.Value));
+                    else if (string.IsNullOrEmpty(att.Name))
+                        builder.Append("\x0022\x0022");
                 }
             } else if (!string.IsNullOrEmpty(Value)) {
                 builder.Append(attributeSign);
