@@ -49,18 +49,18 @@ namespace Devart.Shell
                 {
                     // The line being left is written out, including any change made through the
                     // setter or Replace, before the reader moves on.
-                    if (writer != null && current >= 0)
-                    {
-                        writer.WriteLine(currentLine);
-                    }
                     if(MoveTo(index))
                     {
+                        if (writer != null && current >= 0)
+                        {
+                            writer.WriteLine(currentLine);
+                        }
                         currentLine = source.Current;
                         current = index;
                     }
                     else
                     {
-                        currentLine = null;
+                        return null;
                     }
                 }
                 return currentLine;
