@@ -62,13 +62,21 @@ namespace Devart.Tests.Shell {
 
     [Fact]
     public void CancelEndsTheWorkWithCanceledInsteadOfCompleted() {
-      var job = new Job(ShellServices.EnsureServices().SyncThread) { UntilCanceled = true };
+      Thread ui = ShellServices.EnsureServices().SyncThread;
+      var job = new Job(ui) { UntilCanceled = true };
       job.Start();
       Assert.True(job.Working.Wait(10000));
       Assert.True(job.CancelAndWait());
       Assert.True(job.Ended.Wait(10000));
       Assert.Equal(new[] { "start on ui", "working on ui", "canceled on ui", "done on ui" }, job.Events);
       Assert.False(job.HasCompleted);
+
+      // A cancel that comes before the work begins skips it, and the operation ends as canceled.
+      var early = new Job(ui);
+      early.StartOperation += (s, e) => early.Cancel();
+      ShellServices.OnUi(() => { early.Invoke(); return 0; });
+      Assert.Equal(new[] { "start on ui", "canceled on ui", "done on ui" }, early.Events);
+      Assert.False(early.HasCompleted);
     }
 
     [Fact]

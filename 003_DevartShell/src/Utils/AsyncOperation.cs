@@ -656,11 +656,13 @@ namespace Devart.Shell.Utils
       try
       {
         // A Cancel that arrives between Start and this point skips DoWork entirely.
+        completeFlag = cancelAcknowledgedFlag = failedFlag = false;
         if (!cancelledFlag)
         {
-          completeFlag = cancelAcknowledgedFlag = failedFlag = false;
           DoWork();
         }
+        else
+          AcknowledgeCancel();
       }
       catch (Exception e)
       {
