@@ -184,8 +184,9 @@ namespace Devart.Shell.Utils
 
         private void SendMessage(int message)
         {
-            // The queue is accessed by both threads without a lock.
-            messages.Enqueue(message);
+            // The queue is accessed by both threads under a lock on it.
+            lock (messages)
+                messages.Enqueue(message);
             waitForMessageEvent.Set();
         }
 
@@ -194,9 +195,13 @@ namespace Devart.Shell.Utils
             // Reset before checking the count so a Set from SendMessage arriving after the check
             // still wakes the wait.
             waitForMessageEvent.Reset();
-            if (messages.Count < 1)
+            int count;
+            lock (messages)
+                count = messages.Count;
+            if (count < 1)
                 waitForMessageEvent.WaitOne();
-            return messages.Dequeue();        
+            lock (messages)
+                return messages.Dequeue();        
         }
     }
 }
