@@ -52,9 +52,8 @@ namespace Devart.Shell.Utils
 		}
 		public override int GetHashCode()
 		{
-			// Equality is by value but the hash is by reference, so equal categories can land in
-			// different hash buckets.
-			return base.GetHashCode();
+			// Equal categories always share the same Id, so the Id hash keeps them in the same bucket.
+			return Id.GetHashCode();
 		}
 
 		#endregion
