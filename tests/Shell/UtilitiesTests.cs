@@ -148,7 +148,7 @@ namespace Devart.Tests.Shell {
       Assert.Equal(Color.FromArgb(200, 255, 127, 127), red.ToColor());
 
       var moment = new DateTimeOffset(2020, 1, 2, 10, 0, 0, TimeSpan.FromHours(3));
-      Assert.Equal(new DateTime(2020, 1, 2, 7, 0, 0), DateTimeUtils.GetDateTime(moment));
+      Assert.Equal(new DateTime(2020, 1, 2, 10, 0, 0), DateTimeUtils.GetDateTime(moment));
       Assert.True(DateTimeUtils.IsDateTimeOffset(typeof(DateTimeOffset)));
       Assert.Equal(moment, DateTimeUtils.ParseDateTimeOffset("2020-01-02T10:00:00+03:00", System.Globalization.CultureInfo.InvariantCulture));
       Assert.Equal("d.hh:mm:ss.fffffff", DateTimeUtils.ExpandTimeFormat("c", true));

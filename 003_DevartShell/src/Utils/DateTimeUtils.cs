@@ -96,7 +96,7 @@ namespace Devart.Shell.Utils
 		private static DateTime? ConvertToDateTimeFromOffset(object value)
 		{
 			if(value is DateTimeOffset)
-				return ((DateTimeOffset)value).UtcDateTime;
+				return ((DateTimeOffset)value).DateTime;
 			return null;
 		}
 	}
