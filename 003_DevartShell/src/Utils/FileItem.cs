@@ -40,8 +40,8 @@ namespace Devart.Shell.Utils
 
         public override int GetHashCode()
         {
-            // The hash comes from the base object and not from the fields that Equals compares.
-            return base.GetHashCode();
+            // The hash comes from the same fields that Equals compares.
+            return (this.Path == null ? 0 : this.Path.GetHashCode()) ^ this.modificationTime.GetHashCode();
         }
 
         [Browsable(false)]
