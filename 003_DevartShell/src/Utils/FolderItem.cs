@@ -43,7 +43,7 @@ namespace Devart.Shell.Utils {
 			objectType = "FolderItem";
 			// An ArgumentException from GetFileName leaves name null.
 			try {
-				this.name = System.IO.Path.GetFileName(folder);
+				this.name = System.IO.Path.GetFileName(this.folder);
 			}
 			catch (ArgumentException) {
 			}
@@ -126,7 +126,8 @@ namespace Devart.Shell.Utils {
 		}
 
 		public override int GetHashCode() {
-			return base.GetHashCode();
+			// The hash comes from the same fields that Equals compares.
+			return (this.Path == null ? 0 : this.Path.GetHashCode()) ^ modificationTime.GetHashCode();
 		}
 
 		public new void Remove(object item) {
