@@ -113,9 +113,11 @@ namespace Devart.Shell.Utils {
       } catch (InvalidOperationException e) {
         ftpState.Error = new MessageException(e.Message, e);
         OnUploadCompleted(ftpState);
+        uploadOperations.Remove(userState);
       } catch (Exception error) {
         ftpState.Error = error;
         OnUploadCompleted(ftpState);
+        uploadOperations.Remove(userState);
       }
     }
 
