@@ -106,9 +106,13 @@ namespace Devart.Shell.Utils {
       // Clamp S between 0.0 and 1.0
       if (saturation > 1.0f)
         saturation = 1.0f;
+      else if (saturation < 0.0f)
+        saturation = 0.0f;
       // Clamp L between 0.0 and 1.0
       if (luminosity > 1.0f)
         luminosity = 1.0f; 
+      else if (luminosity < 0.0f)
+        luminosity = 0.0f;
 
       float r, g, b;
 
