@@ -332,8 +332,8 @@ namespace Devart.Shell.Utils
 		{
 			// MergeImages runs under the repository lock from the indexed lookup; when either
 			// image is missing the result is null and no overlay entry is stored.
-			Image image = GetImage(imageId);
-			Image overlay = GetImage(overlayImageId);
+			Image image = GetImageInternal(imageId);
+			Image overlay = GetImageInternal(overlayImageId);
 
 			Image result = null;
 			if (image != null && overlay != null)
