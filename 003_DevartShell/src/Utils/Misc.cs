@@ -617,16 +617,18 @@ namespace Devart.Shell.Utils {
 			foreach (Hashtable keywords in keywordTablesToAdd) {
 				helpService.AddKeywordMap(keywords);
 			}
-			foreach (Dictionary<string, string> keywords in webKeywordsToAdd) {
-				helpService.AddWebKeywordMap(keywords);
-			}
+			if (webKeywordsToAdd != null)
+				foreach (Dictionary<string, string> keywords in webKeywordsToAdd) {
+					helpService.AddWebKeywordMap(keywords);
+				}
 			// The subscription fires once. Disposing the handle and clearing the field prevents a
 			// second replay.
 			if (helpServiceHandler != null) {
 				helpServiceHandler.Dispose();
 				helpServiceHandler = null;
 			}
-			webKeywordsToAdd.Clear();
+			if (webKeywordsToAdd != null)
+				webKeywordsToAdd.Clear();
 			webKeywordsToAdd = null;
 			keywordTablesToAdd.Clear();
 			keywordTablesToAdd = null;
