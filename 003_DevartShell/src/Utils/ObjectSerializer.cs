@@ -89,8 +89,8 @@ namespace Devart.Shell.Utils {
 						}
 						// A value equal to its default is skipped unless force is set, or unless
 						// storage already holds a different value. That way a stale stored value
-						// gets overwritten back to the default. A null default throws at Equals.
-						proceed = !defVal.Equals(value) ? true : force;
+						// gets overwritten back to the default. A null default matches only a null value.
+						proceed = !object.Equals(defVal, value) ? true : force;
 						if (!proceed)
 						{
 							object storageData = storage[name];
@@ -205,7 +205,7 @@ namespace Devart.Shell.Utils {
 						bool isStatic = parseMethod != null && parseMethod.IsStatic;
 						if (isStatic)
 						{
-							data = parseMethod.Invoke(null, new object[] { tmp, System.Globalization.NumberFormatInfo.InvariantInfo });
+							data = parseMethod.Invoke(null, new object[] { tmp, CultureInfo.InvariantCulture });
 						}
 						else
 						{
