@@ -321,6 +321,7 @@ namespace Devart.Shell.Utils {
             profileReader.MoveToContent();
             if(profileReader.Read()) {
               base.Load(profileReader);
+              ResetCache();
             }
           } else if(IsElement(reader, NameAttr)) {
             reader.Read();
