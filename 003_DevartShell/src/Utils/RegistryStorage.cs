@@ -83,7 +83,7 @@ namespace Devart.Shell.Utils {
 			} else {
                 try
                 {
-                    tmp = RegistryKey.OpenSubKey(name);
+                    tmp = RegistryKey.OpenSubKey(name, true);
                 }
                 catch
                 {
