@@ -91,8 +91,6 @@ namespace Devart.Shell.Studio
 		{
 			IOptionGroup group = GetOptionGroup(optionGroupId);
 			group.SetValue(optionName, value);
-			// A group saves only its values that differ from the defaults, so the key is written anew.
-			Registry.CurrentUser.DeleteSubKeyTree(GroupKey(optionGroupId), false);
 			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(GroupKey(optionGroupId)))
 				group.Save(key);
 			if (OptionsChanged != null)

@@ -356,8 +356,8 @@ namespace Devart.Shell.Utils
 				if (currentValue != null)
 				{
 					// Null values are never written. Without forceSave, values equal to the
-					// default are skipped, so the storage keeps its old entry for them.
-					if (forceSave || (option.DefaultValue == null) || (!currentValue.Equals(option.DefaultValue)))
+					// default are skipped unless the storage already holds an entry for them.
+					if (forceSave || (option.DefaultValue == null) || (!currentValue.Equals(option.DefaultValue)) || (storage[optionName] != null))
 					{
 					   if (currentValue.GetType().IsEnum)
 					   {
