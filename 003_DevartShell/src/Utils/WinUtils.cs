@@ -400,10 +400,10 @@ namespace Devart.Shell.Utils
           (System.IntPtr)iconIndex, ImageIcon,
           width, width, LoadImageFlags);
 
-        // Icon.FromHandle does not own the handle, and the handle is destroyed in finally, so the
-        // returned Icon wraps a destroyed handle.
+        // Icon.FromHandle does not own the handle, and the handle is destroyed in finally, so a
+        // clone that owns its own copy is returned.
         if (iconHandle != IntPtr.Zero)
-          return System.Drawing.Icon.FromHandle(iconHandle);
+          return (System.Drawing.Icon)System.Drawing.Icon.FromHandle(iconHandle).Clone();
       }
       finally
       {
@@ -473,7 +473,7 @@ namespace Devart.Shell.Utils
 
     public static Icon GetFolderIcon(string folderName, IconSize size, bool open)
     {
-      return GetIcon(folderName, (int)NativeMethods.FILE_ATTRIBUTE_DIRECTORY, size, open ? (int)NativeMethods.SHGFI_OPENICON : (int)NativeMethods.SHGFI_SMALLICON);
+      return GetIcon(folderName, (int)NativeMethods.FILE_ATTRIBUTE_DIRECTORY, size, open ? (int)NativeMethods.SHGFI_OPENICON : 0);
     }
 
     public static Icon GetDriveIcon(string driveName, IconSize size)
@@ -502,12 +502,12 @@ namespace Devart.Shell.Utils
 
         List<string> result = new List<string>(servers);
 
-        // Walks the buffer by record size; the address is cast to int, so this arithmetic assumes
-        // 32-bit pointers.
-        for (int i = (int)buffer; i < ((int)buffer) + servers * stSize; i += stSize)
+        // Walks the buffer by record size; the address is held as a 64-bit value, so this
+        // arithmetic works for either pointer width.
+        for (long i = buffer.ToInt64(); i < buffer.ToInt64() + (long)servers * stSize; i += stSize)
         {
           NativeMethods.SERVER_INFO_101 serverInfo =
-            (NativeMethods.SERVER_INFO_101)Marshal.PtrToStructure((System.IntPtr)i,
+            (NativeMethods.SERVER_INFO_101)Marshal.PtrToStructure(new System.IntPtr(i),
               st);
 
           result.Add(serverInfo.sv101_name);
