@@ -48,9 +48,14 @@ namespace Devart.IoC {
       }
       catch (ComponentNotFoundException) {
         // A dependency vanished since the constructor was chosen, so drop the cache and choose
-        // again. This repeats until a constructor resolves or none is left, which throws
+        // again. If the same constructor is chosen again, or none is left, this throws
         // ComponentNotResolvableException.
-        this.constructor = null;
+        ConstructorInfo failed = this.constructor;
+        this.constructor = registration.ImplementorType != null ? FindResolvableConstructor(registration.ImplementorType, out this.parameters) : null;
+        if (this.constructor == failed) {
+          this.constructor = null;
+          throw new ComponentNotResolvableException(registration.ComponentType);
+        }
         return Resolve(container, registration);
       }
       object instance = this.constructor.Invoke(args);

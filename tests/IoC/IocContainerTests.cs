@@ -18,6 +18,10 @@ namespace Devart.Tests.IoC {
   [IocRegister(typeof(IScanned), IocLifestyle.Transient)]
   public class Scanned : IScanned { }
 
+  public class NoInstance : IIocResolver {
+    public object Resolve(IocContainer container, IocRegistration registration) => null;
+  }
+
   public interface IFlaky { }
   public class Flaky : IFlaky {
     public static int Calls;
@@ -53,6 +57,11 @@ namespace Devart.Tests.IoC {
     public void MissingComponentThrows() {
       var error = Assert.Throws<ComponentNotFoundException>(() => new IocContainer().Resolve(typeof(IGreeter)));
       Assert.Equal(typeof(IGreeter), error.ComponentType);
+
+      var container = new IocContainer();
+      container.Add(typeof(INameSource), new NoInstance(), IocLifestyle.Transient);
+      container.Add(typeof(IGreeter), typeof(Greeter));
+      Assert.Throws<ComponentNotResolvableException>(() => container.Resolve<IGreeter>());
     }
 
     [Fact]
