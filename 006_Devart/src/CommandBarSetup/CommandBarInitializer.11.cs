@@ -191,12 +191,12 @@ namespace CommandBarSetup
 							INode node = iExplorerService.HierarchyWindow.SelectedNodes[0];
 							IDbObject dbObject = null;
 							// Walks up from the first selected node to the nearest ancestor whose
-							// object is a server.
-							while (node != null && ((dbObject = (node.NodeObject as IDbObject)) == null || dbObject.ObjectType != "SERVER"))
+							// object is a database.
+							while (node != null && ((dbObject = (node.NodeObject as IDbObject)) == null || dbObject.ObjectType != "DATABASE"))
 							{
 								node = node.ParentNode;
 							}
-							// The server node's name is used as the database only when it belongs
+							// The database node's name is used as the database only when it belongs
 							// to the current connection.
 							if (node != null && dbObject != null && dbObject.ConnectionSupport == iDataConnectionSupport)
 							{
