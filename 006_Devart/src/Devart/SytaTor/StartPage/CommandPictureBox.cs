@@ -217,7 +217,10 @@ namespace Devart.SytaTor.StartPage
 				if (value == CaptionAlignment.ImageCenter)
 					lbCaption.Parent = pictureBox;
 				else
+				{
+					lbCaption.Parent = this;
 					lbCaption.SendToBack();
+				}
 
 				if (value != CaptionAlignment.Left
 					&& value != CaptionAlignment.Image)
@@ -462,7 +465,7 @@ namespace Devart.SytaTor.StartPage
 			string extensionFilter, int recentItemImageId, bool withButtons)
 		{
 			// A null provider leaves any list created by an earlier call in place and only clears
-			// the provider reference.
+			// the provider reference and its subscription.
 			if (recentFileProvider != null)
 			{
 				this.recentFileProvider = recentFileProvider;
@@ -531,6 +534,8 @@ namespace Devart.SytaTor.StartPage
 			}
 			else
 			{
+				if (this.recentFileProvider != null)
+					this.recentFileProvider.ListChanged -= recentFileProvider_ListChanged;
 				this.recentFileProvider = null;
 			}
 		}
