@@ -141,9 +141,9 @@ namespace Devart.SytaTor.StartPage
 				Image image = ServiceManager.Images.GetImage(m_imageId);
 				if (image != null)
 				{
-					// The image is placed relative to the clip rectangle, not the client area, so
-					// a partial repaint draws it at the clip origin.
-					e.Graphics.DrawImage(image, e.ClipRectangle.X, e.ClipRectangle.Y + (e.ClipRectangle.Height - image.Height) / 2, image.Width, image.Height);
+					// The image is placed relative to the client area, at the left edge and
+					// centred vertically.
+					e.Graphics.DrawImage(image, 0, (Height - image.Height) / 2, image.Width, image.Height);
 					location = image.Width + 4;
 				}
 			}
