@@ -327,6 +327,7 @@ namespace RecentFiles
 				}
 				else
 				{
+					this.textLabel.Parent = this;
 					this.textLabel.SendToBack();
 				}
 				if (!(value == LayoutMode.FullReverse || value == LayoutMode.Full))
