@@ -484,8 +484,8 @@ namespace CompareViewModels
 		/// </summary>
 		private void CheckDatabaseState(object sender, DoWorkEventArgs e)
 		{
-			string[] array = (string[])e.Argument;
-			SessionState state = DatabaseStatusQuery.GetDatabaseState(array[0], array[1]);
+			string[] args = (string[])e.Argument;
+			SessionState state = DatabaseStatusQuery.GetDatabaseState(args[0], args[1]);
 			if (state != default(SessionState))
 			{
 				e.Result = "Database is under invalid state.";

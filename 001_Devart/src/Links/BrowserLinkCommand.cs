@@ -48,16 +48,16 @@ namespace Links
 
             // The default value of .htm names the file type whose open command launches the
             // browser; "htmlfile" is used when it is absent.
-            RegistryKey userChoice = Registry.ClassesRoot.OpenSubKey(".htm", false);
-            if (userChoice != null)
+            RegistryKey htmKey = Registry.ClassesRoot.OpenSubKey(".htm", false);
+            if (htmKey != null)
             {
                 try
                 {
-                    fileType = (string)userChoice.GetValue("", fileType);
+                    fileType = (string)htmKey.GetValue("", fileType);
                 }
                 finally
                 {
-                    userChoice.Close();
+                    htmKey.Close();
                 }
             }
 
@@ -225,8 +225,8 @@ namespace Links
 		/// </summary>
 		private static int IndexOfWhitespace(string value, int startIndex)
 		{
-            int l = value.Length - startIndex; 
-			for (int i = startIndex; i < startIndex + l; i++)
+            int remaining = value.Length - startIndex; 
+			for (int i = startIndex; i < startIndex + remaining; i++)
 			{
 				if (i >= value.Length)
 				{

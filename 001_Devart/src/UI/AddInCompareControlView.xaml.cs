@@ -19,10 +19,10 @@ namespace UI
         /// </summary>
         private ICompareHost viewModel;
 
-        SolidColorBrush borderNarmalColor;
-        SolidColorBrush textNormalColor;
-        BitmapImage imageNormalColor;
-        BitmapImage imageDropColor;        
+        SolidColorBrush textIdleBrush;
+        SolidColorBrush textHighlightBrush;
+        BitmapImage idleDragImage;
+        BitmapImage dropDragImage;        
         Brush borderNormalBrush;
         Brush dropBackground;
         #endregion
@@ -55,14 +55,14 @@ namespace UI
             // Color is a struct, so the first brush keeps (127,144,189) for idle text. Changing
             // only RGB gives (49,87,189) at alpha 255 for highlighted text.
             var brushColor = new Color() { A = 255, R = 127, G = 144, B = 189 };            
-            this.borderNarmalColor = new SolidColorBrush(brushColor);
+            this.textIdleBrush = new SolidColorBrush(brushColor);
             brushColor.R = 49;
             brushColor.G = 87;
             brushColor.B = 189;
-            this.textNormalColor = new SolidColorBrush(brushColor);
+            this.textHighlightBrush = new SolidColorBrush(brushColor);
 
-            this.imageNormalColor = new BitmapImage(new Uri("../Image/Icon_Drag_LightGray.png", UriKind.Relative));
-            this.imageDropColor = new BitmapImage(new Uri("../Image/Icon_Drag_Gray.png", UriKind.Relative));
+            this.idleDragImage = new BitmapImage(new Uri("../Image/Icon_Drag_LightGray.png", UriKind.Relative));
+            this.dropDragImage = new BitmapImage(new Uri("../Image/Icon_Drag_Gray.png", UriKind.Relative));
 
             // The white XAML background of the source border; both borders are white, so this
             // restores either one.
@@ -86,16 +86,16 @@ namespace UI
                 // outline.
                 border.BorderBrush.Opacity = 100;
                 border.Background = dropBackground;
-                text.Foreground = textNormalColor;
-                image.Source = imageDropColor;
+                text.Foreground = textHighlightBrush;
+                image.Source = dropDragImage;
 
             }
             else
             {
                 border.BorderBrush.Opacity = 0;
                 border.Background = borderNormalBrush;
-                text.Foreground = borderNarmalColor;
-                image.Source = imageNormalColor;
+                text.Foreground = textIdleBrush;
+                image.Source = idleDragImage;
             }
         }
 

@@ -291,13 +291,13 @@ namespace ObjectExplorerCore
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private IExplorerNavigationPath ExpandNodeAndRetpathFromCurrentNode(IExplorerNavigationPath p, string t_path)
+        private IExplorerNavigationPath ExpandNodeAndRetpathFromCurrentNode(IExplorerNavigationPath path, string folderName)
         {
-            // Inserts a level named t_path two levels below p, taking over the children that were
-            // there.
-            NavigationPath navPath = new NavigationPath { PathValue = t_path, PathType = "PathObjectType" };
-            this.CopyPathes(navPath, p.NextPath.NextPath);
-            p.NextPath.NextPath = navPath;
+            // Inserts a level named folderName two levels below path, taking over the children that
+            // were there.
+            NavigationPath navPath = new NavigationPath { PathValue = folderName, PathType = "PathObjectType" };
+            this.CopyPathes(navPath, path.NextPath.NextPath);
+            path.NextPath.NextPath = navPath;
 
             return navPath;
         }

@@ -24,17 +24,17 @@ namespace ObjectExplorerExtensions
             hierarchies = new List<IExplorerHierarchy>();
             extensions = new List<NodeExtensionInfo>(20);
             imageIndices = new Dictionary<Image, int>();
-            // AfterExpand is hooked here, though the handler is named for BeforeExpand;
-            // hierarchies are only picked up when a root-level node has expanded.
+            // AfterExpand is hooked here; hierarchies are only picked up when a root-level node
+            // has expanded.
             objectExplorerTreeView = container.Resolve<IObjectExplorerHelper>().GetObjectExplorerTree();
-            objectExplorerTreeView.AfterExpand += TreeViewIndependentBeforeExpand;
+            objectExplorerTreeView.AfterExpand += ObjectExplorerTreeView_AfterExpand;
 
-            IntPtr exObjectExplorerService;
+            IntPtr objectExplorerServicePtr;
             // The service GUID is passed as both the service and the interface ID, so the returned
             // pointer is already the IObjectExplorerService interface.
             Guid SID_SObjectExplorerService = typeof(IObjectExplorerService).GUID;
-            ((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)ServicesSupplier.Dte).QueryService(ref SID_SObjectExplorerService, ref SID_SObjectExplorerService, out exObjectExplorerService);
-            IObjectExplorerService objectExplorerService = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(exObjectExplorerService) as IObjectExplorerService;
+            ((Microsoft.VisualStudio.OLE.Interop.IServiceProvider)ServicesSupplier.Dte).QueryService(ref SID_SObjectExplorerService, ref SID_SObjectExplorerService, out objectExplorerServicePtr);
+            IObjectExplorerService objectExplorerService = System.Runtime.InteropServices.Marshal.GetObjectForIUnknown(objectExplorerServicePtr) as IObjectExplorerService;
 
             var assembly = ReflectionUtils.GetAssembly("Microsoft.SqlServer.Management.SDK.SqlStudio", false);
             var contextServiceType = assembly.GetType("Microsoft.SqlServer.Management.IContextService", true);
@@ -105,7 +105,7 @@ namespace ObjectExplorerExtensions
 
         #region Node management methods
 
-        private void TreeViewIndependentBeforeExpand(object sender, TreeViewEventArgs e)
+        private void ObjectExplorerTreeView_AfterExpand(object sender, TreeViewEventArgs e)
         {
             // Only root-level expansion triggers the image list update and the re-scan of
             // hierarchies.
@@ -153,10 +153,10 @@ namespace ObjectExplorerExtensions
         {
             foreach (NodeExtensionInfo nodeExtensionInfo in extensions)
             {
-                if (!imageIndices.ContainsKey((Image)nodeExtensionInfo.Extension.Image))
+                if (!imageIndices.ContainsKey(nodeExtensionInfo.Extension.Image))
                 {
-                    objectExplorerTreeView.ImageList.Images.Add((Image)nodeExtensionInfo.Extension.Image);
-                    imageIndices[(Image)nodeExtensionInfo.Extension.Image] = objectExplorerTreeView.ImageList.Images.Count - 1;
+                    objectExplorerTreeView.ImageList.Images.Add(nodeExtensionInfo.Extension.Image);
+                    imageIndices[nodeExtensionInfo.Extension.Image] = objectExplorerTreeView.ImageList.Images.Count - 1;
                 }
             }
             hasChanges = false;
@@ -214,7 +214,7 @@ namespace ObjectExplorerExtensions
             // extension is marked for removal.
             if (nodeExtensionInfo.ImageIndex < 0) nodeExtensionInfo.ImageIndex = foundNode.ImageIndex;
             foundNode.SelectedImageIndex = foundNode.ImageIndex = nodeExtensionInfo.MarkedForRemoval ?
-                nodeExtensionInfo.ImageIndex : imageIndices[(Image)nodeExtensionInfo.Extension.Image];
+                nodeExtensionInfo.ImageIndex : imageIndices[nodeExtensionInfo.Extension.Image];
         }
 
         #endregion

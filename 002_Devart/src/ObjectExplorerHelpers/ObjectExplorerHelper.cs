@@ -14,7 +14,7 @@ namespace ObjectExplorerHelpers
 	/// </summary>
 	internal class ObjectExplorerHelper : Devart.SytaTor.SqlServer.AddIn.IObjectExplorerHelper
 	{
-		private IObjectExplorerService _oews;
+		private IObjectExplorerService _objectExplorerService;
 
 		#region Ctor
 
@@ -31,7 +31,7 @@ namespace ObjectExplorerHelpers
 			(Devart.SytaTor.Vs.ServicesSupplier.Dte as Microsoft.VisualStudio.OLE.Interop.IServiceProvider)
 				.QueryService(ref serviceGuid, ref interfaces, out ptr);
 
-			_oews = Marshal.GetObjectForIUnknown(ptr) as IObjectExplorerService;
+			_objectExplorerService = Marshal.GetObjectForIUnknown(ptr) as IObjectExplorerService;
 		}
 
 		#endregion
@@ -44,12 +44,12 @@ namespace ObjectExplorerHelpers
 		/// <returns>Returns selected node in Object Explorer.</returns>
 		public IDbExplorerNode GetSelectedNode()
 		{
-			if (_oews == null) return null;
+			if (_objectExplorerService == null) return null;
 			int count;
 			IDbExplorerNode currentNode = null;
 			INodeInformation[] nodeInfos;
 
-			_oews.GetSelectedNodes(out count, out nodeInfos);
+			_objectExplorerService.GetSelectedNodes(out count, out nodeInfos);
 
 			// With several nodes selected, only the first one is reported; with none, the result
 			// is null.
@@ -75,12 +75,10 @@ namespace ObjectExplorerHelpers
 			(Devart.SytaTor.Vs.ServicesSupplier.Dte as Microsoft.VisualStudio.OLE.Interop.IServiceProvider)
 				.QueryService(ref serviceGuid, ref interfaces, out ptr);
 
-			_oews =
+			_objectExplorerService =
 				Marshal.GetObjectForIUnknown(ptr) as IObjectExplorerService;
 
-			TreeView t = Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.Get<TreeView>(_oews, "Tree");
-
-			return t;
+			return Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.Get<TreeView>(_objectExplorerService, "Tree");
 		}
 
 		#endregion

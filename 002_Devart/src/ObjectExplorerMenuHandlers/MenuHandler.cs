@@ -24,8 +24,8 @@ namespace ObjectExplorerMenuHandlers
 		/// Set once Start has hooked the context change; after that, top-level items may no longer
 		/// be added, since existing menus would not pick them up.
 		/// </summary>
-		private bool _start;
-		private IObjectExplorerService _oews;
+		private bool _started;
+		private IObjectExplorerService _objectExplorerService;
 
 		#region Ctor.
 
@@ -49,7 +49,7 @@ namespace ObjectExplorerMenuHandlers
 		public Devart.SytaTor.SqlServer.AddIn.IDbExplorerMenuItem AddMenuItem(object cmd, Devart.SytaTor.SqlServer.AddIn.NodeType nodeType)
 		{
 			// Sub-items and separators are not guarded, because they hang off an existing parent.
-			if (_start)
+			if (_started)
 			{
 				throw new ArgumentException("Cannot add item while add-in is started.");
 			}
@@ -63,14 +63,12 @@ namespace ObjectExplorerMenuHandlers
 		public Devart.SytaTor.SqlServer.AddIn.IDbExplorerMenuItem AddSubMenuItem(Devart.SytaTor.SqlServer.AddIn.IDbExplorerMenuItem parent, object cmd)
 		{
 			DbExplorerMenuItem item = (DbExplorerMenuItem)parent;
-			DbExplorerMenuItem subitem = item.AddSubItem((Devart.Shell.ICommand)cmd);
-
-			return subitem;
+			return item.AddSubItem((Devart.Shell.ICommand)cmd);
 		}
 
 		public Devart.SytaTor.SqlServer.AddIn.IDbExplorerMenuItem AddMenuItem(string title, Image img, Devart.SytaTor.SqlServer.AddIn.NodeType nodeType, EventHandler handler)
 		{
-			if (_start)
+			if (_started)
 			{
 				throw new ArgumentException("Cannot add item while add-in is started.");
 			}
@@ -84,9 +82,7 @@ namespace ObjectExplorerMenuHandlers
 		{
 			
 			DbExplorerMenuItem item = (DbExplorerMenuItem)parent;
-			DbExplorerMenuItem subitem = item.AddTextSubItem(title, image, handler);
-
-			return subitem;
+			return item.AddTextSubItem(title, image, handler);
 		}
 		public void AddSeparator(Devart.SytaTor.SqlServer.AddIn.IDbExplorerMenuItem parent)
 		{
@@ -104,7 +100,7 @@ namespace ObjectExplorerMenuHandlers
 			(Devart.SytaTor.Vs.ServicesSupplier.Dte as Microsoft.VisualStudio.OLE.Interop.IServiceProvider)
 			.QueryService(ref serviceGuid, ref interfaces, out ptr);
 
-			_oews =
+			_objectExplorerService =
 				Marshal.GetObjectForIUnknown(ptr) as IObjectExplorerService;
 
 			// IContextService is loaded by name from the SSMS SDK assembly because it is not
@@ -112,14 +108,14 @@ namespace ObjectExplorerMenuHandlers
 			Assembly sqlStudioAssembly = Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.GetAssembly("Microsoft.SqlServer.Management.SDK.SqlStudio", false);
 			Type serviceType = sqlStudioAssembly.GetType("Microsoft.SqlServer.Management.IContextService", true, false);
 			
-			object context = ((IServiceProvider)_oews).GetService(serviceType);
-			object ctx = Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.Get<object>(context, "ActionContext");
+			object contextService = ((IServiceProvider)_objectExplorerService).GetService(serviceType);
+			object actionContext = Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.Get<object>(contextService, "ActionContext");
 
 			// Menus are attached lazily, on each change of the current context, rather than up
 			// front.
-			Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.AddEventHandler(ctx, "CurrentContextChanged", new EventHandler(ActionContext_CurrentContextChanged));
+			Devart.SytaTor.SqlComplete.AddIn.ReflectionUtils.AddEventHandler(actionContext, "CurrentContextChanged", new EventHandler(ActionContext_CurrentContextChanged));
 
-			_start = true;
+			_started = true;
 		}
 
 		/// <summary>
@@ -130,7 +126,7 @@ namespace ObjectExplorerMenuHandlers
 			INodeInformation[] nodes;
 			int nodesCount;
 
-			_oews.GetSelectedNodes(out nodesCount, out nodes);
+			_objectExplorerService.GetSelectedNodes(out nodesCount, out nodes);
 			if (nodesCount <= 0) return;
 			INodeInformation node = nodes[0];
 			IMenuHandler menuHandler = ((IServiceProvider)node).GetService(typeof(IMenuHandler)) as IMenuHandler;

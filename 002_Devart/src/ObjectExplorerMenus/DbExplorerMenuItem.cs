@@ -89,7 +89,7 @@ namespace ObjectExplorerMenus
 			// Children are refreshed with a null command, so an override must not rely on the
 			// argument.
 			foreach (DbExplorerMenuItem child in items)
-				((ToolsMenuItemBase)child).UpdateMenuCommandStatus(null);
+				child.UpdateMenuCommandStatus(null);
 		}
 
 		public string GetNodePattern()

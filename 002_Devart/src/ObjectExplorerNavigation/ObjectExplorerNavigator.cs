@@ -51,7 +51,7 @@ namespace ObjectExplorerNavigation
 		/// Signalled by UpdateFinished; ExpandNode waits on it so the worker does not search
 		/// children before the explorer has loaded them.
 		/// </summary>
-		private AutoResetEvent nodeExpnadEvent = new AutoResetEvent(false);
+		private AutoResetEvent nodeExpandEvent = new AutoResetEvent(false);
 
 		public ObjectExplorerNavigator(INavigableObjectExplorer dbExplorer)
 		{
@@ -92,22 +92,20 @@ namespace ObjectExplorerNavigation
 		/// Recursively copies the caller's path tree into the explorer's own path type, keeping
 		/// value, type and regex flag. A null path yields null.
 		/// </summary>
-		private IExplorerNavigationPath ConvertNavigationPaths(NavigationPath el)
+		private IExplorerNavigationPath ConvertNavigationPaths(NavigationPath source)
 		{
 			IExplorerNavigationPath path = null;
-			if (el != null)
+			if (source != null)
 			{
 				path = new NavigationPaths.NavigationPath
 				{
-					PathValue = el.PathValue,
-					PathType = el.PathType,
-					IsRegexp = el.IsRegexp
+					PathValue = source.PathValue,
+					PathType = source.PathType,
+					IsRegexp = source.IsRegexp
 				};
-				IExplorerNavigationPath next;
-				foreach (var avalue in el.NextPathes)
+				foreach (var nextSource in source.NextPathes)
 				{
-					next = ConvertNavigationPaths(avalue);
-					path.AddNextPath(next);
+					path.AddNextPath(ConvertNavigationPaths(nextSource));
 				}
 			}
 			return path;
@@ -314,7 +312,7 @@ namespace ObjectExplorerNavigation
 					int timeout = explorer.NodeExpandTimeout;
 					// Waits for UpdateFinished or the timeout; on timeout the search continues
 					// with whatever children are loaded.
-					nodeExpnadEvent.WaitOne(timeout);
+					nodeExpandEvent.WaitOne(timeout);
 				}
 			}
 		}
@@ -334,8 +332,7 @@ namespace ObjectExplorerNavigation
 				return string.Compare(name, path.PathValue.ToString(), StringComparison.InvariantCultureIgnoreCase) == 0;
 			else{
 				// Regex paths match anywhere in the name unless the pattern is anchored.
-				Match m = Regex.Match(name, path.PathValue.ToString(), RegexOptions.IgnoreCase);
-				return m.Success;
+				return Regex.Match(name, path.PathValue.ToString(), RegexOptions.IgnoreCase).Success;
 			}
 		}
 
@@ -344,7 +341,7 @@ namespace ObjectExplorerNavigation
 			try
 			{
 				// Called by the explorer after an update; releases one waiting ExpandNode.
-				nodeExpnadEvent.Set();
+				nodeExpandEvent.Set();
 			}
 			catch (Exception exception)
 			{

@@ -53,21 +53,21 @@ namespace SqlDocumentProviders
             IScriptFactory scriptFactory = ServiceCache.ScriptFactory;
             if (scriptFactory != null)
             {
-                SqlConnectionStringBuilder bldr = new SqlConnectionStringBuilder(support.ConnectionString);
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(support.ConnectionString);
 
                 // A non-empty alias replaces the database in the connection string, so the
                 // document targets that database instead of the one in support.
                 if (!string.IsNullOrEmpty(alias))
                 {
-                    bldr["database"] = alias;
+                    builder["database"] = alias;
                 }
 
-                UIConnectionInfo plcInfo = UIConnectionInfoUtil.GetUIConnectionInfoFromConnectionString(bldr.ConnectionString,
+                UIConnectionInfo connectionInfo = UIConnectionInfoUtil.GetUIConnectionInfoFromConnectionString(builder.ConnectionString,
                     UIConnectionInfoUtil.GetServerType(ServerType.DatabaseEngine));
 
                 // The connection is opened here and handed to the new script; a SqlException is
                 // ignored, so the document still opens, just without a live connection.
-                SqlConnection conn = new SqlConnection(bldr.ConnectionString);
+                SqlConnection conn = new SqlConnection(builder.ConnectionString);
                 try
                 {
                     conn.Open();
@@ -76,7 +76,7 @@ namespace SqlDocumentProviders
                 {
                 }
 
-                scriptFactory.CreateNewBlankScript(ScriptType.Sql, plcInfo, conn);
+                scriptFactory.CreateNewBlankScript(ScriptType.Sql, connectionInfo, conn);
                 // The document is taken to be the one the script factory just activated.
                 doc = dte.ActiveDocument;
             }
@@ -84,9 +84,9 @@ namespace SqlDocumentProviders
             // When no script factory is available, doc stays null and no document is opened.
             if (doc != null)
             {
-                TextSelection sel = doc.Selection as TextSelection;
+                TextSelection selection = doc.Selection as TextSelection;
                 // The text goes in at the caret, and the caret ends after it.
-                sel.Insert(text, (int)vsInsertFlags.vsInsertFlagsCollapseToEnd);
+                selection.Insert(text, (int)vsInsertFlags.vsInsertFlagsCollapseToEnd);
             }
         }
     }

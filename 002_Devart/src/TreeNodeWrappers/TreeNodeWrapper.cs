@@ -77,8 +77,8 @@ namespace TreeNodeWrappers
                     // Folders are named by their "UniqueName" property instead of their display
                     // text.
                     object context = GetContainedItem().GetType().InvokeMember("Context", BindingFlags.GetProperty, null, GetContainedItem(), null);
-                    System.Collections.IEnumerable properies = (System.Collections.IEnumerable)context.GetType().InvokeMember("Properties", BindingFlags.GetProperty | BindingFlags.NonPublic | BindingFlags.Instance, null, context, null);
-                    name = (string)properies.GetType().InvokeMember("Get", BindingFlags.InvokeMethod, null, properies, new object[] { "UniqueName" });
+                    System.Collections.IEnumerable properties = (System.Collections.IEnumerable)context.GetType().InvokeMember("Properties", BindingFlags.GetProperty | BindingFlags.NonPublic | BindingFlags.Instance, null, context, null);
+                    name = (string)properties.GetType().InvokeMember("Get", BindingFlags.InvokeMethod, null, properties, new object[] { "UniqueName" });
                 }
                 else
                 {

@@ -10,7 +10,7 @@ namespace UrnBuilding
         {
             // Identifiers are placed inside single-quoted URN attribute values, so embedded quotes
             // are escaped first.
-            return string.Format("Server[@Name='{0}']/Database[@Name='{1}']", QuoteString4Urn(serverName), QuoteString4Urn(databaseName));
+            return string.Format("Server[@Name='{0}']/Database[@Name='{1}']", QuoteStringForUrn(serverName), QuoteStringForUrn(databaseName));
         }
 
         public string BuildTableUrn(string serverName, string databaseName, string tableName)
@@ -21,15 +21,15 @@ namespace UrnBuilding
         /// <summary>
         /// Doubles every single quote, so O'Brien becomes O''Brien. A null input throws.
         /// </summary>
-        private static string QuoteString4Urn(string s)
+        private static string QuoteStringForUrn(string s)
         {
             StringBuilder result = new StringBuilder();
-            foreach (char a in s)
+            foreach (char c in s)
             {
-                result.Append(a);
-                if ('\'' == a)
+                result.Append(c);
+                if ('\'' == c)
                 {
-                    result.Append(a);
+                    result.Append(c);
                 }
             }
             return result.ToString();

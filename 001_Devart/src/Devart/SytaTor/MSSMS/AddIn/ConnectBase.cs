@@ -187,7 +187,7 @@ namespace Devart.SytaTor.MSSMS.AddIn
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
                 // This full name of the concrete type is also the prefix of every command name
-                // built by AddX.
+                // built by GetFullCommandName.
                 return GetType().FullName;
             }
         }
@@ -370,7 +370,7 @@ namespace Devart.SytaTor.MSSMS.AddIn
             // duplicate. Any lookup failure leads to the add path.
             try
             {
-                command = _dte.Commands.Item(AddX(commandName), -1);
+                command = _dte.Commands.Item(GetFullCommandName(commandName), -1);
             }
             catch
             {
@@ -488,7 +488,7 @@ namespace Devart.SytaTor.MSSMS.AddIn
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string AddX(string cmdName)
+        private string GetFullCommandName(string cmdName)
         {
             // Builds the host's full command name, e.g. ProgID "A.Connect" and command "Run" give
             // "A.Connect.Run".
