@@ -99,29 +99,29 @@ namespace Devart.Shell.Utils
         // Lock-free add: retry until CompareExchange confirms no other thread replaced the
         // delegate between reading and writing it.
         EventHandler<CancelEventArgs> prevHandler;
-        EventHandler<CancelEventArgs> handlerZero = startOperationHandler;
+        EventHandler<CancelEventArgs> currentHandler = startOperationHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<CancelEventArgs> newValue = (EventHandler<CancelEventArgs>)Delegate.Combine(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref startOperationHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
       remove
       {
         // Lock-free remove, same retry pattern as add.
         EventHandler<CancelEventArgs> prevHandler;
-        EventHandler<CancelEventArgs> handlerZero = startOperationHandler;
+        EventHandler<CancelEventArgs> currentHandler = startOperationHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<CancelEventArgs> newValue = (EventHandler<CancelEventArgs>)Delegate.Remove(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref startOperationHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
     }
     #endregion
@@ -134,28 +134,28 @@ namespace Devart.Shell.Utils
       add
       {
         EventHandler<AsyncOperationEventArgs> prevHandler;
-        EventHandler<AsyncOperationEventArgs> handlerZero = completedHandler;
+        EventHandler<AsyncOperationEventArgs> currentHandler = completedHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<AsyncOperationEventArgs> newValue = (EventHandler<AsyncOperationEventArgs>)Delegate.Combine(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref completedHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
       remove
       {
         EventHandler<AsyncOperationEventArgs> prevHandler;
-        EventHandler<AsyncOperationEventArgs> handlerZero = completedHandler;
+        EventHandler<AsyncOperationEventArgs> currentHandler = completedHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<AsyncOperationEventArgs> newValue = (EventHandler<AsyncOperationEventArgs>)Delegate.Remove(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref completedHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
     }
     #endregion
@@ -168,28 +168,28 @@ namespace Devart.Shell.Utils
       add
       {
         EventHandler<AsyncOperationEventArgs> prevHandler;
-        EventHandler<AsyncOperationEventArgs> handlerZero = canceledHandler;
+        EventHandler<AsyncOperationEventArgs> currentHandler = canceledHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<AsyncOperationEventArgs> newValue = (EventHandler<AsyncOperationEventArgs>)Delegate.Combine(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref canceledHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
       remove
       {
         EventHandler<AsyncOperationEventArgs> prevHandler;
-        EventHandler<AsyncOperationEventArgs> handlerZero = canceledHandler;
+        EventHandler<AsyncOperationEventArgs> currentHandler = canceledHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<AsyncOperationEventArgs> newValue = (EventHandler<AsyncOperationEventArgs>)Delegate.Remove(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref canceledHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
     }
     #endregion
@@ -221,28 +221,28 @@ namespace Devart.Shell.Utils
       add
       {
         EventHandler<AsyncExceptionEventArgs> prevHandler;
-        EventHandler<AsyncExceptionEventArgs> handlerZero = failedHandler;
+        EventHandler<AsyncExceptionEventArgs> currentHandler = failedHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<AsyncExceptionEventArgs> newValue = (EventHandler<AsyncExceptionEventArgs>)Delegate.Combine(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref failedHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
       remove
       {
         EventHandler<AsyncExceptionEventArgs> prevHandler;
-        EventHandler<AsyncExceptionEventArgs> handlerZero = failedHandler;
+        EventHandler<AsyncExceptionEventArgs> currentHandler = failedHandler;
         do
         {
-          prevHandler = handlerZero;
+          prevHandler = currentHandler;
           EventHandler<AsyncExceptionEventArgs> newValue = (EventHandler<AsyncExceptionEventArgs>)Delegate.Remove(
             prevHandler, value);
-          handlerZero = System.Threading.Interlocked.CompareExchange
+          currentHandler = System.Threading.Interlocked.CompareExchange
             (ref failedHandler, newValue, prevHandler);
-        } while (handlerZero != prevHandler);
+        } while (currentHandler != prevHandler);
       }
     }
     #endregion
@@ -558,7 +558,7 @@ namespace Devart.Shell.Utils
     #endregion
     #region Invoking helper methods
     /// <summary>
-    /// Helper method for asynchronously passing events to the foreground thread. A null delegate will be ignored and a null <c>IAyntAsyncResult</c> returned.
+    /// Helper method for asynchronously passing events to the foreground thread. A null delegate will be ignored and a null <c>IAsyncResult</c> returned.
     /// </summary>
     /// <param name="dlg">The delegate to be passed.</param>
     /// <param name="pList">Parameter list to be passed.</param>

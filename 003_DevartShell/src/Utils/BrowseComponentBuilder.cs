@@ -192,7 +192,6 @@ namespace Devart.Shell.Utils
 			// field's display name replaces that field in the member map.
 			CreateMembers(ilGenerator, typeBuilder, fieldsAll, explicitBrowsable, membersMap);
 
-			membersCount = 0;
 			PropertyInfo[] propertiesInfo = sourceType.GetProperties(BindingFlags.Instance | BindingFlags.Public);
 			membersCount = propertiesInfo.Length;
 			PropertyInfo[] additionalPropertiesInfo = null;
@@ -317,22 +316,22 @@ namespace Devart.Shell.Utils
 		/// </summary>
 		private string ChangeDisplayMemberName(string name)
 		{
-			bool lowerAfterCap = false;
+			bool previousWasLower = false;
 			string displayName = name;
 			int pos = 0;
 			foreach (char c in name.ToCharArray())
 			{
 				if (Char.IsLower(c))
 				{
-					lowerAfterCap = true;
+					previousWasLower = true;
 				}
 				else
 				{
-					if (lowerAfterCap)
+					if (previousWasLower)
 					{
 						displayName = displayName.Insert(pos++, " ");
 					}
-					lowerAfterCap = false;
+					previousWasLower = false;
 				}
 				pos++;
 			}

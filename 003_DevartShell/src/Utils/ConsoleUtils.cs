@@ -36,7 +36,7 @@ namespace Devart.Shell.Utils
 						nameWidth = nameLength;
 				}
 			}
-			int descriptionWith = ConsoleResolutionColumns - fieldSeparator.Length - nameWidth;
+			int descriptionWidth = ConsoleResolutionColumns - fieldSeparator.Length - nameWidth;
 			string emptyName = String.Empty.PadRight(nameWidth);
 			foreach (KeyValuePair<string, string> arg in options)
 			{
@@ -45,9 +45,9 @@ namespace Devart.Shell.Utils
 				if (sb.Length > 0) sb.AppendLine();
 				while (true)
 				{
-					string nameLine = hasMoreNameLines ? GetNextNameLine(arg.Key, nameWidth, ref namestartIndex) : (string)null;
+					string nameLine = hasMoreNameLines ? GetNextNameLine(arg.Key, nameWidth, ref namestartIndex) : null;
 					hasMoreNameLines = nameLine != null;
-					string descriptionLine = hasMoreDescriptionLines ? GetNextDescriptionLine(arg.Value, descriptionWith, ref descriptionStartIndex) : (string)null;
+					string descriptionLine = hasMoreDescriptionLines ? GetNextDescriptionLine(arg.Value, descriptionWidth, ref descriptionStartIndex) : null;
 					hasMoreDescriptionLines = descriptionLine != null;
 					if (!hasMoreNameLines && !hasMoreDescriptionLines)
 						break;
@@ -89,7 +89,7 @@ namespace Devart.Shell.Utils
 					names.Add(name, nameTabsWidth);
 				}
 			}
-			int descriptionWith = width - maxNameTabsWidth;
+			int descriptionWidth = width - maxNameTabsWidth;
 			int emptyTabCount = tabSize == 0 ? 0 : (int)Math.Ceiling((double)maxNameTabsWidth / tabSize);
 			string emptyTabs = String.Empty.PadRight(emptyTabCount, '\t');
 			foreach (KeyValuePair<string, string> arg in options)
@@ -101,7 +101,7 @@ namespace Devart.Shell.Utils
 				{
 					string nameLine = hasMoreNameLines ? arg.Key : null;
 					hasMoreNameLines = false;	
-					string descriptionLine = hasMoreDescriptionLines ? GetNextDescriptionLine(arg.Value, descriptionWith, graphics, font, ref descriptionStartIndex) : null;
+					string descriptionLine = hasMoreDescriptionLines ? GetNextDescriptionLine(arg.Value, descriptionWidth, graphics, font, ref descriptionStartIndex) : null;
 					hasMoreDescriptionLines = descriptionLine != null;
 					if (nameLine == null && !hasMoreDescriptionLines)
 						break;

@@ -160,9 +160,9 @@ namespace Devart.Shell.Utils
 					categoryId = value;
 					// Reads the handler field without a local copy, so a concurrent unsubscribe
 					// between the check and the call could leave it null.
-					if (tm != null)
+					if (categoryChanged != null)
 					{
-						tm(this, EventArgs.Empty);
+						categoryChanged(this, EventArgs.Empty);
 					}
 				}
 			}
@@ -678,32 +678,32 @@ namespace Devart.Shell.Utils
 			return FileName;
 		}
 
-		EventHandler tm = null;
+		EventHandler categoryChanged = null;
 		public event EventHandler CategoryChanged 
 		{
 			// A lock-free compare-and-swap loop: it retries until no other thread has replaced the
 			// handler list in between.
 			add
 			{
-				EventHandler current = tm;
+				EventHandler current = categoryChanged;
 				EventHandler previous;
 				do
 				{
 					previous = current;
 					EventHandler combined = (EventHandler)Delegate.Combine(previous, value);
-					current = Interlocked.CompareExchange(ref tm, combined, previous);
+					current = Interlocked.CompareExchange(ref categoryChanged, combined, previous);
 				}
 				while ((object)current != (object)previous);
 			}
 			remove
 			{
-				EventHandler current = tm;
+				EventHandler current = categoryChanged;
 				EventHandler previous;
 				do
 				{
 					previous = current;
 					EventHandler reduced = (EventHandler)Delegate.Remove(previous, value);
-					current = Interlocked.CompareExchange(ref tm, reduced, previous);
+					current = Interlocked.CompareExchange(ref categoryChanged, reduced, previous);
 				}
 				while ((object)current != (object)previous);
 			}

@@ -367,10 +367,10 @@ namespace Devart.Shell.Utils
 		/// <param name="newValues">Receives the collection of replacement values.</param>
 		private void BuildChanges(string replaceWith, ref List<ITextAddress> oldTextAddresses, ref List<ITextAddress> newTextAddresses, ref List<string> newValues)
 		{
-			// canceller is the total length change from earlier replacements. For example,
+			// lengthDelta is the total length change from earlier replacements. For example,
 			// replacing "ab" with "xyz" twice gives the second match a new start of its old start
 			// + 1.
-			int canceller = 0;
+			int lengthDelta = 0;
 			string regexMatch;
 			TextAddress matchAddress;
 			while ((matchAddress = GetFirst(false)) != null)
@@ -383,11 +383,11 @@ namespace Devart.Shell.Utils
 					TextAddress newTextAddress = (TextAddress)matchAddress.Clone();
 					// Only StartOffset is shifted. EndOffset and TextSpan of the clone still refer
 					// to the old text.
-					newTextAddress.StartOffset += canceller;
+					newTextAddress.StartOffset += lengthDelta;
 					newTextAddresses.Add(newTextAddress);
 
 					regexMatch = searchMatch.Result(replaceWith);
-					canceller += regexMatch.Length - searchMatch.Value.Length;
+					lengthDelta += regexMatch.Length - searchMatch.Value.Length;
 					newValues.Add(regexMatch);
 				}
 			}
@@ -536,7 +536,7 @@ namespace Devart.Shell.Utils
 			if (oldValues.Count != newValues.Count)
 				throw new ArgumentException();
 
-			int values = newValues.Count;
+			int valueCount = newValues.Count;
 			if (!orderedCollections)
 			{
 				ITextAddress[] ovArray = new ITextAddress[oldValues.Count];
@@ -546,7 +546,7 @@ namespace Devart.Shell.Utils
 				// Sorting by moniker, then offset, groups all replacements for one document next
 				// to each other. The grouping loop below depends on this.
 				Array.Sort(ovArray, nvArray, new TextAddressComparer());
-				for (int i = 0; i < values; i++)
+				for (int i = 0; i < valueCount; i++)
 				{
 					oldValues[i] = ovArray[i];
 					newValues[i] = nvArray[i];
@@ -560,18 +560,18 @@ namespace Devart.Shell.Utils
 			int index = 0;
 			string moniker;
 			int numSame;
-			int i1;
+			int next;
 
 			IDocumentService dm = ServiceManager.Documents;
 			IDocument doc;
 			IDocumentView view = null;
-			while (index < values)
+			while (index < valueCount)
 			{
 				moniker = oldValues[index].Moniker;
 				numSame = 1;
 				// numSame counts the consecutive entries that share this moniker, which is the
 				// group size.
-				for (i1 = index + 1; i1 < values && moniker == oldValues[i1].Moniker; i1++)
+				for (next = index + 1; next < valueCount && moniker == oldValues[next].Moniker; next++)
 					numSame++;
 
 				// We need to findreplace within document
@@ -804,12 +804,12 @@ namespace Devart.Shell.Utils
 			var reader = new StringReader(text);
 
 			string line = reader.ReadLine();
-			// Spans are applied in sorted order. dy is the length change on the current line so
-			// far, which moves the later spans on the same line. Each span must lie within one
+			// Spans are applied in sorted order. columnShift is the length change on the current line
+			// so far, which moves the later spans on the same line. Each span must lie within one
 			// line.
 			var refactorItemsEnum = refactorItems.OrderBy(s => s.Key, new TextSpanComparer()).GetEnumerator();
 			int currentLineIndex = 0;
-			int dy = 0;
+			int columnShift = 0;
 			while (refactorItemsEnum.MoveNext())
 			{
 				var curChange = refactorItemsEnum.Current;
@@ -818,15 +818,15 @@ namespace Devart.Shell.Utils
 				{
 					result.AppendLine(line);
 					line = reader.ReadLine();
-					dy = 0;
+					columnShift = 0;
 
 					currentLineIndex++;
 				}
-				// For example, replacing columns 2-5 with "ab" gives dy = -1, so the next span on
-				// that line moves one column left.
-				var txtSpan = new TextSpan(new Point(curReplace.Start.X + dy, curReplace.Start.Y), new Point(curReplace.End.X + dy, curReplace.End.Y));
+				// For example, replacing columns 2-5 with "ab" gives columnShift = -1, so the next span
+				// on that line moves one column left.
+				var txtSpan = new TextSpan(new Point(curReplace.Start.X + columnShift, curReplace.Start.Y), new Point(curReplace.End.X + columnShift, curReplace.End.Y));
 				line = line.Substring(0, txtSpan.Left) + refactorItemsEnum.Current.Value + line.Substring(txtSpan.Right);
-				dy += refactorItemsEnum.Current.Value.Length - curReplace.Size.Width;
+				columnShift += refactorItemsEnum.Current.Value.Length - curReplace.Size.Width;
 			}
 
 			// AppendLine adds a newline after the last changed line; the lines after it are copied

@@ -162,14 +162,14 @@ namespace Devart.Shell.Utils {
 		}
 
 		public void ChangePath(FolderItem folderItem) {
-			string p = folderItem.Path;
-			if (p != "")
-				p = p + System.IO.Path.DirectorySeparatorChar;
+			string pathPrefix = folderItem.Path;
+			if (pathPrefix != "")
+				pathPrefix = pathPrefix + System.IO.Path.DirectorySeparatorChar;
 			// Goes through every level below; each nested FolderItem is handled by a recursive
 			// call.
 			foreach (IFileSystemObject item in folderItem) {
 				if (!isVirtual || item is FolderItem) {
-					item.Path = p + item.Name;
+					item.Path = pathPrefix + item.Name;
 					if (item is FolderItem)
 						ChangePath(item as FolderItem);
 				}
@@ -193,8 +193,8 @@ namespace Devart.Shell.Utils {
 				if (path != "")
 					path += System.IO.Path.DirectorySeparatorChar;
 				path = path + "NewFolder" + i;
-				bool ext = isVirtual ? ContainsItemByPath(path) : Directory.Exists(path);
-				if (!ext)
+				bool exists = isVirtual ? ContainsItemByPath(path) : Directory.Exists(path);
+				if (!exists)
 					break;
 				i++;
 			}
@@ -227,10 +227,10 @@ namespace Devart.Shell.Utils {
 			// The new path keeps everything up to the last separator and replaces the final
 			// segment. A path with no separator becomes just the new text, for example "Data"
 			// renamed to "Db" gives "Db".
-			int p = folder.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+			int separatorIndex = folder.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
 			string newPath = "";
-			if (p > -1)
-				newPath = folder.Substring(0, p) + System.IO.Path.DirectorySeparatorChar;
+			if (separatorIndex > -1)
+				newPath = folder.Substring(0, separatorIndex) + System.IO.Path.DirectorySeparatorChar;
 			newPath += text;
 			// 259 characters is the limit; one more than that is rejected before the disk or the
 			// tree is touched.

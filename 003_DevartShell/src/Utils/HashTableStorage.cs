@@ -21,7 +21,7 @@ namespace Devart.Shell.Utils {
 			path.Push(hashtable);
 		}
 
-		#region IOptionStorage Members
+		#region IObjectStorage Members
 
 		/// <inheritdoc/>
 		public StorageType Type {

@@ -13,33 +13,33 @@ namespace Devart.Shell.Utils {
     }
 
     private static byte[] UrlEncodeBytesToBytesInternal(byte[] bytes, int offset, int count, bool alwaysCreateReturnValue) {
-      int num = 0;
-      int num2 = 0;
+      int spaceCount = 0;
+      int unsafeCount = 0;
       // First pass counts spaces and unsafe bytes to size the output exactly.
       for (int i = 0; i < count; i++) {
         char ch = (char) bytes[offset + i];
         if (ch == ' ')
-          num++;
+          spaceCount++;
         else if (!IsSafe(ch))
-          num2++;
+          unsafeCount++;
       }
-      if (!alwaysCreateReturnValue && (num == 0) && (num2 == 0))
+      if (!alwaysCreateReturnValue && (spaceCount == 0) && (unsafeCount == 0))
         return bytes;
       // Spaces stay one byte as '+', each unsafe byte grows to three, e.g. "a b/" becomes "a+b%2f"
       // (6 bytes).
-      byte[] buffer = new byte[count + (num2 * 2)];
-      int num4 = 0;
+      byte[] buffer = new byte[count + (unsafeCount * 2)];
+      int outIndex = 0;
       for (int j = 0; j < count; j++) {
-        byte num6 = bytes[offset + j];
-        char ch2 = (char) num6;
-        if (IsSafe(ch2))
-          buffer[num4++] = num6;
-        else if (ch2 == ' ')
-          buffer[num4++] = 0x2b;
+        byte currentByte = bytes[offset + j];
+        char ch = (char) currentByte;
+        if (IsSafe(ch))
+          buffer[outIndex++] = currentByte;
+        else if (ch == ' ')
+          buffer[outIndex++] = 0x2b;
         else {
-          buffer[num4++] = 0x25;
-          buffer[num4++] = (byte) IntToHex((num6 >> 4) & 15);
-          buffer[num4++] = (byte) IntToHex(num6 & 15);
+          buffer[outIndex++] = 0x25;
+          buffer[outIndex++] = (byte) IntToHex((currentByte >> 4) & 15);
+          buffer[outIndex++] = (byte) IntToHex(currentByte & 15);
         }
       }
       return buffer;

@@ -167,8 +167,7 @@ namespace Devart.Shell.Utils
 					{
 						// The offset is not checked against the real strip length; callers check
 						// the result with CheckImageIndex.
-						int result = resourceInfo.ImageStripIndex + (imageId % 100);
-						return result;
+						return resourceInfo.ImageStripIndex + (imageId % 100);
 					}
 				}
 			}

@@ -185,7 +185,7 @@ namespace Devart.Shell.Utils {
             {
                 // The sender is replaced with this buffer, so subscribers see the buffer rather
                 // than the editor.
-                this.textChanged(this, (EventArgs)e);
+                this.textChanged(this, e);
             }
 		}
 		#endregion

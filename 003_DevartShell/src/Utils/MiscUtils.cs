@@ -173,7 +173,7 @@ namespace Devart.Shell.Utils
 				}
 				else
 				{
-					bytes[bytes.Count - 1] = (byte)((byte)((bytes[bytes.Count - 1] | (hexCode & 0x0F))));
+					bytes[bytes.Count - 1] = (byte)(bytes[bytes.Count - 1] | (hexCode & 0x0F));
 					skipFirstSymbol = true;
 				}
 			}
@@ -911,17 +911,17 @@ namespace Devart.Shell.Utils
 
 		public static void SetColumnSizes(DataTable dataTable, DataTable schemaTable)
 		{
-			int hexColumnSize = schemaTable.Columns["ColumnSize"].Ordinal;
+			int columnSizeOrdinal = schemaTable.Columns["ColumnSize"].Ordinal;
 			int index = 0;
-			int anindex = schemaTable.Columns["ColumnName"].Ordinal;
-			long aninteger;
+			int columnNameOrdinal = schemaTable.Columns["ColumnName"].Ordinal;
+			long columnSize;
 			bool forwardMerge = (schemaTable.Rows.Count != dataTable.Columns.Count);
 			bool isMerged = false;
 			foreach (DataColumn column in dataTable.Columns)
 			{
 				if (index < schemaTable.Rows.Count)
 				{
-					if (forwardMerge && String.Compare(column.ColumnName, (string)schemaTable.Rows[index][anindex], false) != 0)
+					if (forwardMerge && String.Compare(column.ColumnName, (string)schemaTable.Rows[index][columnNameOrdinal], false) != 0)
 					{
 						if (!isMerged)
 							index++;
@@ -930,8 +930,8 @@ namespace Devart.Shell.Utils
 					else
 					{
 						isMerged = false;
-						aninteger = Convert.ToInt64(((Int32)schemaTable.Rows[index++][hexColumnSize]).ToString("X"), 16);
-						column.ExtendedProperties.Add("size", aninteger);
+						columnSize = Convert.ToInt64(((Int32)schemaTable.Rows[index++][columnSizeOrdinal]).ToString("X"), 16);
+						column.ExtendedProperties.Add("size", columnSize);
 					}
 				}
 			}
@@ -1251,9 +1251,9 @@ namespace Devart.Shell.Utils
 			{
 				foreach (TypeConverterAttribute attr in attributes)
 				{
-					int num1 = attr.ConverterTypeName.IndexOf(',');
-					string converterAssemblyName = attr.ConverterTypeName.Substring(0, num1);
-					string converterTypeName = attr.ConverterTypeName.Substring(num1 + 1).Trim();
+					int commaIndex = attr.ConverterTypeName.IndexOf(',');
+					string converterAssemblyName = attr.ConverterTypeName.Substring(0, commaIndex);
+					string converterTypeName = attr.ConverterTypeName.Substring(commaIndex + 1).Trim();
 					try
 					{
 						typeConverter = (TypeConverter)Activator.CreateInstance(converterTypeName, converterAssemblyName).Unwrap();
@@ -1325,7 +1325,7 @@ namespace Devart.Shell.Utils
 		{
 			NativeMethods.SHFILEINFOW info = new NativeMethods.SHFILEINFOW();
 			IntPtr hImgSmall =
-				(IntPtr)UnsafeNativeMethods.SHGetFileInfoW(fileExtension, 0, ref info, Marshal.SizeOf(typeof(NativeMethods.SHFILEINFOW)),
+				UnsafeNativeMethods.SHGetFileInfoW(fileExtension, 0, ref info, Marshal.SizeOf(typeof(NativeMethods.SHFILEINFOW)),
 				NativeMethods.SHGFI_USEFILEATTRIBUTES | (smallIcon ? NativeMethods.SHGFI_SMALLICON : NativeMethods.SHGFI_LARGEICON) | NativeMethods.SHGFI_ICON);
 
 			if (hImgSmall.ToInt64() < 0 || info.hIcon == IntPtr.Zero)
@@ -1572,10 +1572,10 @@ namespace Devart.Shell.Utils
 		{
 			const int maxBit = 32;
 			bool res = false;
-			int go = 0;
+			int bitIndex = 0;
 			int mask = 1;
 
-			while (go < maxBit)
+			while (bitIndex < maxBit)
 			{
 				if ((enumeration & mask) == mask)
 				{
@@ -1585,7 +1585,7 @@ namespace Devart.Shell.Utils
 						res = true;
 				}
 
-				go++;
+				bitIndex++;
 				mask <<= 1;
 			}
 			return res;
@@ -1703,7 +1703,7 @@ namespace Devart.Shell.Utils
 						outArray.Add((byte)'\\');
 						break;
 
-					case (byte)((char)39):
+					case (byte)'\'':
 						outArray.Add((byte)'\'');
 						outArray.Add((byte)'\'');
 						break;

@@ -179,8 +179,8 @@ namespace Devart.Shell.Utils {
 				}
 				if (storage.Contains(name))
 				{
-					object tmp = storage[name];
-					if (tmp == null)
+					object storedValue = storage[name];
+					if (storedValue == null)
 					{
 						// A null stored value leaves its member as it is, and the load goes on.
 						continue;
@@ -189,15 +189,15 @@ namespace Devart.Shell.Utils {
 
 					if (converter != null)
 					{
-						data = converter.ConvertFromInvariantString(tmp as string);
+						data = converter.ConvertFromInvariantString(storedValue as string);
 					}
 					else if (valueType.IsEnum)
 					{
-						data = Enum.Parse(valueType, tmp.ToString());
+						data = Enum.Parse(valueType, storedValue.ToString());
 					}
-					else if (tmp.GetType().Equals(valueType))
+					else if (storedValue.GetType().Equals(valueType))
 					{
-						data = tmp;
+						data = storedValue;
 					}
 					else
 					{
@@ -205,7 +205,7 @@ namespace Devart.Shell.Utils {
 						bool isStatic = parseMethod != null && parseMethod.IsStatic;
 						if (isStatic)
 						{
-							data = parseMethod.Invoke(null, new object[] { tmp, CultureInfo.InvariantCulture });
+							data = parseMethod.Invoke(null, new object[] { storedValue, CultureInfo.InvariantCulture });
 						}
 						else
 						{
@@ -213,7 +213,7 @@ namespace Devart.Shell.Utils {
 							isStatic = parseMethod != null && parseMethod.IsStatic;
 							if (isStatic)
 							{
-								data = parseMethod.Invoke(null, new object[] { tmp });
+								data = parseMethod.Invoke(null, new object[] { storedValue });
 							}
 						}
 

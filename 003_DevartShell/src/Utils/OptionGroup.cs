@@ -57,13 +57,13 @@ namespace Devart.Shell.Utils {
       if (o == null) {
         throw new ArgumentException(string.Format(InvalidOptionName, optionName));
       }
-      OptionInfo info1 = (OptionInfo)o;
-      FieldInfo fieldInfo = info1.MemberInfo as FieldInfo;
+      OptionInfo optionInfo = (OptionInfo)o;
+      FieldInfo fieldInfo = optionInfo.MemberInfo as FieldInfo;
       if (fieldInfo != null) {
         return fieldInfo.GetValue(this);
       }
 
-      return ((PropertyInfo)info1.MemberInfo).GetValue(this, null);
+      return ((PropertyInfo)optionInfo.MemberInfo).GetValue(this, null);
     }
 
     public T GetValue<T>(string optionName) {
@@ -82,14 +82,14 @@ namespace Devart.Shell.Utils {
       if (o == null) {
         throw new ArgumentException(string.Format(InvalidOptionName, optionName));
       }
-      OptionInfo info1 = (OptionInfo)o;
-      FieldInfo fieldInfo = info1.MemberInfo as FieldInfo;
+      OptionInfo optionInfo = (OptionInfo)o;
+      FieldInfo fieldInfo = optionInfo.MemberInfo as FieldInfo;
       if (fieldInfo != null) {
         fieldInfo.SetValue(this, value);
         return;
       }
 
-      ((PropertyInfo)info1.MemberInfo).SetValue(this, value, null);
+      ((PropertyInfo)optionInfo.MemberInfo).SetValue(this, value, null);
     }
 
     /// <summary>
@@ -104,8 +104,8 @@ namespace Devart.Shell.Utils {
       if (o == null) {
         throw new ArgumentException(string.Format(InvalidOptionName, optionName));
       }
-      OptionInfo info1 = (OptionInfo)o;
-      return info1.DefaultValue;
+      OptionInfo optionInfo = (OptionInfo)o;
+      return optionInfo.DefaultValue;
     }
 
     public T GetDefaultValue<T>(string optionName) {
@@ -117,29 +117,29 @@ namespace Devart.Shell.Utils {
     /// </summary>
     public virtual void SetDefaults() {
       OptionGroupInfo info = OptionGroupInfo.FromType(GetType());
-      foreach (OptionInfo info1 in info.Options) {
-        FieldInfo fieldInfo = info1.MemberInfo as FieldInfo;
+      foreach (OptionInfo optionInfo in info.Options) {
+        FieldInfo fieldInfo = optionInfo.MemberInfo as FieldInfo;
         if (fieldInfo != null) {
           // Nested option groups are reset first; a member that also has its own default is then
           // replaced by that default value.
-          IOptionGroup optionGroup1 = fieldInfo.GetValue(this) as IOptionGroup;
-          if (optionGroup1 != null) {
-            optionGroup1.SetDefaults();
+          IOptionGroup nestedGroup = fieldInfo.GetValue(this) as IOptionGroup;
+          if (nestedGroup != null) {
+            nestedGroup.SetDefaults();
           }
         }
         else {
-          PropertyInfo propertyInfo = info1.MemberInfo as PropertyInfo;
-          IOptionGroup optionGroup2 = propertyInfo.GetValue(this, null) as IOptionGroup;
-          if (optionGroup2 != null) {
-            optionGroup2.SetDefaults();
+          PropertyInfo propertyInfo = optionInfo.MemberInfo as PropertyInfo;
+          IOptionGroup nestedGroup = propertyInfo.GetValue(this, null) as IOptionGroup;
+          if (nestedGroup != null) {
+            nestedGroup.SetDefaults();
           }
         }
-        if (info1.HasDefaultValue) {
+        if (optionInfo.HasDefaultValue) {
           if (fieldInfo != null) {
-            fieldInfo.SetValue(this, info1.DefaultValue);
+            fieldInfo.SetValue(this, optionInfo.DefaultValue);
           }
           else {
-            ((PropertyInfo)info1.MemberInfo).SetValue(this, info1.DefaultValue, null);
+            ((PropertyInfo)optionInfo.MemberInfo).SetValue(this, optionInfo.DefaultValue, null);
           }
         }
       }
@@ -164,24 +164,24 @@ namespace Devart.Shell.Utils {
         throw new ArgumentException("An object has different type.", "optionGroup");
       }
       OptionGroupInfo info = OptionGroupInfo.FromType(type);
-      foreach (OptionInfo info1 in info.Options) {
-        FieldInfo fieldTo = info1.MemberInfo as FieldInfo;
+      foreach (OptionInfo optionInfo in info.Options) {
+        FieldInfo fieldTo = optionInfo.MemberInfo as FieldInfo;
         if (fieldTo != null) {
           object fieldValue = fieldTo.GetValue(this);
-          IOptionGroup optionGroup1 = fieldValue as IOptionGroup;
-          if (optionGroup1 != null) {
+          IOptionGroup nestedGroup = fieldValue as IOptionGroup;
+          if (nestedGroup != null) {
             // Nested groups are cloned so that the copy never shares a sub-group instance with the
             // source.
-            fieldValue = optionGroup1.Clone();
+            fieldValue = nestedGroup.Clone();
           }
           fieldTo.SetValue(optionGroup, fieldValue);
         }
         else {
-          PropertyInfo propertyInfo = info1.MemberInfo as PropertyInfo;
+          PropertyInfo propertyInfo = optionInfo.MemberInfo as PropertyInfo;
           object propertyValue = propertyInfo.GetValue(this, null);
-          IOptionGroup invocationResult1 = propertyValue as IOptionGroup;
-          if (invocationResult1 != null) {
-            propertyValue = invocationResult1.Clone();
+          IOptionGroup nestedGroup = propertyValue as IOptionGroup;
+          if (nestedGroup != null) {
+            propertyValue = nestedGroup.Clone();
           }
           propertyInfo.SetValue(optionGroup, propertyValue, null);
         }
@@ -254,16 +254,16 @@ namespace Devart.Shell.Utils {
     /// </summary>
     public void Save(IObjectStorage storage, bool forceSave) {
       OptionGroupInfo info = OptionGroupInfo.FromType(GetType());
-      foreach (OptionInfo info1 in info.Options) {
+      foreach (OptionInfo optionInfo in info.Options) {
         object obj = null;
         Type memberType = null;
-        FieldInfo fieldInfo = info1.MemberInfo as FieldInfo;
+        FieldInfo fieldInfo = optionInfo.MemberInfo as FieldInfo;
         if (fieldInfo != null) {
           obj = fieldInfo.GetValue(this);
           memberType = fieldInfo.FieldType;
         }
         else {
-          PropertyInfo propertyInfo = info1.MemberInfo as PropertyInfo;
+          PropertyInfo propertyInfo = optionInfo.MemberInfo as PropertyInfo;
           obj = propertyInfo.GetValue(this, null);
           MethodInfo getMethod = propertyInfo.GetGetMethod();
           memberType = getMethod.ReturnType;
@@ -271,12 +271,11 @@ namespace Devart.Shell.Utils {
         if (obj != null) {
           // Without forceSave, values equal to their declared default are not written; the XML
           // path forces every value out, the registry path does not.
-          bool flag = forceSave || !info1.HasDefaultValue;
-          if (!flag) {
-            object defaultValue = info1.DefaultValue;
-            flag = !obj.Equals(info1.DefaultValue);
+          bool shouldSave = forceSave || !optionInfo.HasDefaultValue;
+          if (!shouldSave) {
+            shouldSave = !obj.Equals(optionInfo.DefaultValue);
           }
-          if (flag) {
+          if (shouldSave) {
             IOptionGroup optionGroup = obj as IOptionGroup;
             if (optionGroup == null) {
               // Enums are stored as their integer value, so reordering or renumbering enum members
@@ -284,14 +283,14 @@ namespace Devart.Shell.Utils {
               if (obj.GetType().IsEnum) {
                 obj = Convert.ToInt32(obj);
               }
-              else if (info1.Converter != null) {
+              else if (optionInfo.Converter != null) {
                 // A converter is tried for a string form first and for a byte array second; if it
                 // supports neither, the raw object is stored.
-                if (info1.Converter.CanConvertTo(typeof(string))) {
-                  obj = info1.Converter.ConvertToInvariantString(obj);
+                if (optionInfo.Converter.CanConvertTo(typeof(string))) {
+                  obj = optionInfo.Converter.ConvertToInvariantString(obj);
                 }
-                else if (info1.Converter.CanConvertTo(typeof(byte[]))) {
-                  obj = info1.Converter.ConvertTo(obj, typeof(byte[]));
+                else if (optionInfo.Converter.CanConvertTo(typeof(byte[]))) {
+                  obj = optionInfo.Converter.ConvertTo(obj, typeof(byte[]));
                 }
               }
               else {
@@ -306,7 +305,7 @@ namespace Devart.Shell.Utils {
                 }
               }
             }
-            string optionName = GetOptionName(info1);
+            string optionName = GetOptionName(optionInfo);
             storage[optionName] = obj;
           }
         }
@@ -318,35 +317,35 @@ namespace Devart.Shell.Utils {
     /// </summary>
     public virtual void Load(IObjectStorage storage) {
       OptionGroupInfo info = OptionGroupInfo.FromType(GetType());
-      foreach (OptionInfo info1 in info.Options) {
-        object storedValue = storage[GetOptionName(info1)];
+      foreach (OptionInfo optionInfo in info.Options) {
+        object storedValue = storage[GetOptionName(optionInfo)];
         // When the primary name has no value, names listed in MappingOptionAttribute are tried in
         // order; only then is the default used, and options with no default are left untouched.
-        if(storedValue == null && !TryGetMappedValue(storage, info1, out storedValue)) {
-          if (info1.HasDefaultValue) {
-            storedValue = info1.DefaultValue;
+        if(storedValue == null && !TryGetMappedValue(storage, optionInfo, out storedValue)) {
+          if (optionInfo.HasDefaultValue) {
+            storedValue = optionInfo.DefaultValue;
           }
           else {
             continue;
           }
         }
-        FieldInfo fieldInfo = info1.MemberInfo as FieldInfo;
-        PropertyInfo propertyInfo = info1.MemberInfo as PropertyInfo;
+        FieldInfo fieldInfo = optionInfo.MemberInfo as FieldInfo;
+        PropertyInfo propertyInfo = optionInfo.MemberInfo as PropertyInfo;
         Type memberType = fieldInfo != null ? fieldInfo.FieldType : propertyInfo.PropertyType;
         bool needSetValue = true;
         // Conversion runs only when the stored value's type differs from the member type, such as
         // a string or integer read from storage.
         if (storedValue != null && !memberType.Equals(storedValue.GetType())) {
-          IOptionGroup optionGroup1 = (fieldInfo != null ? fieldInfo.GetValue(this) : propertyInfo.GetValue(this, null)) as IOptionGroup;
-          if (optionGroup1 != null) {
+          IOptionGroup nestedGroup = (fieldInfo != null ? fieldInfo.GetValue(this) : propertyInfo.GetValue(this, null)) as IOptionGroup;
+          if (nestedGroup != null) {
             // A nested group is loaded in place from its stored value and the member itself is
             // never replaced.
-            LoadSubGroup(optionGroup1, storage, storedValue);
+            LoadSubGroup(nestedGroup, storage, storedValue);
             continue;
           }
           else {
             try {
-              storedValue = ConvertStoredValue(memberType, storedValue, info1);
+              storedValue = ConvertStoredValue(memberType, storedValue, optionInfo);
             }
             catch (MessageException e) {
               // On a conversion failure the error is reported through ServiceManager and the
@@ -365,7 +364,7 @@ namespace Devart.Shell.Utils {
           foreach (object obj in attr.Values) {
             if ((fieldInfo != null && obj.Equals(storedValue)) ||
             (propertyInfo != null && obj.Equals(storedValue))) {
-              storedValue = info1.DefaultValue;
+              storedValue = optionInfo.DefaultValue;
               break;
             }
           }

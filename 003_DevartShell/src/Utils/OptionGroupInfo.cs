@@ -105,9 +105,9 @@ namespace Devart.Shell.Utils
 
       while (type != null && type != typeof(OptionGroup))
       {
-        MemberInfo[] member = type.GetMembers(bindingFlags);
+        MemberInfo[] members = type.GetMembers(bindingFlags);
 
-        foreach (MemberInfo memberInfo in member)
+        foreach (MemberInfo memberInfo in members)
         {
           OptionInfo info = CreateOptionInfo(optionGroupType, memberInfo, categoriesTable);
           if (info != null)

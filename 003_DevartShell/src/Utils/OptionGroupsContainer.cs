@@ -196,12 +196,12 @@ namespace Devart.Shell.Utils
     {
       // The target must be an OptionGroupsContainer, and every embedded group must be ICloneable;
       // otherwise the cast throws.
-      OptionGroupsContainer context = (OptionGroupsContainer)optionGroup;
+      OptionGroupsContainer target = (OptionGroupsContainer)optionGroup;
 
       foreach (IOptionGroup options in optionGroups)
       {
         // Clones are registered in the target and persisted there as their groups are here.
-        context.RegisterOptionGroup((IOptionGroup)((ICloneable)options).Clone(), saveOptionGroups.Contains(options));
+        target.RegisterOptionGroup((IOptionGroup)((ICloneable)options).Clone(), saveOptionGroups.Contains(options));
       }
     }
 

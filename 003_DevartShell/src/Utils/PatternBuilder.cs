@@ -177,29 +177,29 @@ namespace Devart.Shell.Utils {
     }
 
     public static string EncloseByWholeWord(string expression) {
-      int c = 0;
-      int o = 0;
+      int partStart = 0;
+      int parenDepth = 0;
       string new_expression = string.Empty;
 
       // Splitting happens only at top-level '|'. A backslash skips the next character, so an
       // escaped parenthesis or bar is not counted.
       for(int i = 0; i < expression.Length; i++) {
-        char t = expression[i];
-        if(t == '(') o++;
-        else if(t == ')') o--;
-        else if(t == '\\') i++;
-        else if(t == '|' && o == 0) {
+        char ch = expression[i];
+        if(ch == '(') parenDepth++;
+        else if(ch == ')') parenDepth--;
+        else if(ch == '\\') i++;
+        else if(ch == '|' && parenDepth == 0) {
           if(!string.IsNullOrEmpty(new_expression)) new_expression += RegexStrings[PatternBuilder.Or];
-          new_expression += ApplyWholeWordOption(expression.Substring(c, i - c));
-          c = i + 1;
+          new_expression += ApplyWholeWordOption(expression.Substring(partStart, i - partStart));
+          partStart = i + 1;
           // A trailing '|' keeps its empty alternative.
-          if(c == expression.Length) new_expression += RegexStrings[PatternBuilder.Or];
+          if(partStart == expression.Length) new_expression += RegexStrings[PatternBuilder.Or];
         }
       }
 
-      if(c < expression.Length) {
+      if(partStart < expression.Length) {
         if(!string.IsNullOrEmpty(new_expression)) new_expression += RegexStrings[PatternBuilder.Or];
-        new_expression += ApplyWholeWordOption(expression.Substring(c, expression.Length - c));
+        new_expression += ApplyWholeWordOption(expression.Substring(partStart, expression.Length - partStart));
       }
       return new_expression;
     }

@@ -28,7 +28,7 @@ namespace Devart.Shell.Utils {
 		/// </summary>
 		public RegistryStorage() {
 		}
-		#region IOptionStorage Members
+		#region IObjectStorage Members
 		/// <inheritdoc />
 		public StorageType Type {
 			get {
@@ -75,25 +75,25 @@ namespace Devart.Shell.Utils {
 
 		/// <inheritdoc />
 		public void OpenSubNode(string name, bool createNew) {
-			RegistryKey tmp;
+			RegistryKey subKey;
 			// A failure to open is reported as KeyNotFoundException, the same as when the key is
 			// absent (null return), so callers handle a single exception type.
 			if (createNew) {
-				tmp = RegistryKey.CreateSubKey(name);
+				subKey = RegistryKey.CreateSubKey(name);
 			} else {
                 try
                 {
-                    tmp = RegistryKey.OpenSubKey(name, true);
+                    subKey = RegistryKey.OpenSubKey(name, true);
                 }
                 catch
                 {
 					throw new KeyNotFoundException(string.Format("Can not retrive the subnode with '{0}' name.", name));
                 }
             }
-			if (tmp == null) {
+			if (subKey == null) {
 				throw new KeyNotFoundException(string.Format("Can not retrive the subnode with '{0}' name.", name));
 			}
-			path.Push(tmp);
+			path.Push(subKey);
 		}
 
 		/// <inheritdoc />
@@ -109,12 +109,12 @@ namespace Devart.Shell.Utils {
 			// Children are value names followed by subkey names. The same name used for both
 			// appears twice.
 			string[]
-				names1 = RegistryKey.GetValueNames(),
-				names2 = RegistryKey.GetSubKeyNames(),
-				names0 = new string[names1.Length + names2.Length];
-			names1.CopyTo(names0, 0);
-			names2.CopyTo(names0, names1.Length);
-			return names0;
+				valueNames = RegistryKey.GetValueNames(),
+				subKeyNames = RegistryKey.GetSubKeyNames(),
+				allNames = new string[valueNames.Length + subKeyNames.Length];
+			valueNames.CopyTo(allNames, 0);
+			subKeyNames.CopyTo(allNames, valueNames.Length);
+			return allNames;
 		}
 		#endregion
 	}

@@ -395,9 +395,9 @@ namespace Devart.Shell.Utils
 		{
 			// Needs a public parameterless constructor in the runtime type, which is expected to
 			// add the same options.
-			object option = Activator.CreateInstance(this.GetType());
-			this.CopyTo((IOptionGroup)option);
-			return option;
+			object clone = Activator.CreateInstance(this.GetType());
+			this.CopyTo((IOptionGroup)clone);
+			return clone;
 		}
    }
 }

@@ -84,13 +84,13 @@ namespace Devart.Shell.Utils
 
       if (assembly != null)
       {
-        object[] products;
+        object[] titleAttributes;
 
-        products = (object[])assembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true);
+        titleAttributes = assembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), true);
 
         // Under the console launcher the entry assembly is ignored. The name then comes from the
         // process executable, and the product info from the first loaded assembly that has it.
-        if (products != null && products.Length == 1 && ((AssemblyTitleAttribute)products[0]).Title == "ConsoleLauncher")
+        if (titleAttributes != null && titleAttributes.Length == 1 && ((AssemblyTitleAttribute)titleAttributes[0]).Title == "ConsoleLauncher")
         {
           assembly = null;
         }

@@ -105,7 +105,7 @@ namespace Devart.Shell.Utils
       {
         case NativeMethods.WM_DESTROY:
         case 0x0082: // WM_NCDESTROY
-        case 0x0010: // WM_CLOSE
+        case (int)WinConstants.WM_CLOSE:
           needCloseApp = true;
           return 0;
       }
@@ -396,7 +396,7 @@ namespace Devart.Shell.Utils
       IntPtr iconHandle = IntPtr.Zero;
       try
       {
-        iconHandle = (System.IntPtr)UnsafeNativeMethods.LoadImage(IntPtr.Zero,
+        iconHandle = UnsafeNativeMethods.LoadImage(IntPtr.Zero,
           (System.IntPtr)iconIndex, ImageIcon,
           width, width, LoadImageFlags);
 
@@ -440,12 +440,12 @@ namespace Devart.Shell.Utils
 
       // SHGFI_USEFILEATTRIBUTES makes the shell pick the icon from fileAttributes and the name
       // alone, so the path need not exist.
-      int flags = (int)NativeMethods.SHGFI_ICON | (int)NativeMethods.SHGFI_USEFILEATTRIBUTES | addFlags;
+      int flags = NativeMethods.SHGFI_ICON | NativeMethods.SHGFI_USEFILEATTRIBUTES | addFlags;
       Icon result = null;
 
       try
       {
-        if (IconSize.Small == size) flags += (int)NativeMethods.SHGFI_SMALLICON; else flags = flags;
+        if (IconSize.Small == size) flags += NativeMethods.SHGFI_SMALLICON;
 
         UnsafeNativeMethods.SHGetFileInfoW(path, fileAttributes, ref shfi,
           Marshal.SizeOf(shfi), flags);
@@ -468,17 +468,17 @@ namespace Devart.Shell.Utils
     public static Icon GetFileIcon(string fileName, IconSize size, bool shortcut)
     {
       // 0x8000 is added to the shell flags to request the shortcut overlay variant.
-      return GetIcon(fileName, (int)NativeMethods.FILE_ATTRIBUTE_NORMAL, size, shortcut ? 0x8000 : 0);
+      return GetIcon(fileName, NativeMethods.FILE_ATTRIBUTE_NORMAL, size, shortcut ? 0x8000 : 0);
     }
 
     public static Icon GetFolderIcon(string folderName, IconSize size, bool open)
     {
-      return GetIcon(folderName, (int)NativeMethods.FILE_ATTRIBUTE_DIRECTORY, size, open ? (int)NativeMethods.SHGFI_OPENICON : 0);
+      return GetIcon(folderName, NativeMethods.FILE_ATTRIBUTE_DIRECTORY, size, open ? NativeMethods.SHGFI_OPENICON : 0);
     }
 
     public static Icon GetDriveIcon(string driveName, IconSize size)
     {
-      return GetIcon(driveName, (int)NativeMethods.FILE_ATTRIBUTE_DEVICE, size, 0);
+      return GetIcon(driveName, NativeMethods.FILE_ATTRIBUTE_DEVICE, size, 0);
     }
 
     public static IList<string> GetNetworkComputers()

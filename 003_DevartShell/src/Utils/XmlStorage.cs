@@ -78,7 +78,7 @@ namespace Devart.Shell.Utils {
             }
 		}
 
-		#region IOptionStorage Members
+		#region IObjectStorage Members
 
 		/// <inheritdoc/>
 		public StorageType Type {
@@ -89,7 +89,7 @@ namespace Devart.Shell.Utils {
 
 		/// <summary>
 		/// Sets and retrieves a property value.
-		/// <seealso cref="IOptionStorage.this">IOptionStorage.this[...]</seealso>
+		/// <seealso cref="IObjectStorage.this">IObjectStorage.this[...]</seealso>
 		/// </summary>
 		public virtual object this[string name] {
 			get {
@@ -295,7 +295,7 @@ namespace Devart.Shell.Utils {
             return reader;
         }
         #endregion
-		#region IOptionStorage Members
+		#region IObjectStorage Members
 
 		/// <inheritdoc/>
 		public override object this[string name] {
