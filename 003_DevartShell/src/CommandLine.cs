@@ -124,15 +124,15 @@ namespace Devart.Shell {
                         // A token like /out:"a b" holds a quote before its first whitespace; the
                         // second search finds the closing quote, so the token runs past the space
                         // to that quote.
-                        int quotaEndIndex = FindEndQuote(commandLine, startIndex);
-                        if(quotaEndIndex < argEndIndex) {
-                            quotaEndIndex = FindEndQuote(commandLine, quotaEndIndex);
-                            if(quotaEndIndex > argEndIndex) {
+                        int quoteEndIndex = FindEndQuote(commandLine, startIndex);
+                        if(quoteEndIndex < argEndIndex) {
+                            quoteEndIndex = FindEndQuote(commandLine, quoteEndIndex);
+                            if(quoteEndIndex > argEndIndex) {
                                 // A search that reached the end without a closing quote keeps the
                                 // whitespace boundary, so an unbalanced quote does not swallow the
                                 // rest of the line.
-                                if(quotaEndIndex != commandLine.Length || commandLine[quotaEndIndex - 1] == '\x0022') {
-                                    argEndIndex = quotaEndIndex;
+                                if(quoteEndIndex != commandLine.Length || commandLine[quoteEndIndex - 1] == '\x0022') {
+                                    argEndIndex = quoteEndIndex;
                                 }
                             }
                         }

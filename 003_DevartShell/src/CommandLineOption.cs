@@ -33,10 +33,10 @@ namespace Devart.Shell {
             else {
                 // Only an attribute sign outside quotes splits, so with ':' the text out:"a:b"
                 // gives name "out" and value a:b.
-                int iPos = GetColonPosition(parameter, attributeSign);
-                if (iPos > -1) {
-                    name = parameter.Substring(0, iPos);
-                    mValue = CommandLine.ClearQuotes(parameter.Substring(iPos + 1)).Trim();
+                int signIndex = IndexOfAttributeSign(parameter, attributeSign);
+                if (signIndex > -1) {
+                    name = parameter.Substring(0, signIndex);
+                    mValue = CommandLine.ClearQuotes(parameter.Substring(signIndex + 1)).Trim();
                 }
                 else {
                     name = parameter;
@@ -132,7 +132,7 @@ namespace Devart.Shell {
         /// Returns the first attribute sign outside double quotes, or -1; each quote toggles the
         /// quoted state.
         /// </summary>
-        private static int GetColonPosition(string parameter, char attributeSign) {
+        private static int IndexOfAttributeSign(string parameter, char attributeSign) {
             bool IsQuoting = false;
             for (int i = 0; i < parameter.Length; i++) {
                 char symb = parameter[i];

@@ -138,9 +138,9 @@ namespace Devart.Shell
                     return;
                 // Only FileItems created by this provider are disposed. Editor targets belong to
                 // their documents.
-                var temp = current as Devart.Shell.Utils.FileItem;
-                if (temp != null)
-                    temp.Dispose();
+                var fileItem = current as Devart.Shell.Utils.FileItem;
+                if (fileItem != null)
+                    fileItem.Dispose();
                 current = value;
             }
         }
@@ -205,10 +205,10 @@ namespace Devart.Shell
 
         private void parameters_Changed(object sender, System.EventArgs e)
         {
-            var folder = this.parameters.CurrentFolderSet != null ? this.parameters.CurrentFolderSet.Folders : null;
+            var newFolders = this.parameters.CurrentFolderSet != null ? this.parameters.CurrentFolderSet.Folders : null;
             // The walk restarts only when the folders, the mask or the subfolder flag really
             // changed. Comparisons ignore case.
-            if (string.Compare(this.folders, folder, true, ServiceManager.OriginalCulture) != 0 || string.Compare(this.allowedTypes, this.parameters.FileMask, true, ServiceManager.OriginalCulture) != 0 || this.includeSubFolders != ((this.parameters.Options & FindReplaceOptions.SubFolders) != 0))
+            if (string.Compare(this.folders, newFolders, true, ServiceManager.OriginalCulture) != 0 || string.Compare(this.allowedTypes, this.parameters.FileMask, true, ServiceManager.OriginalCulture) != 0 || this.includeSubFolders != ((this.parameters.Options & FindReplaceOptions.SubFolders) != 0))
             {
                 Reset();
                 UpdateFolders();
@@ -217,10 +217,10 @@ namespace Devart.Shell
 
         private void Documents_DocumentClosed(IDocument document)
         {
-            var searcheable = document.Window.ActiveView != null ? document.Window.ActiveView.Control as ITextSearchProvider : null;
+            var searchProvider = document.Window.ActiveView != null ? document.Window.ActiveView.Control as ITextSearchProvider : null;
             // If the closed document was the current target, the walk moves on. This writes the
             // field directly, so no dispose takes place.
-            if (searcheable != null && searcheable.SearchTarget == current)
+            if (searchProvider != null && searchProvider.SearchTarget == current)
                 current = GetNextTarget();
         }
 

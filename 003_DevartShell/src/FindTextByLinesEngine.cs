@@ -84,7 +84,7 @@ namespace Devart.Shell
         private bool searchHidden;
         private Point startPos;
         private Point currentPos;
-        private bool eofRiched;
+        private bool eofReached;
 
         private bool Eof
         {
@@ -105,14 +105,14 @@ namespace Devart.Shell
             {
                 if (this.cycled)
                 {
-                    if (this.eofRiched)
+                    if (this.eofReached)
                     {
                         if (searchUp)
                             return this.currentPos.Y < this.startPos.Y || (this.currentPos.Y == this.startPos.Y && !(this.currentPos.X > this.startPos.X));
                         return this.currentPos.Y > this.startPos.Y || (this.currentPos.Y == this.startPos.Y && !(this.currentPos.X < this.startPos.X));
                     }
-                    eofRiched = Eof;
-                    if (eofRiched)
+                    eofReached = Eof;
+                    if (eofReached)
                     {
                         // On the first time past the end, the search wraps to the opposite edge of
                         // the text and checks again.

@@ -106,11 +106,11 @@ namespace Devart.Shell
             StreamWriter writer = null;
             try
             {
-                var content = target.Moniker;
-                srcEncoding = FileUtils.GetFileEncoding(content);
+                var filePath = target.Moniker;
+                srcEncoding = FileUtils.GetFileEncoding(filePath);
                 // The file is read lazily in its detected encoding, and the temp copy is written
                 // in that same encoding so the text round-trips.
-                var srcContent = File.ReadLines(content, srcEncoding);
+                var srcContent = File.ReadLines(filePath, srcEncoding);
                 srcEnum = (srcContent != null ? srcContent.GetEnumerator() : null);
                 if (!string.IsNullOrEmpty(tempFile))
                 {

@@ -91,11 +91,11 @@ namespace Devart.Shell
             }
         }
 
-        private bool CharCompare(int index, char ch2)
+        private bool CharCompare(int index, char ch)
         {
             if (ignoreCase)
-                ch2 = char.ToLower(ch2, ServiceManager.OriginalCulture);
-            return pattern[index] == ch2;
+                ch = char.ToLower(ch, ServiceManager.OriginalCulture);
+            return pattern[index] == ch;
         }
 
         private int FindBackward()

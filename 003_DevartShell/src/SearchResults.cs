@@ -9,7 +9,7 @@ namespace Devart.Shell
 {
   /// <summary>
   /// Read-only structure that stores set of search results.
-  /// Implementes IEnumarable interface.
+  /// Implementes IEnumerable interface.
   /// Allows enumeration of results by single-line text description.
   /// </summary>
   public class SearchResults : ISearchResultSet, IEnumerable<IList<ISearchResult>>, System.Collections.IEnumerable
@@ -160,11 +160,11 @@ namespace Devart.Shell
     public void Clear()
     {
       ISearchResult result;
-      foreach (IList<ISearchResult> result1 in this)
+      foreach (IList<ISearchResult> fileResults in this)
       {
         // Only the first result of each file is checked for a temporary file; deletion errors are
         // ignored so that clearing always completes.
-        result = result1[0];
+        result = fileResults[0];
         try
         {
           if (!String.IsNullOrEmpty(result.TempFileName) && File.Exists(result.TempFileName))

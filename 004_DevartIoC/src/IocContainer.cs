@@ -63,7 +63,7 @@ namespace Devart.IoC {
     /// Types whose resolution is in progress. A type listed here counts as unresolvable, which
     /// stops a constructor cycle from recursing forever.
     /// </summary>
-    private List<Type> checkedTypes = new List<Type>();
+    private List<Type> typesBeingResolved = new List<Type>();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IocContainer(IocContainer parent) {
@@ -141,7 +141,7 @@ namespace Devart.IoC {
 
       // A type being resolved right now reports false here, so a constructor that needs it is
       // skipped in favour of another one.
-      if (registrations.ContainsKey(componentType) && !checkedTypes.Contains(componentType))
+      if (registrations.ContainsKey(componentType) && !typesBeingResolved.Contains(componentType))
         return true;
       if (parent != null && parent.CanResolve(componentType))
         return true;
@@ -205,14 +205,14 @@ namespace Devart.IoC {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual object ResolveCore(Type componentType) {
-      if (registrations.ContainsKey(componentType) && !checkedTypes.Contains(componentType)) {
-        checkedTypes.Add(componentType);
+      if (registrations.ContainsKey(componentType) && !typesBeingResolved.Contains(componentType)) {
+        typesBeingResolved.Add(componentType);
         try {
           IocRegistration registration = registrations[componentType];
           return registration.Resolver.Resolve(this, registration);
         }
         finally {
-          checkedTypes.Remove(componentType);
+          typesBeingResolved.Remove(componentType);
         }
       }
       if (parent != null)

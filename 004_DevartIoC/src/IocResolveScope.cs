@@ -12,10 +12,10 @@ namespace Devart.IoC {
     private readonly Type externalType;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public IocResolveScope(IocContainer container, Type externalType, object externalInsatnce) {
+    public IocResolveScope(IocContainer container, Type externalType, object externalInstance) {
       this.container = container;
       this.externalType = externalType;
-      container.Add(externalType, externalInsatnce);
+      container.Add(externalType, externalInstance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

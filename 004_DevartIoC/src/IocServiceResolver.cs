@@ -20,16 +20,16 @@ namespace Devart.IoC {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public object Resolve(IocContainer container, IocRegistration registartion) {
+    public object Resolve(IocContainer container, IocRegistration registration) {
       // Returns the resolver itself, not the container, for the provider's own registrations.
-      if (registartion.ComponentType == typeof(IServiceContainer) || registartion.ComponentType == typeof(IServiceProvider) || registartion.ComponentType == container.GetType())
+      if (registration.ComponentType == typeof(IServiceContainer) || registration.ComponentType == typeof(IServiceProvider) || registration.ComponentType == container.GetType())
         return this;
-      object result = registartion.Instance;
+      object result = registration.Instance;
       if (result is ServiceCreatorCallback) {
         // The result replaces the callback, so the callback runs at most once, even under
         // Transient.
-        result = ((ServiceCreatorCallback)result)(container as IServiceContainer, registartion.ComponentType);
-        registartion.Instance = result;
+        result = ((ServiceCreatorCallback)result)(container as IServiceContainer, registration.ComponentType);
+        registration.Instance = result;
       }
       return result;
     }

@@ -29,9 +29,8 @@ namespace ProcessTerminator
                         else
                         {
                             string processId = args[i];
-                            Int32 pid = 0;
-                            bool isInt = Int32.TryParse(processId, out pid);
-                            if (!isInt)
+                            Int32 pid;
+                            if (!Int32.TryParse(processId, out pid))
                             {
                                 MessageBox.Show(String.Format("Invalid ProcessId = {0}", processId));
                                 return;

@@ -10,7 +10,7 @@ namespace Devart.Shell.Mvvm
     public static class BindingHelper
     {
         /// <summary>
-        /// Funcs<Users, string[]> checkFunc = Users.For;   
+        /// Func<Users, string[]> checkFunc = Users.For;   
         /// should be: 
         /// var mName = BindingHelper.Name<dynamic>(() => checkFunc);
         /// assert mName == "checkFunc"

@@ -161,8 +161,7 @@ namespace Devart.SytaTor {
       // Load() is called on each candidate in turn. A failed profile keeps a Read or Load status,
       // which later stops it from being saved.
       foreach(IOptionProfile profile in profiles) {
-        bool canLoad = profile.Load();
-        if(canLoad) {
+        if(profile.Load()) {
           return profile;
         }
       }
@@ -234,7 +233,7 @@ namespace Devart.SytaTor {
         // clone is added under the new name.
         if(existing.IsInvisible != null && existing.ProfileName != profile.ProfileName) {
           // rename other profiles
-          IOptionProfile renamed = (IOptionProfile)((ICloneable)profile).Clone();
+          IOptionProfile renamed = (IOptionProfile)profile.Clone();
           renamed.IsInvisible = null;
           renamed.ProfileName = profile.ProfileName;
           profiles.Add(renamed);
@@ -325,7 +324,7 @@ namespace Devart.SytaTor {
         Stream profileStream = asm.GetManifestResourceStream(resName);
         using(XmlReader reader = CreateBuiltInReader(profileStream)) {
           reader.MoveToContent();
-          ((IOptionGroup)profile).Load(reader);
+          profile.Load(reader);
           profile.Status = ProfileStatus.None;
           // The file is written only when it does not exist; otherwise only the in-memory options
           // are reset.
@@ -334,7 +333,7 @@ namespace Devart.SytaTor {
           }
         }
       } else {
-        ((IOptionGroup)profile).SetDefaults();
+        profile.SetDefaults();
       }
       
     }
@@ -349,8 +348,7 @@ namespace Devart.SytaTor {
         writer.WriteAttributeString(ActiveProfileNameAttr, ActiveProfile.ProfileName);
       }
       for(int i = 0; i < profiles.Count; i++) {
-        IOptionProfile profile = profiles[i];
-        ((IOptionGroup)profile).Save(writer);
+        profiles[i].Save(writer);
       }
       writer.WriteEndElement();
     }
@@ -362,7 +360,7 @@ namespace Devart.SytaTor {
     public override void Load(XmlReader reader) {
       List<IOptionProfile> loadedProfiles = new List<IOptionProfile>();
       string activeProfileName = null;
-      IOptionProfile activeProfile = null;
+      IOptionProfile newActiveProfile = null;
 
       // The reader must already be on the ProfilesList start element; any other position loads
       // nothing.
@@ -373,7 +371,7 @@ namespace Devart.SytaTor {
             break;
           }
           IOptionProfile profile = CreateProfile<IOptionProfile>();
-          ((IOptionGroup)profile).Load(reader);
+          profile.Load(reader);
           // Imported profiles get a unique file in the profile folder named after the profile, so
           // existing files are never overwritten.
           var file = System.IO.Path.Combine(DefaulProfileFolder, profile.ProfileName);
@@ -386,12 +384,12 @@ namespace Devart.SytaTor {
           profiles.Clear();
           foreach(IOptionProfile profile in loadedProfiles) {
             if(profile.ProfileName == activeProfileName) {
-              activeProfile = profile;
+              newActiveProfile = profile;
             }
             AddProfile(profile);
             profile.Save();
           }
-          ActiveProfile = activeProfile;
+          ActiveProfile = newActiveProfile;
         }
       }
     }
@@ -434,7 +432,7 @@ namespace Devart.SytaTor {
     /// </summary>
     /// <param name="key">RegistryKey from which data will be extracted..</param>
     public override void Load(RegistryKey key) {
-      IOptionProfile activeProfile = null;
+      IOptionProfile newActiveProfile = null;
       string[] profileNames = key.GetSubKeyNames();
       foreach(string profileName in profileNames) {
         RegistryKey profileKey = key.OpenSubKey(profileName);
@@ -449,13 +447,13 @@ namespace Devart.SytaTor {
         }
         // The first subkey flagged active wins; later flags are ignored. A non-DWord IsActive
         // value throws on the cast.
-        if(activeProfile == null && (int)profileKey.GetValue(IsActiveKey, 0) != 0) {
-          activeProfile = profile;
+        if(newActiveProfile == null && (int)profileKey.GetValue(IsActiveKey, 0) != 0) {
+          newActiveProfile = profile;
         }
         profiles.Add(profile);
       }
       // A flagged profile that fails to load is replaced by the first loadable one.
-      ActiveProfile = activeProfile != null && activeProfile.Load() ? activeProfile : GetFirstValidProfile();
+      ActiveProfile = newActiveProfile != null && newActiveProfile.Load() ? newActiveProfile : GetFirstValidProfile();
     }
 
     /// <summary>
@@ -507,7 +505,7 @@ namespace Devart.SytaTor {
           return;
         }
 
-        var clone = (IOptionProfile)((ICloneable)ActiveProfile).Clone();
+        var clone = (IOptionProfile)ActiveProfile.Clone();
         // Reloading into a clone avoids overwriting the active instance when the file cannot be
         // parsed; AddProfile then swaps the clone in.
         if(clone.Load() && !ActiveProfile.IsOptionsEqual(clone)) {
@@ -563,7 +561,7 @@ namespace Devart.SytaTor {
 
       using(XmlReader reader = CreateBuiltInReader(profileStream)){
         reader.MoveToContent();
-        ((IOptionGroup)profile).Load(reader);
+        profile.Load(reader);
         AddProfile(profile, true);
         profile.Save();
       }
@@ -605,7 +603,7 @@ namespace Devart.SytaTor {
     /// <returns>Profile object.</returns>
     public IOptionProfile CreateProfile() {
       IOptionProfile profile = CreateProfileInternal();
-      ((IOptionGroup)profile).SetDefaults();
+      profile.SetDefaults();
       return profile;
     }
 
