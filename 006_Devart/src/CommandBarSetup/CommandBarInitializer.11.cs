@@ -11,25 +11,25 @@ namespace CommandBarSetup
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void RegisterMainCommandBar()
 		{
-			ICommandBarService iCommandBarService = ServiceManager.CommandBars;
+			ICommandBarService commandBars = ServiceManager.CommandBars;
 			// Creates the top-level main menu bar; every control added below names "MenuBar" as
 			// its parent, so it must exist before them.
-			iCommandBarService.AddCommandBar(CommandBarType.MainMenu, "MenuBar", string.Empty, string.Empty, 0, false, string.Empty, string.Empty, Guid.Empty);
+			commandBars.AddCommandBar(CommandBarType.MainMenu, "MenuBar", string.Empty, string.Empty, 0, false, string.Empty, string.Empty, Guid.Empty);
 			// The numeric argument orders entries within the bar; gaps between groups (20 to 110,
 			// 140 to 210, 230 to 310) leave room for entries from elsewhere.
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdFile", "Command", "MenuBar", 10, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdEdit", "Command", "MenuBar", 20, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdData", "mnuData", "MenuBar", 110, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdView", "mnuData", "MenuBar", 120, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdTools", "mnuData", "MenuBar", 130, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdWindow", "mnuData", "MenuBar", 140, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdHelp", "mnuData", "MenuBar", 210, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdProject", "mnuData", "MenuBar", 220, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdServer", "mnuData", "MenuBar", 230, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdAnalyzers", "mnuData", "MenuBar", 310, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdDataGenerator", "mnuData", "MenuBar", 320, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdChart", "mnuData", "MenuBar", 330, string.Empty);
-			iCommandBarService.AddBarControl(CommandBarControlType.Command, "cmdDiagram", "DataGeneratorCommands.MenuBar.Diagram", "MenuBar", 340, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdFile", "Command", "MenuBar", 10, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdEdit", "Command", "MenuBar", 20, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdData", "mnuData", "MenuBar", 110, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdView", "mnuData", "MenuBar", 120, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdTools", "mnuData", "MenuBar", 130, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdWindow", "mnuData", "MenuBar", 140, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdHelp", "mnuData", "MenuBar", 210, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdProject", "mnuData", "MenuBar", 220, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdServer", "mnuData", "MenuBar", 230, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdAnalyzers", "mnuData", "MenuBar", 310, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdDataGenerator", "mnuData", "MenuBar", 320, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdChart", "mnuData", "MenuBar", 330, string.Empty);
+			commandBars.AddBarControl(CommandBarControlType.Command, "cmdDiagram", "DataGeneratorCommands.MenuBar.Diagram", "MenuBar", 340, string.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,68 +47,68 @@ namespace CommandBarSetup
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void RegisterAllHandlers(ICommandTarget e)
+		public static void RegisterAllHandlers(ICommandTarget target)
 		{
 			// Both show-window commands and the data-compare entry share one handler, which picks
 			// the target command by the invoking command's name.
-			e.RegisterCommandHandlers("cmdShowMainWindow", "Command", (CommandHandler)ForwardToTargetCommand, (CommandHandler)EnableCommand);
-			e.RegisterCommandHandlers("cmdShowMainWindow1", "Command", (CommandHandler)ForwardToTargetCommand, (CommandHandler)EnableCommand);
+			target.RegisterCommandHandlers("cmdShowMainWindow", "Command", ForwardToTargetCommand, EnableCommand);
+			target.RegisterCommandHandlers("cmdShowMainWindow1", "Command", ForwardToTargetCommand, EnableCommand);
 			// Each feature-gated command is registered only when its feature is available, so an
 			// unavailable feature leaves the command without a handler.
 			if (ServiceManager.Features.IsAvailable("DataCompare"))
 			{
-				e.RegisterCommandHandlers("mnuDataCompare_cmdDataCompare", "Command", (CommandHandler)ForwardToTargetCommand, (CommandHandler)EnableCommand);
+				target.RegisterCommandHandlers("mnuDataCompare_cmdDataCompare", "Command", ForwardToTargetCommand, EnableCommand);
 			}
 			if (ServiceManager.Features.IsAvailable("SchemaCompare"))
 			{
-				e.RegisterCommandHandlers("cmdSqlSearch", "Command", (CommandHandler)OpenNewSqlDocument, (CommandHandler)EnableCommand);
+				target.RegisterCommandHandlers("cmdSqlSearch", "Command", OpenNewSqlDocument, EnableCommand);
 			}
 			if (ServiceManager.Features.IsAvailable("SqlSearchTool"))
 			{
-				e.RegisterCommandHandlers("InitialView_cmdLinesText_OpenedDataCompare", "Command", (CommandHandler)ShowSqlSearchWindow, (CommandHandler)EnableCommand);
+				target.RegisterCommandHandlers("InitialView_cmdLinesText_OpenedDataCompare", "Command", ShowSqlSearchWindow, EnableCommand);
 			}
 			if (ServiceManager.Features.IsAvailable("cmdSchemaCompare"))
 			{
 				// No status handler is passed, so enabled state and visibility are left to the
 				// command's own defaults.
-				e.RegisterCommandHandlers("InitialView_cmdLinesText_OpenedSchemaCompare", "Command", (CommandHandler)InvokeNamedCommand, null);
+				target.RegisterCommandHandlers("InitialView_cmdLinesText_OpenedSchemaCompare", "Command", InvokeNamedCommand, null);
 			}
-			e.RegisterCommandHandlers("cmdCloseAllCompareViews", "Command", (CommandHandler)CloseUnmodifiedDocuments, null);
+			target.RegisterCommandHandlers("cmdCloseAllCompareViews", "Command", CloseUnmodifiedDocuments, null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected static void EnableCommand(ICommand e, ref CommandStatus f, object o)
+		protected static void EnableCommand(ICommand command, ref CommandStatus status, object parameter)
 		{
 			// Every command using this handler is always shown and enabled; availability is
 			// decided only at registration time.
-			e.Enabled = (e.Visible = true);
+			command.Enabled = (command.Visible = true);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void ForwardToTargetCommand(ICommand e, ref CommandStatus f, object o)
 		{
-			string text = null;
+			string targetName = null;
 			string collectionName = null;
 			string name = e.Name;
 			if (name == "cmdShowMainWindow")
 			{
-				text = "cmdShowMainWindow";
+				targetName = "cmdShowMainWindow";
 				collectionName = "Command";
 			}
 			else if (name == "cmdShowMainWindow1")
 			{
 				// This alias forwards to the same target as "cmdShowMainWindow".
-				text = "cmdShowMainWindow";
+				targetName = "cmdShowMainWindow";
 				collectionName = "Command";
 			}
 			else if (name == "mnuDataCompare_cmdDataCompare")
 			{
-				text = "cmdDataCompare";
+				targetName = "cmdDataCompare";
 				collectionName = "DatabaseMenu.Commands";
 			}
-			if (text != null)
+			if (targetName != null)
 			{
-				ICommand command = ServiceManager.Commands.FindCommand(text, collectionName);
+				ICommand command = ServiceManager.Commands.FindCommand(targetName, collectionName);
 				if (command != null)
 				{
 					// The status from the target command is returned to the caller in place of
@@ -123,7 +123,7 @@ namespace CommandBarSetup
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void CloseUnmodifiedDocuments(ICommand e, ref CommandStatus f, object o)
+		private static void CloseUnmodifiedDocuments(ICommand command, ref CommandStatus status, object parameter)
 		{
 			IDocumentService documentService = ServiceManager.Documents;
 			// Documents are gathered first and closed together afterwards, so the document
@@ -148,7 +148,7 @@ namespace CommandBarSetup
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void OpenNewSqlDocument(ICommand e, ref CommandStatus f, object o)
+		private static void OpenNewSqlDocument(ICommand command, ref CommandStatus status, object parameter)
 		{
 			IDocument iDocument = ServiceManager.Documents.CreateDocument(DocumentUtils.GenerateSqlMoniker(string.Empty, "SQL Search"), "SQL Search", Guid.Empty, true, null, null, null);
 			IQueryProfilable iQueryProfilable = iDocument as IQueryProfilable;
@@ -164,17 +164,17 @@ namespace CommandBarSetup
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void ShowSqlSearchWindow(ICommand e, ref CommandStatus f, object o)
+		private static void ShowSqlSearchWindow(ICommand command, ref CommandStatus status, object parameter)
 		{
-			Guid empty = Guid.Empty;
+			Guid providerId = Guid.Empty;
 			// The optional argument is a provider Guid; any other argument type leaves it as
 			// Guid.Empty, which means no provider preference.
-			if (o is Guid)
+			if (parameter is Guid)
 			{
-				empty = (Guid)o;
+				providerId = (Guid)parameter;
 			}
 			IToolWindow iToolWindow = ServiceManager.Windows.FindToolWindow(ToolWindows.SqlSearch);
-			Devart.SytaTor.SqlSearch.Interfaces.ISearchToolWindow iSearchToolWindow = (Devart.SytaTor.SqlSearch.Interfaces.ISearchToolWindow)(object)iToolWindow.HostedControl;
+			Devart.SytaTor.SqlSearch.Interfaces.ISearchToolWindow iSearchToolWindow = (Devart.SytaTor.SqlSearch.Interfaces.ISearchToolWindow)iToolWindow.HostedControl;
 			if (iSearchToolWindow != null)
 			{
 				IDataConnectionSupport iDataConnectionSupport = null;
@@ -203,9 +203,9 @@ namespace CommandBarSetup
 								database = dbObject.Name;
 							}
 						}
-						else if (empty != Guid.Empty && iDataConnectionSupport.Provider != empty)
+						else if (providerId != Guid.Empty && iDataConnectionSupport.Provider != providerId)
 						{
-							iDataConnectionSupport = ServiceManager.GetService<IDataConnectionService>().GetDefaultConnection(empty).ConnectionSupport;
+							iDataConnectionSupport = ServiceManager.GetService<IDataConnectionService>().GetDefaultConnection(providerId).ConnectionSupport;
 							database = iDataConnectionSupport.Database;
 						}
 					}
@@ -233,7 +233,7 @@ namespace CommandBarSetup
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void InvokeNamedCommand(ICommand e, ref CommandStatus f, object o)
+		private static void InvokeNamedCommand(ICommand command, ref CommandStatus status, object parameter)
 		{
 			ServiceManager.Commands.InvokeCommand("cmdSchemaCompare", "cmdSchemaCompare", null);
 		}

@@ -15,11 +15,10 @@ namespace CommandBarSetup
 		public static void RegisterCommandBars2()
 		{
 			ICommandBarService service = ServiceManager.CommandBars;
-			IUIContextsService service2 = ServiceManager.GetService<IUIContextsService>();
+			IUIContextsService uiContexts = ServiceManager.GetService<IUIContextsService>();
 			string uid = StringLookup.StringTable.MnEpzPOAV5(1016);
-			bool flag = false;
 			int weight = 14;
-			service.AddCommandBar(CommandBarType.Docked, uid, Devart.SytaTor.CommonServicesSR.Connection, null, weight, flag, null, null, Guid.Empty);
+			service.AddCommandBar(CommandBarType.Docked, uid, Devart.SytaTor.CommonServicesSR.Connection, null, weight, false, null, null, Guid.Empty);
 			service.AddBarComboBox(CommandBarControlType.ComboBox, StringLookup.StringTable.MnEpzPOAV5(5538), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(1016), 510, 150, true);
 			service.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(5570), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(1016), 520, null);
 			service.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(5612), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(1016), 530, null);
@@ -36,21 +35,21 @@ namespace CommandBarSetup
 			// Auto-visibility ties a bar to a UI context, so the host shows the bar only while
 			// that context is active. One bar can be bound to several contexts, as the calls below
 			// do.
-			service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(1016), StringLookup.StringTable.MnEpzPOAV5(5736));
-			service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(5344), StringLookup.StringTable.MnEpzPOAV5(5758));
+			uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(1016), StringLookup.StringTable.MnEpzPOAV5(5736));
+			uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(5344), StringLookup.StringTable.MnEpzPOAV5(5758));
 			if (ServiceManager.Features.IsAvailable(StringLookup.StringTable.MnEpzPOAV5(5768)))
 			{
-				service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(5344), StringLookup.StringTable.MnEpzPOAV5(1708));
+				uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(5344), StringLookup.StringTable.MnEpzPOAV5(1708));
 			}
-			service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4546), StringLookup.StringTable.MnEpzPOAV5(5758));
+			uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4546), StringLookup.StringTable.MnEpzPOAV5(5758));
 			// Under SSMS10 this bar gets no context bindings at all. There it stays hidden until
 			// it is shown by other means.
 			if (ServiceManager.Shell.IdeType != IdeType.SSMS10)
 			{
-				service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(5758));
-				service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(1708));
-				service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(5788));
-				service2.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(5812));
+				uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(5758));
+				uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(1708));
+				uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(5788));
+				uiContexts.SetCommandBarAutoVisibility(StringLookup.StringTable.MnEpzPOAV5(4534), StringLookup.StringTable.MnEpzPOAV5(5812));
 			}
 			// The SQL toolbar weight defaults to 148 and drops to 18 when either of two features
 			// is available. With a lower weight the bar docks earlier among the host's toolbars.

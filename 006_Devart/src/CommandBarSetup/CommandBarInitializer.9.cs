@@ -63,8 +63,7 @@ namespace CommandBarSetup
                 commandBars.AddBarControl(CommandBarControlType.Button, StringLookup.StringTable.GetString(10810), StringLookup.StringTable.GetString(10366), StringLookup.StringTable.GetString(5482), 4010, null);
                 // The recent-document and recent-file entries exist only in the standalone
                 // edition; in other editions none of these controls or bars are registered.
-                bool flag2 = ServiceManager.Shell.IdeType == IdeType.Studio;
-                if (flag2)
+                if (ServiceManager.Shell.IdeType == IdeType.Studio)
                 {
                     // Thirty slots are registered on each of the two recent lists. The names share
                     // one prefix, so slot i on both lists has the same name, for example the

@@ -196,16 +196,16 @@ namespace HelpTopicsUi
                     }
                     else
                     {
-                        int num = 0;
+                        int titleTop = 0;
                         // Sums the heights of the visible rows above the hit row to find the top
                         // of its title in client coordinates.
                         for (int i = base.TopIndex; i < index; i++)
                         {
-                            num += this.GetItemSize(i, base.Width - (base.ScrollInfo.VScrollVisible ? SystemInformation.VerticalScrollBarWidth : 0)).Height;
+                            titleTop += this.GetItemSize(i, base.Width - (base.ScrollInfo.VScrollVisible ? SystemInformation.VerticalScrollBarWidth : 0)).Height;
                         }
                         // A point inside the row but below the title, for example over the
                         // description, gives -1.
-                        if ((y < num) || (y > (num + ((int)titleSize.Height))))
+                        if ((y < titleTop) || (y > (titleTop + ((int)titleSize.Height))))
                         {
                             index = -1;
                         }
@@ -230,10 +230,10 @@ namespace HelpTopicsUi
             SizeF size = graphics.MeasureString(text, this.titleFont);
             // The width is shortened to leave room for the ellipsis. For example, a 300px title in
             // 250px with a 12px ellipsis gives a width of 238 and truncated = true.
-            float num = size.Width - maxWidth;
-            if (num > 0f)
+            float overflow = size.Width - maxWidth;
+            if (overflow > 0f)
             {
-                size.Width = (size.Width - num) - this.ellipsisWidth;
+                size.Width = (size.Width - overflow) - this.ellipsisWidth;
                 truncated = true;
             }
             return size;
@@ -271,22 +271,22 @@ namespace HelpTopicsUi
             // deviation ends in the EndElement check.
             reader.Read();
             reader.Read();
-            string url = reader.Value;
+            string title = reader.Value;
             reader.Read();
             reader.Read();
             reader.Read();
-            string name = reader.Value;
+            string target = reader.Value;
             reader.Read();
             reader.Read();
             reader.Read();
-            string value = reader.Value;
+            string description = reader.Value;
             reader.Read();
             if (reader.NodeType != System.Xml.XmlNodeType.EndElement)
             {
                 throw new ArgumentException("EndElement expected but not found");
             }
             // Loaded topics get -1 as their order; the list keeps them in file order.
-            return new TopicItem(url, name, value, -1);
+            return new TopicItem(title, target, description, -1);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -26,25 +26,25 @@ namespace Imaging {
 			return splashScreen;
 		}
 
-		public static Image CreateLogoImage(IProductInfo product, string str) {
+		public static Image CreateLogoImage(IProductInfo product, string logoMarkup) {
 			if(about != null)
 				return about;
-			string markup = null;
-			bool hasEditionMacros = str.IndexOf("{EDT}", StringComparison.InvariantCulture) >= 0;
-			bool hasVersionMacros = str.IndexOf("{VERSION}", StringComparison.InvariantCulture) >= 0;
+			string editionCode = null;
+			bool hasEditionMacros = logoMarkup.IndexOf("{EDT}", StringComparison.InvariantCulture) >= 0;
+			bool hasVersionMacros = logoMarkup.IndexOf("{VERSION}", StringComparison.InvariantCulture) >= 0;
 			if(hasEditionMacros || hasVersionMacros) {
-				markup = (product.GetString(ProductInfoString.Edition)).ToUpper();
-				StringBuilder sb = new StringBuilder(str);
+				editionCode = (product.GetString(ProductInfoString.Edition)).ToUpper();
+				StringBuilder sb = new StringBuilder(logoMarkup);
 				if(hasEditionMacros) {
-					sb.Replace("{EDT}", markup);
-					Color color = GetEditionColor(markup);
+					sb.Replace("{EDT}", editionCode);
+					Color color = GetEditionColor(editionCode);
 					sb.Replace("Red", string.Format("#{0:x2}{1:x2}{2:x2}{3:x2}", color.A, color.R, color.G, color.B));
 				}
 				if(hasVersionMacros)
 					sb.Replace("{VERSION}", string.Format("{0}: {1}.{2}.{3}", GlossaryRes.Version, product.Version.Major, product.Version.Minor, product.Version.Build));
-				str = sb.ToString();
+				logoMarkup = sb.ToString();
 			}
-			about = XamlImage.Load(str, true);
+			about = XamlImage.Load(logoMarkup, true);
 			return about;
 		}
 
@@ -52,14 +52,14 @@ namespace Imaging {
 			return GetEditionColor(product.GetString(ProductInfoString.Edition));
 		}
 
-		public static Color GetEditionColor(string trialVersion) {
-			if(string.IsNullOrEmpty(trialVersion))
+		public static Color GetEditionColor(string edition) {
+			if(string.IsNullOrEmpty(edition))
 				return GetSkinColor(SkinColors.Purple);
-			if(trialVersion.Equals("Pro", StringComparison.InvariantCultureIgnoreCase))
+			if(edition.Equals("Pro", StringComparison.InvariantCultureIgnoreCase))
 				return GetSkinColor(SkinColors.Orange);
-			if(trialVersion.Equals("Std", StringComparison.InvariantCultureIgnoreCase))
+			if(edition.Equals("Std", StringComparison.InvariantCultureIgnoreCase))
 				return GetSkinColor(SkinColors.Purple);
-			if(trialVersion.Equals("Ent", StringComparison.InvariantCultureIgnoreCase))
+			if(edition.Equals("Ent", StringComparison.InvariantCultureIgnoreCase))
 				return GetSkinColor(SkinColors.Magenta);
 			return GetSkinColor(SkinColors.Green);
 		}

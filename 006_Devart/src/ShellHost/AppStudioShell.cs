@@ -272,7 +272,7 @@ namespace ShellHost {
 		private static void OnNewObjectExecute(ICommand command, ref CommandStatus status, object args) {
 			Devart.SytaTor.IDataConnection connection = Devart.SytaTor.SytaTorUtils.GetCurrentConnection(true);
 			if(connection == null) {
-				if(ServiceManager.Messages.AskQuestion((IWin32Window)null, Devart.SytaTor.StudioSR.ConnectionRequired))
+				if(ServiceManager.Messages.AskQuestion(null, Devart.SytaTor.StudioSR.ConnectionRequired))
 					connection = ServiceManager.GetService<Devart.SytaTor.IDataConnectionService>().PromptAndAddConnection(Guid.Empty, true);
 				if(connection == null)
 					return;
@@ -287,8 +287,7 @@ namespace ShellHost {
 		}
 
 		protected virtual bool IsCommandAllowed(string commandName, string group) {
-			bool res =  !commandName.StartsWith("NewObject", StringComparison.OrdinalIgnoreCase) || ServiceManager.Shell.IdeType == IdeType.Studio;
-            return res;
+			return !commandName.StartsWith("NewObject", StringComparison.OrdinalIgnoreCase) || ServiceManager.Shell.IdeType == IdeType.Studio;
 		}
 
 		protected override void CheckUpdates_Update(ICommand cmd, ref CommandStatus status, object args) {

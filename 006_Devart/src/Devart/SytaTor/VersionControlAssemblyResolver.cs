@@ -23,24 +23,24 @@ namespace Devart.SytaTor
             {
                 try
                 {
-                    string str = args.Name;
-                    int index = str.IndexOf("Version=");
+                    string assemblyName = args.Name;
+                    int index = assemblyName.IndexOf("Version=");
                     if (index < 0)
                     {
                         return null;
                     }
                     index += "Version=".Length;
-                    int length = str.IndexOf('.', index) - index;
+                    int length = assemblyName.IndexOf('.', index) - index;
                     // Only the major version is parsed. A malformed value throws, and the catch
                     // turns that into null.
-                    int num3 = int.Parse(str.Substring(index, length));
-                    if (num3 == 8)
+                    int majorVersion = int.Parse(assemblyName.Substring(index, length));
+                    if (majorVersion == 8)
                     {
                         return null;
                     }
-                    num3--;
-                    str = str.Substring(0, index) + num3 + str.Substring(index + length, str.Length - index - length);
-                    return Assembly.Load(str);
+                    majorVersion--;
+                    assemblyName = assemblyName.Substring(0, index) + majorVersion + assemblyName.Substring(index + length, assemblyName.Length - index - length);
+                    return Assembly.Load(assemblyName);
                 }
                 catch
                 {

@@ -407,7 +407,6 @@ namespace Devart.SytaTor.StartPage
 					lbCaption.Top = (pictureBox.Height - lbCaption.Height) / 2;
 
 				lbDescription.Top = lbCaption.Bottom + descriptionIndent;
-				lbDescription.Top = lbCaption.Bottom + descriptionIndent;
 				lbDescription.Left = lbCaption.Left;
 				lbDescription.Width = 340;
 				lbDescription.AutoEllipsis = false;
@@ -423,9 +422,9 @@ namespace Devart.SytaTor.StartPage
 			{
 				// The recent list sits 10 px under the description when shown, else under the
 				// caption.
-				int buttonLocation = DescriptionVisible ? lbDescription.Bottom : lbCaption.Bottom;
+				int recentListTop = DescriptionVisible ? lbDescription.Bottom : lbCaption.Bottom;
 
-				recentItems.Location = new Point(lbCaption.Left, buttonLocation + recentIndent);
+				recentItems.Location = new Point(lbCaption.Left, recentListTop + recentIndent);
 				if (Parent != null)
 					recentItems.Width = Math.Min(Parent.Width - lbCaption.Left, 200);
 

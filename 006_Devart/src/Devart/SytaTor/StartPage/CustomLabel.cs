@@ -135,7 +135,7 @@ namespace Devart.SytaTor.StartPage
 		{
 			if (this.PaintBackground != null)
 				this.PaintBackground(this, e);
-			int location = 0;
+			int textLeft = 0;
 			if (m_imageId >= 0)
 			{
 				Image image = ServiceManager.Images.GetImage(m_imageId);
@@ -144,12 +144,12 @@ namespace Devart.SytaTor.StartPage
 					// The image is placed relative to the client area, at the left edge and
 					// centred vertically.
 					e.Graphics.DrawImage(image, 0, (Height - image.Height) / 2, image.Width, image.Height);
-					location = image.Width + 4;
+					textLeft = image.Width + 4;
 				}
 			}
 			Size size = GetTextExt(e.Graphics);
 			using (SolidBrush brush = new SolidBrush(GetTextColor()))
-				e.Graphics.DrawString(Text, Font, brush, location, (Height - size.Height) / 2);
+				e.Graphics.DrawString(Text, Font, brush, textLeft, (Height - size.Height) / 2);
 		}
 
 		protected override void WndProc(ref Message m)
