@@ -114,6 +114,8 @@ namespace Devart.Tests.Shell {
           Assert.Equal(" Courier New ", loaded.Font);
           Assert.Equal(Mode.Auto, loaded.Mode);
         }
+        // A value set back to its default replaces the one stored before.
+        Assert.Equal(10, ThroughRegistry(key, new EditorOptions(), new EditorOptions()).Size);
 
         var simple = new CountOptions();
         simple.SetValue("Count", 3);

@@ -269,11 +269,11 @@ namespace Devart.Shell.Utils {
           memberType = getMethod.ReturnType;
         }
         if (obj != null) {
-          // Without forceSave, values equal to their declared default are not written; the XML
-          // path forces every value out, the registry path does not.
+          // Without forceSave, values equal to their declared default are not written unless the
+          // storage already holds an entry for them; the XML path forces every value out.
           bool shouldSave = forceSave || !optionInfo.HasDefaultValue;
           if (!shouldSave) {
-            shouldSave = !obj.Equals(optionInfo.DefaultValue);
+            shouldSave = !obj.Equals(optionInfo.DefaultValue) || (storage[GetOptionName(optionInfo)] != null);
           }
           if (shouldSave) {
             IOptionGroup optionGroup = obj as IOptionGroup;
