@@ -9,7 +9,7 @@ namespace Devart.Shell
 {
   /// <summary>
   /// Read-only structure that stores set of search results.
-  /// Implementes IEnumerable interface.
+  /// Implements IEnumerable interface.
   /// Allows enumeration of results by single-line text description.
   /// </summary>
   public class SearchResults : ISearchResultSet, IEnumerable<IList<ISearchResult>>, System.Collections.IEnumerable
