@@ -37,11 +37,10 @@ namespace ExplorerServices
 
 				isInHandler = true;
 
-				IDbExplorerNode node = helper.GetSelectedNode();
-
 				IDataConnection connection = null;
 				try
 				{
+					IDbExplorerNode node = helper.GetSelectedNode();
 					if (node != null)
 					{
 						// The connection is looked up by the node's connection string; the
@@ -53,8 +52,8 @@ namespace ExplorerServices
 				}
 				finally
 				{
-					// Reset in finally so an exception during lookup does not leave the guard set
-					// and make every later read return null.
+					// Reset in finally so an exception while fetching the node or during lookup does
+					// not leave the guard set and make every later read return null.
 					isInHandler = false;
 				}
 				return connection;
