@@ -19,8 +19,11 @@ namespace Devart.Tests.Shell {
   class Tree : HierarchyBase {
     public readonly Dictionary<string, List<string>> Data = new Dictionary<string, List<string>>();
     public readonly List<string> Changed = new List<string>();
-    public Tree() : base(null, false) { }
+    public bool Fail;
+    public Tree(bool asynchronous = false) : base(null, asynchronous) { }
     protected override IList CreateChildren(object instance, bool force, IAsyncOperation operation) {
+      if (Fail)
+        throw new IOException("gone");
       List<string> children;
       return Data.TryGetValue((string)instance ?? "", out children) ? new ArrayList(children) : null;
     }
@@ -115,6 +118,24 @@ namespace Devart.Tests.Shell {
       Assert.Empty(tree.GetChildren((INode)nodes[1]));
       Assert.Equal(new[] { "added y", "deleted x", "deleted x", "changed y" }, events);
       Assert.Equal(new[] { "y" }, tree.Changed);
+
+      // A failed background refresh is reported once, and the hierarchy then refreshes in the
+      // background again.
+      var background = new Tree(true) { Fail = true };
+      background.Data[""] = new List<string> { "P1" };
+      ShellServices.OnUi(() => {
+        background.StartRefresh(null, true);
+        while (background.IsRefreshing)
+          System.Windows.Forms.Application.DoEvents();
+        Assert.Throws<OperationCanceledException>(() => background.ModifyObject("P1"));
+        background.Fail = false;
+        background.StartRefresh(null, true);
+        Assert.True(background.IsRefreshing);
+        while (background.IsRefreshing)
+          System.Windows.Forms.Application.DoEvents();
+        return 0;
+      });
+      Assert.Equal(new[] { "P1" }, Texts(background.GetChildren(null)));
     }
 
     [Fact]

@@ -313,7 +313,7 @@ namespace Devart.Shell.Utils {
     /// Makes the hierarchy synchronous until the matching RestoreSyncState. Calls nest through a
     /// counter; only the outermost call waits for running background operations, pumps pending
     /// messages so their completion handlers run, and rethrows a failed refresh as
-    /// OperationCanceledException.
+    /// OperationCanceledException, leaving the hierarchy asynchronous.
     /// </summary>
     public void Synchronize() {
       if (isAsynchronous || synchronizeCount > 0) {
@@ -333,12 +333,12 @@ namespace Devart.Shell.Utils {
           if (isAsync)
             Application.DoEvents();
 
-          isAsynchronous = false;
-
           if (lastRefreshFailed) {
             lastRefreshFailed = false;
             throw new OperationCanceledException();
           }
+
+          isAsynchronous = false;
         }
         synchronizeCount++;
       }
