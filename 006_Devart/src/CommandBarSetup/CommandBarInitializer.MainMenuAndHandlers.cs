@@ -109,7 +109,9 @@ namespace CommandBarSetup
 			if (targetName != null)
 			{
 				ICommand command = ServiceManager.Commands.FindCommand(targetName, collectionName);
-				if (command != null)
+				// A command that names itself as the target is not invoked again, which would
+				// re-enter this handler without end.
+				if (command != null && command != e)
 				{
 					// The status from the target command is returned to the caller in place of
 					// this command's own.
@@ -117,8 +119,8 @@ namespace CommandBarSetup
 					return;
 				}
 			}
-			// Reached for an unknown name or when the target command is not found; the status is
-			// left unchanged.
+			// Reached for an unknown name, when the target command is not found or when it is the
+			// invoking command itself; the status is left unchanged.
 			f = CommandStatus.NotHandled;
 		}
 
