@@ -30,7 +30,7 @@ namespace CommandBarSetup
 			{
 				// Position 610 leaves a gap after the three controls at 510 to 530. This keeps the
 				// combo box apart from them on the connection bar.
-				service.AddBarComboBox(CommandBarControlType.Caption | CommandBarControlType.Button, StringLookup.StringTable.MnEpzPOAV5(5694), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(1016), 610, 150, true);
+				service.AddBarComboBox(CommandBarControlType.ComboBox, StringLookup.StringTable.MnEpzPOAV5(5694), StringLookup.StringTable.MnEpzPOAV5(2732), StringLookup.StringTable.MnEpzPOAV5(1016), 610, 150, true);
 			}
 			// Auto-visibility ties a bar to a UI context, so the host shows the bar only while
 			// that context is active. One bar can be bound to several contexts, as the calls below
