@@ -168,6 +168,11 @@ namespace Devart.Tests.Shell {
       var entries = new List<ISearchResult>();
       new FindReplaceUtils(find, text).GetAllEntries(null, entries);
       Assert.Equal(new[] { "one two", "two three" }, entries.Select(e => e.MatchTextLine));
+      // An empty match at a line's end lists that line once and goes on.
+      var lineEnds = new List<ISearchResult>();
+      var lineEnd = new System.Text.RegularExpressions.Regex("$", System.Text.RegularExpressions.RegexOptions.Multiline);
+      new FindReplaceUtils("$", FindReplaceOptions.None, lineEnd, "a" + NL + NL + "b").GetAllEntries(null, lineEnds);
+      Assert.Equal(new[] { "a", "", "b" }, lineEnds.Select(e => e.MatchTextLine));
 
       var replace = new FindReplaceUtils(find, text);
       var replaced = new List<ISearchResult>();

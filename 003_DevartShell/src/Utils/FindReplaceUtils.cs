@@ -257,9 +257,10 @@ namespace Devart.Shell.Utils
 				int index = currentPosition - posInline + realLength;
 				currentPosition += match.Length;
 
-				// If the match ended before the line's end, the scan jumps to the next line, so
-				// further matches on the same line are not listed again.
-				if (currentPosition < index)
+				// If the match ended before or at the line's end, the scan jumps to the next line, so
+				// further matches on the same line are not listed again and an empty match at the
+				// line's end is not found again.
+				if (currentPosition <= index)
 					currentPosition = index + Environment.NewLine.Length;
 
 				results.Add(new SearchResult(target, new TextSpan(posInline, yStart, posInline, yStart), line, null));
