@@ -216,17 +216,13 @@ namespace Devart.Shell {
       }
 
       /// <summary>
-      /// Clears the caller's argument array in place before pooling the wrapper, so nothing it held
-      /// stays reachable from the pool.
+      /// Drops the caller's argument array, left as the call made it, before pooling the wrapper,
+      /// so nothing it held stays reachable from the pool.
       /// </summary>
       public void Free() {
         this.Thread = null;
         this.Delegate = null;
-        if(this.Args != null) {
-          for(int i = 0; i < this.Args.Length; i++)
-            this.Args[i] = null;
-          this.Args = null;
-        }
+        this.Args = null;
         this.syncInvoke.OnParametersFreed(this.InvokerArgs);
       }
     }

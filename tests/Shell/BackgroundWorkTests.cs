@@ -98,6 +98,11 @@ namespace Devart.Tests.Shell {
         error = error.InnerException;
       Assert.IsType<InvalidOperationException>(error);
       Assert.Equal(new[] { "invoking True", "invoked False", "invoking True", "invoked False", "invoking True", "invoked True" }, seen);
+      // The caller's argument array is left as the call made it, so it can be used again.
+      Func<string, string> echo = text => text;
+      var args = new object[] { "x" };
+      Assert.Equal("x", own.Invoke(echo, args));
+      Assert.Equal("x", own.Invoke(echo, args));
 
       ShellServices.OnUi(() => { own.Dispose(); return 0; });
       Assert.True(own.IsDisposed);
