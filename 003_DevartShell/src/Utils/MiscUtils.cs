@@ -1309,11 +1309,16 @@ namespace Devart.Shell.Utils
 			Bitmap orig = Image.FromHbitmap(info.hbmColor);
 			BitmapData bmpData = orig.LockBits(new Rectangle(Point.Empty, orig.Size),
 				ImageLockMode.ReadOnly, orig.PixelFormat);
-			Bitmap res = new Bitmap(bmpData.Width, bmpData.Height,
+			Bitmap res;
+			// The bitmap over the locked bits is copied before they are unlocked, so the result
+			// owns its pixels.
+			using (Bitmap locked = new Bitmap(bmpData.Width, bmpData.Height,
 				bmpData.Stride,
 				PixelFormat.Format32bppArgb,
-				bmpData.Scan0);
+				bmpData.Scan0))
+				res = new Bitmap(locked);
 			orig.UnlockBits(bmpData);
+			orig.Dispose();
 
 			UnsafeNativeMethods.DeleteObject(info.hbmColor);
 			UnsafeNativeMethods.DeleteObject(info.hbmMask);
