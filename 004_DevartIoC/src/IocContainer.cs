@@ -126,12 +126,16 @@ namespace Devart.IoC {
       if (disposed)
         return;
 
-      registrations.Remove(componentType);
+      lock (lockObj) {
+        registrations.Remove(componentType);
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Clear() {
-      registrations.Clear();
+      lock (lockObj) {
+        registrations.Clear();
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -140,9 +144,12 @@ namespace Devart.IoC {
         throw new ArgumentNullException("componentType");
 
       // A type being resolved right now reports false here, so a constructor that needs it is
-      // skipped in favour of another one.
-      if (registrations.ContainsKey(componentType) && !typesBeingResolved.Contains(componentType))
-        return true;
+      // skipped in favour of another one. The lock makes another thread's resolution wait, so
+      // only this thread's own ones count.
+      lock (lockObj) {
+        if (registrations.ContainsKey(componentType) && !typesBeingResolved.Contains(componentType))
+          return true;
+      }
       if (parent != null && parent.CanResolve(componentType))
         return true;
 
@@ -162,7 +169,7 @@ namespace Devart.IoC {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public object Resolve(Type componentType) {
-      // Only Resolve takes the lock. Add, Remove and CanResolve do not.
+      // Add, Remove, Clear and CanResolve take the same lock, so they wait for a running Resolve.
       lock (lockObj) {
         if (componentType == null)
           throw new ArgumentNullException("componentType");
@@ -233,18 +240,20 @@ namespace Devart.IoC {
         throw new ArgumentNullException("resolver");
       // Duplicates are checked before disposal, so a disposed container still throws for a type
       // that was registered earlier.
-      if (registrations.ContainsKey(componentType))
-        throw new ArgumentException("Service already registered", "componentType");
-      if (disposed)
-        return;
+      lock (lockObj) {
+        if (registrations.ContainsKey(componentType))
+          throw new ArgumentException("Service already registered", "componentType");
+        if (disposed)
+          return;
 
-      registrations.Add(componentType, new IocRegistration {
-        ComponentType = componentType,
-        ImplementorType = implementorType,
-        Lifestyle = lifestyle,
-        Resolver = resolver,
-        Instance = instance
-      });
+        registrations.Add(componentType, new IocRegistration {
+          ComponentType = componentType,
+          ImplementorType = implementorType,
+          Lifestyle = lifestyle,
+          Resolver = resolver,
+          Instance = instance
+        });
+      }
     }
 
 

@@ -1,5 +1,7 @@
 using System;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using Devart.IoC;
 using Xunit;
 
@@ -28,6 +30,12 @@ namespace Devart.Tests.IoC {
     public Flaky() { if (++Calls == 1) throw new InvalidOperationException("first"); }
   }
 
+  public interface ISlow { }
+  public class Slow : ISlow {
+    public static readonly ManualResetEventSlim Entered = new ManualResetEventSlim(), Go = new ManualResetEventSlim();
+    public Slow() { Entered.Set(); Go.Wait(); }
+  }
+
   public class IocContainerTests {
 
     [Fact]
@@ -51,6 +59,16 @@ namespace Devart.Tests.IoC {
       container.Add(typeof(IGreeter), typeof(Greeter), IocLifestyle.Transient);
       Assert.Same(container.Resolve<INameSource>(), container.Resolve<INameSource>());
       Assert.NotSame(container.Resolve<IGreeter>(), container.Resolve<IGreeter>());
+
+      // Another thread's lookup waits for a running resolution and then gets the same instance.
+      var slow = new IocContainer();
+      slow.Add(typeof(ISlow), typeof(Slow));
+      var first = Task.Factory.StartNew(() => slow.Resolve<ISlow>(), TaskCreationOptions.LongRunning);
+      Slow.Entered.Wait();
+      var second = Task.Factory.StartNew(() => slow.TryResolve<ISlow>(), TaskCreationOptions.LongRunning);
+      Assert.False(second.Wait(200));
+      Slow.Go.Set();
+      Assert.Same(first.Result, second.Result);
     }
 
     [Fact]
