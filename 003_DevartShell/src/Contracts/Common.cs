@@ -17,9 +17,6 @@ namespace Devart.Shell
 	}
 
 	/// <summary>
-	/// An error whose message is meant to be shown to the user as it is.
-	/// </summary>
-	/// <summary>
 	/// An operation that could not go on and was given up.
 	/// </summary>
 	[Serializable]
@@ -27,6 +24,9 @@ namespace Devart.Shell
 	{
 	}
 
+	/// <summary>
+	/// An error whose message is meant to be shown to the user as it is.
+	/// </summary>
 	[Serializable]
 	public class MessageException : Exception
 	{
